@@ -1,0 +1,55 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Offers a gift pack at set moments of play, once per start for each moment and only while the
+/// pack is not owned: the pet pack on the pet screen, the first-charge pack after a win and the
+/// all-heroes pack after a defeat.
+/// </summary>
+public class ShowGiftBox : MonoBehaviour
+{
+    private static ShowGiftBox _self;
+    public static ShowGiftBox self
+    {
+        get
+        {
+            if (_self == null)
+            {
+                new GameObject("ShowGiftBox").AddComponent<ShowGiftBox>();
+            }
+            return _self;
+        }
+    }
+
+    private readonly HashSet<GiftBoxPathEnum> shown = new HashSet<GiftBoxPathEnum>();
+
+    void Awake()
+    {
+        _self = this;
+        DontDestroyOnLoad(gameObject);
+    }
+
+    public void beShowGiftBox(GiftBoxPathEnum path)
+    {
+        int kind;
+        switch (path)
+        {
+            case GiftBoxPathEnum.Path_PetChose:
+                kind = DataManager.Instance.isBuyAllPet() ? -1 : 3;
+                break;
+            case GiftBoxPathEnum.Path_GameSuccess:
+                kind = DataManager.Instance.hasCharge ? -1 : 1;
+                break;
+            default:
+                kind = DataManager.Instance.isBuyQuanJueSeLiBao ? -1 : 5;
+                break;
+        }
+        if (kind < 0 || shown.Contains(path) || UIManager.Instance.GetUIObject(EnumUIType.PanelGift) != null)
+        {
+            return;
+        }
+        shown.Add(path);
+        UIManager.Instance.OpenUI(EnumUIType.PanelGift);
+        UIManager.Instance.GetUIObject(EnumUIType.PanelGift).GetComponent<PanelGift>().Init(kind);
+    }
+}

@@ -1,0 +1,50 @@
+// Stand-in for the carrier/billing SDK (operator pay SDK behind LPayment.paySDK). It charges
+// nothing: every pay request answers unpaid, unless a test's own call sets TestAnswerPaid.
+using System;
+using UnityEngine;
+
+public class PaySDK
+{
+    /// <summary>Set only by tests: billing then answers paid.</summary>
+    public static bool TestAnswerPaid;
+
+    bool mobileNet;
+
+    public void SetMobileNet(bool on)
+    {
+        mobileNet = on;
+        Debug.Log("PaySDK.SetMobileNet " + on);
+    }
+
+    public void InitOperator()
+    {
+        Debug.Log("PaySDK.InitOperator (mobile net " + mobileNet + ")");
+    }
+
+    /// <summary>Asks for a charge; onResult(paid) answers at once.</summary>
+    public void Pay(int chargeId, float money, string name, Action<bool> onResult)
+    {
+        Debug.Log(string.Format("PaySDK.Pay {0} {1} {2}元 -> {3}", chargeId, name, money, TestAnswerPaid ? "paid" : "unpaid"));
+        onResult(TestAnswerPaid);
+    }
+
+    public string GetHelp()
+    {
+        return "游戏帮助：左侧摇杆移动，右侧按钮攻击与释放技能；击败关卡中的敌人可获得金币、钻石与碎片，用于升级角色、宠物与圣器。";
+    }
+
+    public string GetAbout()
+    {
+        return "关于游戏：本游戏计费由运营商代收，如有疑问请联系客服。";
+    }
+
+    public bool HaveMoreGame()
+    {
+        return true;
+    }
+
+    public void StartMoreGame()
+    {
+        Application.OpenURL("http://games.example:8100/bear/index.php?m=Top&a=more");
+    }
+}
