@@ -60,7 +60,7 @@ public class SelectManager : MonoBehaviour
         ShowScene();
         ChangeRole(false);
         ShowPet();
-        StartCoroutine(Move(pet[DataManager.Instance.curPetI].transform, Vector3.zero, true));
+        MoveTo(pet[DataManager.Instance.curPetI].transform, Vector3.zero, true);
     }
 
     /// <summary>
@@ -83,7 +83,7 @@ public class SelectManager : MonoBehaviour
     /// </summary>
     public void SetComeIn()
     {
-        StartCoroutine(Move(uiPlayers[DataManager.Instance.curPlayerI].transform, Vector3.zero, true));
+        MoveTo(uiPlayers[DataManager.Instance.curPlayerI].transform, Vector3.zero, true);
     }
 
     public void CloseRole()
@@ -122,7 +122,7 @@ public class SelectManager : MonoBehaviour
             Vector3 from = forward ? comeInOffset : Vector3.zero - comeInOffset;
             Transform tf = pet[DataManager.Instance.curPetI].transform;
             tf.localPosition = from;
-            StartCoroutine(Move(tf, Vector3.zero, false));
+            MoveTo(tf, Vector3.zero, false);
         }
     }
 
@@ -148,7 +148,7 @@ public class SelectManager : MonoBehaviour
     public void UpdateCamera(Vector3 target, bool toUpgrade)
     {
         isUpdate = toUpgrade;
-        StartCoroutine(Move(cameraTf, target, false));
+        MoveTo(cameraTf, target, false);
     }
 
     public void PetUpdateCamera(Vector3 target, bool toUpdate)
@@ -189,6 +189,18 @@ public class SelectManager : MonoBehaviour
         cameraTf.gameObject.SetActive(true);
         bg.SetActive(true);
         tai.SetActive(true);
+    }
+
+    void MoveTo(Transform tf, Vector3 to, bool fromOffset)
+    {
+        if (gameObject.activeInHierarchy)
+        {
+            StartCoroutine(Move(tf, to, fromOffset));
+        }
+        else
+        {
+            tf.localPosition = to;
+        }
     }
 
     IEnumerator Move(Transform tf, Vector3 to, bool fromOffset)

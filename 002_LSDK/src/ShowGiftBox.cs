@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// Offers a gift pack at set moments of play, once per start for each moment and only while the
 /// pack is not owned: the pet pack on the pet screen, the first-charge pack after a win and the
-/// all-heroes pack after a defeat.
+/// all-heroes pack after a defeat. Review builds (Version.IsApply) push no packs.
 /// </summary>
 public class ShowGiftBox : MonoBehaviour
 {
@@ -44,7 +44,7 @@ public class ShowGiftBox : MonoBehaviour
                 kind = DataManager.Instance.isBuyQuanJueSeLiBao ? -1 : 5;
                 break;
         }
-        if (kind < 0 || shown.Contains(path) || UIManager.Instance.GetUIObject(EnumUIType.PanelGift) != null)
+        if (kind < 0 || Version.Instance.IsApply || shown.Contains(path) || UIManager.Instance.GetUIObject(EnumUIType.PanelGift) != null)
         {
             return;
         }

@@ -18,15 +18,8 @@ public class UIManager : Singleton<UIManager>
     private GameObject uiRoot;
     private Dictionary<EnumUIType, GameObject> uiObjects = new Dictionary<EnumUIType, GameObject>();
 
-    /// <summary>The in-game HUD, or null when no level is running.</summary>
-    public GamePanel panelGame
-    {
-        get
-        {
-            GameObject go = GetUIObject(EnumUIType.GamePanel);
-            return go == null ? null : go.GetComponent<GamePanel>();
-        }
-    }
+    /// <summary>The in-game HUD (GamePanel sets itself here when it wakes).</summary>
+    public GamePanel panelGame;
 
     /// <summary>
     /// Opens the screen (or shows the one already open) and returns it.
