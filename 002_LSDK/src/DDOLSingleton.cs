@@ -20,6 +20,4 @@ public class DDOLSingleton<T> : MonoBehaviour where T : DDOLSingleton<T>
             return _instance;
         }
     }
-
-    public static T Instance { get { return mInstance; } }
 }

@@ -210,37 +210,47 @@ public class DataManager : SaveData
     }
 
     /// <summary>
-    /// Applies an item the SDK already counted (server rewards): unlock items unlock their record.
+    /// Applies an item change the SDK already counted (server rewards): unlock items unlock their
+    /// record and energy goes to the energy manager, which keeps its own count.
     /// </summary>
     public void ChangeItemCount(int itemId, int count)
     {
-        if (count > 0)
+        if (itemId == (int)ItemIdEnum.TiLi)
+        {
+            EnargyManager.self.AddEnargy(count);
+        }
+        else if (count > 0)
         {
             Unlock(itemId);
         }
     }
 
+    /// <summary>
+    /// Marks the hero, pet or hallow of an unlock item as owned and saves; false for other items.
+    /// </summary>
     private bool Unlock(int itemId)
     {
-        int i = itemId - (int)ItemIdEnum.JueSe0;
-        if (i >= 0 && i < _savePlayers.Length)
+        int hero = itemId - (int)ItemIdEnum.JueSe0;
+        int pet = itemId - (int)ItemIdEnum.ChongWu0;
+        int hallow = itemId - (int)ItemIdEnum.ShengQi0;
+        if (hero >= 0 && hero < _savePlayers.Length)
         {
-            _savePlayers[i].isHave = true;
-            return true;
+            _savePlayers[hero].isHave = true;
         }
-        i = itemId - (int)ItemIdEnum.ChongWu0;
-        if (i >= 0 && i < _savePets.Length)
+        else if (pet >= 0 && pet < _savePets.Length)
         {
-            _savePets[i].isHave = true;
-            return true;
+            _savePets[pet].isHave = true;
         }
-        i = itemId - (int)ItemIdEnum.ShengQi0;
-        if (i >= 0 && i < _saveHallows.Length)
+        else if (hallow >= 0 && hallow < _saveHallows.Length)
         {
-            _saveHallows[i].isHave = true;
-            return true;
+            _saveHallows[hallow].isHave = true;
         }
-        return false;
+        else
+        {
+            return false;
+        }
+        SetSaveData();
+        return true;
     }
 
     /// <summary>

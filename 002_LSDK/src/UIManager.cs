@@ -39,6 +39,7 @@ public class UIManager : Singleton<UIManager>
             go.transform.SetParent(uiRoot.transform);
             uiObjects[type] = go;
         }
+        Debug.Log("OpenUI " + type);
         go.SetActive(true);
         beforePanelName = curPanelName;
         curPanelName = type.ToString();

@@ -1,8 +1,7 @@
 /// <summary>
-/// Kind of thing bought: 1 hero, 2 pet (same numbers as RecordMax).
+/// Kind of thing bought through PanelIsBuy (same numbers as RecordMax: 2 = pet).
 /// </summary>
 public enum WeaponPet
 {
-    Role = 1,
     Pet = 2
 }
