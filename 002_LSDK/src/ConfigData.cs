@@ -61,13 +61,15 @@ public class ConfigData
         }
 
         HallowFile hallows = Load<HallowFile>("hallows");
+        // Rounded, so the bonus of a level is a whole percent (0.03 * 5 gives 0.15, not 0.1499999).
+        System.Func<float, int, float> pct = (f, n) => (float)System.Math.Round(f * n, 4);
         for (int i = 0; i < hallows.hallows.Length; i++)
         {
             HallowData h = hallows.hallows[i];
             List<HallowData> rows = new List<HallowData>();
             for (int lv = 0; lv <= hallows.levelLimit; lv++)
             {
-                rows.Add(new HallowData { name = h.name, id = i, levelLimit = hallows.levelLimit, costCoin = hallows.costCoin[lv], costDiamond = hallows.costDiamond[lv], lifeAddPercent = h.lifeAddPercent * lv, critRateAddPercent = h.critRateAddPercent * lv, atkAddPercent = h.atkAddPercent * lv, critDamageAddPercent = h.critDamageAddPercent * lv });
+                rows.Add(new HallowData { name = h.name, id = i, levelLimit = hallows.levelLimit, costCoin = hallows.costCoin[lv], costDiamond = hallows.costDiamond[lv], lifeAddPercent = pct(h.lifeAddPercent, lv), critRateAddPercent = pct(h.critRateAddPercent, lv), atkAddPercent = pct(h.atkAddPercent, lv), critDamageAddPercent = pct(h.critDamageAddPercent, lv) });
             }
             hallowConfigData.Add(rows);
         }

@@ -24,6 +24,7 @@ public class MonthlyPackage : MonoBehaviour {
         	EventTriggerListener.Get (btnBuy).SetEventHandle (EnumTouchEventType.OnClick, OnButtonClick);
         	EventTriggerListener.Get (btnGet).SetEventHandle (EnumTouchEventType.OnClick, OnButtonClick);
         	EventTriggerListener.Get (btnAlreadyGet).SetEventHandle (EnumTouchEventType.OnClick, OnButtonClick);
+        	EventTriggerListener.Get (btnDsc).SetEventHandle (EnumTouchEventType.OnClick, OnButtonClick);
 	}
 
 	void OnEnable()

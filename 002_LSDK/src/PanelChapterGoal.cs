@@ -309,11 +309,11 @@ public class PanelChapterGoal : MonoBehaviour
                 //宠物都购买了就升宠物
                 if ((DataManager.Instance._savePets[0].petLevel < 20 && DataManager.Instance._savePets[0].isHave) || (DataManager.Instance._savePets[1].petLevel < 20 || DataManager.Instance._savePets[2].petLevel < 20))//宠物是否满级
         {
-            // Only the first pet below level 20 is offered. Because of the break, the shared loop
+            // Only the first owned pet below level 20 is offered. Because of the break, the shared loop
             // variable i still holds that pet's index when the purchase callback reads it.
             for (int i = 0; i < DataManager.Instance._savePets.Length; i++)
             {
-                if (DataManager.Instance._savePets[i].petLevel < 20)
+                if (DataManager.Instance._savePets[i].petLevel < 20 && DataManager.Instance._savePets[i].isHave)
                 {
                     Action temp = () =>
                     {
@@ -868,7 +868,7 @@ public class PanelChapterGoal : MonoBehaviour
         {
             for (int i = 0; i < DataManager.Instance._savePets.Length; i++)
             {
-                if (DataManager.Instance._savePets[i].petLevel < 20)
+                if (DataManager.Instance._savePets[i].petLevel < 20 && DataManager.Instance._savePets[i].isHave)
                 {
                     petI = i;
                     this.ChangePet();

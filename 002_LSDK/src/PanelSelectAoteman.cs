@@ -958,7 +958,7 @@ public class PanelSelectAoteman : MonoBehaviour
                             // 3 needed with 1 held needs 100 diamonds.
                             if (Payment.Instance.GetItem(ItemIdEnum.ZuanShi).Count >= (heroData.costCrystal - Payment.Instance.GetItem(ItemIdEnum.AoTeShuiJing).Count) * 50)
                             {
-                                Payment.Instance.UseItem(ItemIdEnum.ZuanShi, heroData.costCrystal * 50, currentItemID);
+                                Payment.Instance.UseItem(ItemIdEnum.ZuanShi, (heroData.costCrystal - Payment.Instance.GetItem(ItemIdEnum.AoTeShuiJing).Count) * 50, currentItemID);
                                 Payment.Instance.UseItem(ItemIdEnum.AoTeShuiJing, Payment.Instance.GetItem(ItemIdEnum.AoTeShuiJing).Count, currentItemID);
                                 LevelUp0(heroData, currentItemID);
                             }
@@ -968,8 +968,8 @@ public class PanelSelectAoteman : MonoBehaviour
                                 {
                                     if ((heroData.costCrystal - Payment.Instance.GetItem(ItemIdEnum.AoTeShuiJing).Count) * 50 <= Payment.Instance.GetItem(ItemIdEnum.ZuanShi).Count)
                                     {
+                                        Payment.Instance.UseItem(ItemIdEnum.ZuanShi, (heroData.costCrystal - Payment.Instance.GetItem(ItemIdEnum.AoTeShuiJing).Count) * 50, currentItemID);
                                         Payment.Instance.UseItem(ItemIdEnum.AoTeShuiJing, Payment.Instance.GetItem(ItemIdEnum.AoTeShuiJing).Count, currentItemID);
-                                        Payment.Instance.UseItem(ItemIdEnum.ZuanShi, heroData.costCrystal * 50, currentItemID);
                                         LevelUp0(heroData, currentItemID);
                                     }
                                 };

@@ -943,13 +943,15 @@ public class PanelSelectPet : MonoBehaviour
         }
         //点击文字为红色
         points[DataManager.Instance.curPetI].transform.GetChild(1).gameObject.SetActive(true);
-        points[(DataManager.Instance.curPetI + 1) % 4].transform.GetChild(1).gameObject.SetActive(false);
-        points[(DataManager.Instance.curPetI + 2) % 4].transform.GetChild(1).gameObject.SetActive(false);
-        points[(DataManager.Instance.curPetI + 3) % 4].transform.GetChild(1).gameObject.SetActive(false);
+        points[(DataManager.Instance.curPetI + 1) % 5].transform.GetChild(1).gameObject.SetActive(false);
+        points[(DataManager.Instance.curPetI + 2) % 5].transform.GetChild(1).gameObject.SetActive(false);
+        points[(DataManager.Instance.curPetI + 3) % 5].transform.GetChild(1).gameObject.SetActive(false);
+        points[(DataManager.Instance.curPetI + 4) % 5].transform.GetChild(1).gameObject.SetActive(false);
         points2[DataManager.Instance.curPetI].transform.GetChild(1).gameObject.SetActive(true);
-        points2[(DataManager.Instance.curPetI + 1) % 4].transform.GetChild(1).gameObject.SetActive(false);
-        points2[(DataManager.Instance.curPetI + 2) % 4].transform.GetChild(1).gameObject.SetActive(false);
-        points2[(DataManager.Instance.curPetI + 3) % 4].transform.GetChild(1).gameObject.SetActive(false);
+        points2[(DataManager.Instance.curPetI + 1) % 5].transform.GetChild(1).gameObject.SetActive(false);
+        points2[(DataManager.Instance.curPetI + 2) % 5].transform.GetChild(1).gameObject.SetActive(false);
+        points2[(DataManager.Instance.curPetI + 3) % 5].transform.GetChild(1).gameObject.SetActive(false);
+        points2[(DataManager.Instance.curPetI + 4) % 5].transform.GetChild(1).gameObject.SetActive(false);
 
         if (panelPetUpdate.gameObject.activeInHierarchy)
         {

@@ -392,6 +392,9 @@ public class PanelSuccess : MonoBehaviour
 					break;
 			}
 		}
+		// The chapter keeps its best star count (the chapter stars, the sweep and the planet chest read it).
+		DataManager.Instance.chapterStars[DataManager.Instance.selectChapterI] = Mathf.Max(DataManager.Instance.chapterStars[DataManager.Instance.selectChapterI], starAchieve);
+		DataManager.Instance.SetSaveData();
         yield return new WaitForSeconds(0.1f);
         // This lights one star per achieved goal, in order. With starAchieve 2, stars 0 and 1 show
         // and the loop breaks at i == 2.

@@ -35,7 +35,7 @@ public class PanelSuitUp : MonoBehaviour {
 			}
 		}
 
-		// Switches to the temporary background track; it is restored at 544.
+		// Switches to the temporary background track; Update restores it when the cut-scene ends.
 		SoundManager.self.TemporaryBgAc (true);
 		StartCoroutine (Sound ());
 

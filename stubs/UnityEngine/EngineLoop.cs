@@ -158,6 +158,10 @@ namespace UnityEngine
                 {
                     mb.Activate();
                 }
+                else if (c is Animator animator)
+                {
+                    animator.Restart();
+                }
             }
             foreach (Transform child in g.tf.children.ToArray())
             {

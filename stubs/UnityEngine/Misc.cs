@@ -8,7 +8,11 @@ namespace UnityEngine
     {
         private string state = "";
         private float playedAt;
+        private float playedAtUnscaled;
         private float startNormalized;
+
+        /// <summary>UnscaledTime: the animation runs on while the game is paused.</summary>
+        public AnimatorUpdateMode updateMode { get; set; }
 
         public void Play(string stateName)
         {
@@ -18,15 +22,31 @@ namespace UnityEngine
         public void Play(string stateName, int layer, float normalizedTime)
         {
             state = stateName;
-            playedAt = Time.time;
+            Restart();
             startNormalized = normalizedTime;
         }
 
-        /// <summary>normalizedTime grows by 1 per second since the last Play.</summary>
+        /// <summary>The current state plays from its start again (as when the object is activated).</summary>
+        internal void Restart()
+        {
+            playedAt = Time.time;
+            playedAtUnscaled = Time.unscaledTime;
+            startNormalized = 0f;
+        }
+
+        /// <summary>normalizedTime grows by 1 per second since the last Play or activation.</summary>
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
-            return new AnimatorStateInfo(state, startNormalized + Time.time - playedAt);
+            float since = updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledTime - playedAtUnscaled : Time.time - playedAt;
+            return new AnimatorStateInfo(state, startNormalized + since);
         }
+    }
+
+    public enum AnimatorUpdateMode
+    {
+        Normal,
+        AnimatePhysics,
+        UnscaledTime
     }
 
     public struct AnimatorStateInfo

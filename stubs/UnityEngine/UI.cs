@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.UI widgets: Graphic, Image, Text, RawImage, Button, Toggle, InputField.
+// Stand-in for Unity's UnityEngine.UI widgets: Graphic, Image, Text, RawImage, Button, Toggle, ToggleGroup, InputField.
 using UnityEngine;
 
 namespace UnityEngine.UI
@@ -56,7 +56,46 @@ namespace UnityEngine.UI
 
     public class Toggle : Selectable
     {
-        public bool isOn { get; set; }
+        private ToggleGroup m_Group;
+        private bool m_IsOn;
+
+        /// <summary>Toggles of one group are exclusive: turning one on turns the others off.</summary>
+        public ToggleGroup group
+        {
+            get { return m_Group; }
+            set
+            {
+                m_Group = value;
+                if (value != null && !value.toggles.Contains(this))
+                {
+                    value.toggles.Add(this);
+                }
+            }
+        }
+
+        public bool isOn
+        {
+            get { return m_IsOn; }
+            set
+            {
+                m_IsOn = value;
+                if (value && m_Group != null)
+                {
+                    foreach (Toggle t in m_Group.toggles)
+                    {
+                        if (t != this)
+                        {
+                            t.m_IsOn = false;
+                        }
+                    }
+                }
+            }
+        }
+    }
+
+    public class ToggleGroup : Behaviour
+    {
+        internal readonly System.Collections.Generic.List<Toggle> toggles = new System.Collections.Generic.List<Toggle>();
     }
 
     public class InputField : Selectable

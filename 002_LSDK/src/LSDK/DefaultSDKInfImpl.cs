@@ -98,6 +98,7 @@ namespace LSDK
 
         public void ShowAlertTip(string tip)
         {
+            DataManager.Instance.panelShowTips.ShowWordTips(tip);
         }
 
         public void UpgradeItem(int itemId, int changeLevel, bool isBasicDataAlreadyChanged)

@@ -185,7 +185,7 @@ namespace LSDK
         /// <summary>
         /// Charges the month gift (the month page is its own confirmation); paid -> bought, first-day award.
         /// </summary>
-        static void BuyMonthGift(Action<bool> done)
+        internal static void BuyMonthGift(Action<bool> done)
         {
             LChargeItem charge = MonthCharge;
             if (charge == null || GetIsMonthGiftHasBuy())

@@ -82,6 +82,12 @@ namespace LSDK
                 Report(onResult, PayResultCode.NoConfig, pay == null ? 0 : pay.chargeId, count, isShowTip);
                 return;
             }
+            if (itemId >= (int)ItemIdEnum.MonthForCUVIP && itemId <= (int)ItemIdEnum.MonthForCM)
+            {
+                // 包月道具 (the shop's month tile) is bought as the month gift.
+                LMonthGiftManager.BuyMonthGift((bool paid) => Report(onResult, paid ? PayResultCode.Success : PayResultCode.Failed, pay.chargeId, count, isShowTip));
+                return;
+            }
             if (checkMonth && IsNeedShowMonthGiftUI(charge.money))
             {
                 LMonthGiftManager.OfferWithMonthGift(pay, onResult, () => StartBuyCharge(pay.chargeId, onResult, pay, log, isShowTip));

@@ -1,0 +1,246 @@
+using System;
+using System.Collections.Generic;
+using LMiniJSON;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// LAldenia's device path (UNITY_PLATFORM=Android) against the Android SDK stand-in (stubs/Sdk/AndroidSdk.cs):
+/// each call runs from its start to its callback. The editor setting comes back after each test.
+/// </summary>
+public class SectionDeviceTests : IDisposable
+{
+    readonly string platform = Environment.GetEnvironmentVariable("UNITY_PLATFORM");
+
+    public SectionDeviceTests()
+    {
+        Environment.SetEnvironmentVariable("UNITY_PLATFORM", "Android");
+    }
+
+    public void Dispose()
+    {
+        Environment.SetEnvironmentVariable("UNITY_PLATFORM", platform);
+    }
+
+    static PanelMain Main => TestGame.Panel<PanelMain>(EnumUIType.PanelMain);
+
+    static int Coins => Payment.Instance.GetItem(ItemIdEnum.JinBi).Count;
+
+    static void Click(GameObject button) => EventTriggerListener.Get(button).OnPointerClick(null);
+
+    [Fact]
+    public void InitTakesDeviceBranchFetchesServerSwitchesShowsUidAndPushesAdPage()
+    {
+        TestGame.Start();
+        Assert.Equal(RuntimePlatform.Android, Application.platform);
+        Assert.Contains("initAPIT(com.unity3d.player.UnityPlayerActivity,1001,)", AndroidSdk.Calls);
+        TestGame.RunUntil(() => LBaseData.serverDynamicData.Count > 0);
+        Assert.Equal("1", LBaseData.serverDynamicData["ShowCjGifts"]);
+        Assert.Contains("\"status\":1", LBaseData.serverControlData);
+        Assert.Equal("用户编号:" + AndroidSdk.Uid, Main.mainmenu_ID.text);
+        TestGame.RunUntil(() => AndroidSdk.Calls.Contains("getAdPage()"));
+        Assert.Contains(AndroidSdk.Calls, c => c.StartsWith("setPlayerDropCount(1_"));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void GiftCodeGoesToServerAndGrantsItsRewards()
+    {
+        TestGame.Start();
+        int coins = Coins;
+        Main.OnClickConvert();
+        PanelCode code = Main.panelCode.GetComponent<PanelCode>();
+        code.cdkeyInput.text = "JOBG-DEVICE";
+        Click(code.sure);
+        TestGame.RunUntil(() => UIManager.Instance.GetUIObject(EnumUIType.PanelGetNew) != null);
+        Assert.Contains("getCDKeyT(JOBG-DEVICE,OnGotCDKeyData)", AndroidSdk.Calls);
+        Assert.Equal(coins + 300, Coins);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void ArchiveUploadThenDownloadRestoresTheSaveAfterRestart()
+    {
+        TestGame.Start();
+        Payment.Instance.AddItem(ItemIdEnum.JinBi, 1000);
+        int coins = Coins;
+        string uploaded = null;
+        LAldenia.Instance.uploadGameArchiveFile(data => uploaded = data);
+        TestGame.RunUntil(() => uploaded != null);
+        string key = ((Dictionary<string, object>)Json.Deserialize(uploaded))["key"].ToString();
+        Payment.Instance.AddItem(ItemIdEnum.JinBi, 1000);
+
+        bool? result = null;
+        LAldenia.Instance.downloadGameArchiveFile("no-such-key", ok => result = ok);
+        TestGame.RunUntil(() => result != null);
+        Assert.False(result);
+
+        result = null;
+        LAldenia.Instance.downloadGameArchiveFile(key, ok => result = ok);
+        TestGame.RunUntil(() => result != null);
+        Assert.True(result);
+        Assert.Contains("notifyGameArchiveFileT(" + key + ",OnNotifyArchiveToServerResult)", AndroidSdk.Calls);
+        LAldenia.Instance.RestartGame();
+        Assert.True(EngineLoop.IsQuitting);
+        Assert.Empty(EngineLoop.Exceptions);
+
+        TestGame.Restart();
+        Assert.Equal(coins, Coins);
+    }
+
+    [Fact]
+    public void MailListAndMailPageGrantTheAttachment()
+    {
+        TestGame.Start();
+        AndroidSdk.Mails.Add("{\"status\":1,\"data\":[\"1_1_100\"]}");
+        int unread = -1;
+        LAldenia.Instance.SetMailCountListener(n => unread = n);
+        Assert.Equal(1, unread);
+        string list = null;
+        LAldenia.Instance.getMailList(data => list = data);
+        TestGame.RunUntil(() => list != null);
+        Assert.Contains("1_1_100", list);
+        int coins = Coins;
+        Main.OnClickEmail();
+        TestGame.RunUntil(() => Coins == coins + 100);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void ActivityButtonOpensThePageOrSaysItIsClosed()
+    {
+        TestGame.Start();
+        AndroidSdk.ActivityOpen = true;
+        Main.OnClickActivity();
+        Assert.False(Main.activityRect.gameObject.activeSelf);
+        string data = null;
+        LAldenia.Instance.GetActivityPageData(d => data = d);
+        TestGame.RunUntil(() => data != null);
+        Assert.Equal("{\"status\":1}", data);
+
+        AndroidSdk.ActivityOpen = false;
+        Main.OnClickActivity();
+        Assert.True(Main.activityRect.gameObject.activeSelf);
+        Assert.Equal("活动暂未开启，敬请期待", Main.activityText.text);
+    }
+
+    [Fact]
+    public void WebPageAndAdsReachTheSdkWithPlayerData()
+    {
+        TestGame.Start();
+        AndroidSdk.Calls.Clear();
+        LAldenia.Instance.OpenWebPage("gift", "start");
+        LAldenia.Instance.ShowInitAdBuyPosition(6);
+        Assert.Equal("setPlayerScore(0)", AndroidSdk.Calls[0]);
+        Assert.Equal(new[] { "setPlayerData(gift)", "showWebPage(start)", "showInitAdByPositionT(6)" }, AndroidSdk.Calls.GetRange(5, 3));
+    }
+
+    [Fact]
+    public void RankScoreGoesToServerAndPvpAnd3v3RepliesReachTheirCallbacks()
+    {
+        TestGame.Start();
+        LAldenia aldenia = LAldenia.Instance;
+        aldenia.SendMessage("submitRankScore", 60000);
+        string rank = "";
+        TestGame.RunUntil(() =>
+        {
+            if (rank != null && !rank.Contains("60000"))
+            {
+                rank = null;
+                aldenia.SendMessage("GetGameRank", (Action<string>)(data => rank = data));
+            }
+            return rank != null && rank.Contains("\"nickname\":\"wan\",\"score\":60000");
+        });
+
+        List<string> replies = new List<string>();
+        Action<string> reply = replies.Add;
+        aldenia.getPvpUserList(100, reply);
+        aldenia.getPvpUserData("u1", reply);
+        aldenia.addPvpScore("1", "10", "1", reply);
+        aldenia.getPvpRank("0", reply);
+        aldenia.save3V3Archive("{}", reply);
+        aldenia.get3V3RandomByRange("1", "0", "100", reply);
+        aldenia.save3V3Score("1", "5", reply);
+        aldenia.get3V3Top10("1", reply);
+        aldenia.get3V3Rank("1", 10, reply);
+        aldenia.setAllRanks("1", "9", reply);
+        aldenia.getAllRanks("1", reply);
+        aldenia.checkHeart(reply);
+        TestGame.RunUntil(() => replies.Count == 12);
+        Assert.All(replies, r => Assert.StartsWith("{\"status\":1", r));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void PasteFillsTheCodeFromTheClipboard()
+    {
+        TestGame.Start();
+        AndroidSdk.Clipboard = "JOBG-PASTE";
+        Main.OnClickConvert4399();
+        PanelCode4399 code = Main.panelCode4399.GetComponent<PanelCode4399>();
+        Click(code.paste);
+        TestGame.RunUntil(() => code.cdkeyInput.text == "JOBG-PASTE");
+    }
+
+    [Fact]
+    public void BoxButtonOpensTheInstalledAppElseAsksToDownloadIt()
+    {
+        TestGame.Start();
+        Main.OnClickConvert4399();
+        PanelCode4399 code = Main.panelCode4399.GetComponent<PanelCode4399>();
+        Click(code.apkBtn);
+        Assert.NotNull(UIManager.Instance.GetUIObject(EnumUIType.PanelTanChu));
+        UIManager.Instance.CloseUI(EnumUIType.PanelTanChu);
+
+        AndroidSdk.Installed.Add("com.m4399.gamecenter");
+        Click(code.apkBtn);
+        Assert.Null(UIManager.Instance.GetUIObject(EnumUIType.PanelTanChu));
+        Assert.Contains("goToMarket(com.m4399.gamecenter)", AndroidSdk.Calls);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void NicknameWithSensitiveWordIsRefusedAndAcceptedOneIsKept()
+    {
+        TestGame.Start();
+        bool? ok = null;
+        LAldenia.Instance.UpdateNickName("admin", "", (r, d) => ok = r);
+        TestGame.RunUntil(() => ok != null);
+        Assert.False(ok);
+        Assert.False(LAldenia.Instance.IsNicknameMofifed);
+
+        ok = null;
+        LAldenia.Instance.UpdateNickName("JobgHero", "13800000000", (r, d) => ok = r);
+        TestGame.RunUntil(() => ok != null);
+        Assert.True(ok);
+        Assert.Equal("JobgHero", LAldenia.Instance.NickName);
+        TestGame.Restart();
+        Assert.True(LAldenia.Instance.IsNicknameMofifed);
+    }
+
+    [Fact]
+    public void VipCheckClearsAMonthGiftBillingNeverCharged()
+    {
+        TestGame.Start();
+        LChannelID.Current = "CM";
+        LMonthGiftManager.AlreadyBuyMontyGiftPriceType = 0;
+        LAldenia.Instance.SendMessage("ValidateVIPStatus");
+        TestGame.RunUntil(() => LMonthGiftManager.VIPStatusFromServer == 2);
+        Assert.Equal(-1, LMonthGiftManager.AlreadyBuyMontyGiftPriceType);
+        TestGame.Restart();
+        Assert.Equal(-1, LMonthGiftManager.AlreadyBuyMontyGiftPriceType);
+    }
+
+    [Fact]
+    public void CommonMethodReplyIsRoutedByItsName()
+    {
+        TestGame.Start();
+        string share = null, other = null;
+        LAldenia.Instance.CallCommonMethod("other", null, d => other = d);
+        LAldenia.Instance.CallCommonMethod("share", new Dictionary<string, string> { { "text", "hi" } }, d => share = d);
+        TestGame.RunUntil(() => share != null && other != null);
+        Assert.Contains("\"name\":\"share\"", share);
+        Assert.Contains("hi", share);
+        Assert.Contains("\"name\":\"other\"", other);
+    }
+}
