@@ -124,11 +124,6 @@ namespace UnityEngine
             set { scale = Math.Max(0f, value); }
         }
 
-        public static float realtimeSinceStartup
-        {
-            get { return (float)real.Elapsed.TotalSeconds; }
-        }
-
         internal static void Advance(float step)
         {
             frameCount++;

@@ -165,16 +165,6 @@ namespace UnityEngine
             return m == null ? null : StartCoroutine((IEnumerator)m.Invoke(this, null));
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            EngineLoop.StopCoroutines(c => c == routine);
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            EngineLoop.StopCoroutines(c => c.routine == routine);
-        }
-
         public void StopAllCoroutines()
         {
             EngineLoop.StopCoroutines(c => c.owner == this);

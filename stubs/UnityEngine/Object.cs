@@ -79,11 +79,6 @@ namespace UnityEngine
             EngineLoop.ScheduleDestroy(obj);
         }
 
-        public static void DestroyImmediate(Object obj)
-        {
-            EngineLoop.DestroyNow(obj);
-        }
-
         /// <summary>No scenes are unloaded by the stand-in; kept as a marker only.</summary>
         public static void DontDestroyOnLoad(Object target)
         {
