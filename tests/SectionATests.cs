@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 /// <summary>
 /// Section A: start and main menu, gift codes, online reward, settings, the SDK's services on
@@ -10,11 +11,6 @@ using Xunit;
 /// </summary>
 public class SectionATests
 {
-    static int Count(ItemIdEnum id) { return Payment.Instance.GetItem(id).Count; }
-    static void Click(Component c) { EventTriggerListener.Get(c.gameObject).OnPointerClick(null); }
-    static string Tip { get { return DataManager.Instance.panelShowTips.lastTips; } }
-    static bool IsOpen(EnumUIType type) { return UIManager.Instance.GetUIObject(type) != null; }
-
     static PanelMain MenuReady()
     {
         PanelMain main = TestGame.Panel<PanelMain>(EnumUIType.PanelMain);

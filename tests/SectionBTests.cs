@@ -1,14 +1,12 @@
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 /// <summary>Section B: hero select, hero level up and advance, buying and maxing heroes, hallows.</summary>
 public class SectionBTests
 {
     static DataManager Dm => DataManager.Instance;
     static SavePlayer Hero(int i) => DataManager.Instance._savePlayers[i];
-    static int Count(ItemIdEnum id) => Payment.Instance.GetItem(id).Count;
-    static bool IsOpen(EnumUIType t) => UIManager.Instance.GetUIObject(t) != null;
-    static void Click(Component button) => EventTriggerListener.Get(button.gameObject).OnPointerClick(null);
 
     static void Run(System.Action act, float seconds = 0.1f)
     {
@@ -22,23 +20,6 @@ public class SectionBTests
         Dm.isPassStartCG = true;
         Run(TestGame.Panel<PanelMain>(EnumUIType.PanelMain).OnClickStart);
         return TestGame.Panel<PanelSelectAoteman>(EnumUIType.PanelSelectAoteman);
-    }
-
-    /// <summary>Accepts the offer panel the billing flow opened (hero pack or one-key-max pack).</summary>
-    static void AcceptOffer()
-    {
-        PanelNewRoleBuyPanel role = TestGame.Panel<PanelNewRoleBuyPanel>(EnumUIType.PanelNewRoleBuyPanel);
-        PanelNewSecondGiftPanel gift = TestGame.Panel<PanelNewSecondGiftPanel>(EnumUIType.PanelNewSecondGiftPanel);
-        Assert.True(role != null || gift != null, "no offer panel");
-        Run(() => Click(role != null ? role.btnBuy : gift.btnBuy));
-    }
-
-    static PanelTanChu TopUp(string title)
-    {
-        PanelTanChu popup = TestGame.Panel<PanelTanChu>(EnumUIType.PanelTanChu);
-        Assert.NotNull(popup);
-        Assert.Equal(title, popup.textTitle.text);
-        return popup;
     }
 
     [Fact]
@@ -65,7 +46,7 @@ public class SectionBTests
         Assert.False(IsOpen(EnumUIType.PanelIsBuy));
         Dm.isTwoRoleChoose = false;
         Run(psa.OnClickStart);
-        Assert.Equal("当前角色尚未购买！", Dm.panelShowTips.lastTips);
+        Assert.Equal("当前角色尚未购买！", Tip);
         Assert.Equal(0, Dm.curPlayerI);
         Assert.False(IsOpen(EnumUIType.PanelIsBuy));
 
@@ -143,13 +124,13 @@ public class SectionBTests
         Assert.Equal(100, Count(ItemIdEnum.JinBi));
 
         Run(() => Click(popup.btnBuyCoin));
-        AcceptOffer();
+        Run(AcceptOffer);
         Assert.Equal(5, Hero(0).level);
         Assert.Equal(100, Count(ItemIdEnum.JinBi));
 
         PaySDK.TestAnswerPaid = true;
         Run(() => Click(popup.btnBuyCoin));
-        AcceptOffer();
+        Run(AcceptOffer);
         Assert.Equal(6, Hero(0).level);
         Assert.Equal(100 + 65000 - 800, Count(ItemIdEnum.JinBi));
         Assert.False(IsOpen(EnumUIType.PanelTanChu));
@@ -193,13 +174,13 @@ public class SectionBTests
         PanelIsBuy dialog = TestGame.Panel<PanelIsBuy>(EnumUIType.PanelIsBuy);
         Assert.Equal("是否花费20元", dialog.textTip.text);
         Run(() => Click(dialog.btnBuy));
-        AcceptOffer();
+        Run(AcceptOffer);
         Assert.False(Hero(1).isHave);
         Assert.False(IsOpen(EnumUIType.PanelGetNew));
 
         PaySDK.TestAnswerPaid = true;
         Run(() => Click(dialog.btnBuy));
-        AcceptOffer();
+        Run(AcceptOffer);
         Assert.True(Hero(1).isHave);
         Assert.Equal(1, Hero(1).level);
         Assert.False(IsOpen(EnumUIType.PanelIsBuy));
@@ -209,7 +190,7 @@ public class SectionBTests
         // The buy button of an unowned hero charges at once, without the dialog.
         Run(psa.OnClickNext);
         Run(psa.OnclickBuy);
-        AcceptOffer();
+        Run(AcceptOffer);
         Assert.True(Hero(2).isHave);
 
         TestGame.Restart();
@@ -224,13 +205,13 @@ public class SectionBTests
         TestGame.Start();
         PanelSelectAoteman psa = OpenHeroSelect();
         Run(psa.OnClickMax);
-        AcceptOffer();
+        Run(AcceptOffer);
         Assert.Equal(1, Hero(0).level);
         Assert.Equal("1_0_0", Dm.RecordMax);
 
         PaySDK.TestAnswerPaid = true;
         Run(psa.OnClickMax);
-        AcceptOffer();
+        Run(AcceptOffer);
         Assert.Equal(20, Hero(0).level);
         Assert.Equal(5, Hero(0).stageI);
         Assert.True(IsOpen(EnumUIType.PanelGetNew));
@@ -243,7 +224,7 @@ public class SectionBTests
         Run(psa.OnClickLevelUp, 1);
         PanelAotemanUpdate update = psa.panelAotemanUpdate;
         Run(update.OnClickLevelMax);
-        AcceptOffer();
+        Run(AcceptOffer);
         Assert.Equal("1_2_0", Dm.RecordMax);
         Assert.Equal(20, Hero(2).level);
         Assert.Equal(5, Hero(2).stageI);
@@ -255,7 +236,7 @@ public class SectionBTests
         Dm.curPlayerI = 3;
         Run(() => UIManager.Instance.OpenUI(EnumUIType.PanelChapterGoal));
         Run(TestGame.Panel<PanelChapterGoal>(EnumUIType.PanelChapterGoal).OnClickLevelMax);
-        AcceptOffer();
+        Run(AcceptOffer);
         Assert.Equal(20, Hero(3).level);
 
         TestGame.Restart();
@@ -296,11 +277,11 @@ public class SectionBTests
         Assert.Equal("增加生命值6%", holy.textAdd.text);
 
         Run(() => Click(holy.btnLevelUpMax));
-        AcceptOffer();
+        Run(AcceptOffer);
         Assert.Equal(2, Dm._saveHallows[0].hallowLevel);
         PaySDK.TestAnswerPaid = true;
         Run(() => Click(holy.btnLevelUpMax));
-        AcceptOffer();
+        Run(AcceptOffer);
         Assert.Equal(10, Dm._saveHallows[0].hallowLevel);
         Assert.Equal("增加生命值30%", holy.textAdd.text);
         Assert.False(holy.btnLevelUp.gameObject.activeSelf);

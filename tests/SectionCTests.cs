@@ -2,15 +2,11 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
+using static TestGame;
 
 /// <summary>Section C (job 12): pets in PanelSelectPet, PanelPetUpdate, PanelPetUpdate2 and PanelLackFragment.</summary>
 public class SectionCTests
 {
-    static int Count(ItemIdEnum id)
-    {
-        return Payment.Instance.GetItem(id).Count;
-    }
-
     static SavePet Pet(int i)
     {
         return DataManager.Instance._savePets[i];
@@ -21,32 +17,17 @@ public class SectionCTests
     {
         UIManager.Instance.OpenUI(EnumUIType.PanelSelectPet);
         EngineLoop.RunFrames(3);
-        PanelGift gift = TestGame.Panel<PanelGift>(EnumUIType.PanelGift);
-        if (gift != null)
-        {
-            gift.OnClickClose();
-            TestGame.RunUntil(() => UIManager.Instance.GetUIObject(EnumUIType.PanelGift) == null);
-        }
+        CloseGift();
         EngineLoop.RunSeconds(1);
         return TestGame.Panel<PanelSelectPet>(EnumUIType.PanelSelectPet);
     }
 
-    // Presses "buy" on the purchase prompt the pay listener opened; billing answers as the test set it.
+    // Presses "buy" on the purchase prompt the pay listener opened, a few frames on.
     static void AcceptPrompt()
     {
         EngineLoop.RunFrames(2);
-        PanelNewSecondGiftPanel g = TestGame.Panel<PanelNewSecondGiftPanel>(EnumUIType.PanelNewSecondGiftPanel);
-        PanelNewRoleBuyPanel r = TestGame.Panel<PanelNewRoleBuyPanel>(EnumUIType.PanelNewRoleBuyPanel);
-        Assert.True(g != null || r != null, "no purchase prompt");
-        EventTriggerListener.Get(g != null ? g.btnBuy.gameObject : r.btnBuy.gameObject).OnPointerClick(null);
+        AcceptOffer();
         EngineLoop.RunFrames(3);
-    }
-
-    static PanelTanChu TopUp(string title)
-    {
-        PanelTanChu tc = TestGame.Panel<PanelTanChu>(EnumUIType.PanelTanChu);
-        Assert.Equal(title, tc.textTitle.text);
-        return tc;
     }
 
     [Fact]
@@ -84,25 +65,25 @@ public class SectionCTests
         Assert.Equal((int)Gift.Exciting, TestGame.Panel<PanelGift>(EnumUIType.PanelGift).kind);
         TestGame.Panel<PanelGift>(EnumUIType.PanelGift).OnClickClose();
         p.OnclickDraw();
-        Assert.NotNull(UIManager.Instance.GetUIObject(EnumUIType.PanelDraw));
+        Assert.True(IsOpen(EnumUIType.PanelDraw));
         UIManager.Instance.CloseUI(EnumUIType.PanelDraw);
         p.OnClickAchievement();
-        Assert.NotNull(UIManager.Instance.GetUIObject(EnumUIType.PanelAchieve));
+        Assert.True(IsOpen(EnumUIType.PanelAchieve));
         UIManager.Instance.CloseUI(EnumUIType.PanelAchieve);
         foreach ((System.Action<PanelSelectPet> click, EnumUIType opened) in new (System.Action<PanelSelectPet>, EnumUIType)[]
             { (x => x.OnClickSkill(), EnumUIType.PanelSkill), (x => x.OnclickHoly(), EnumUIType.PanelHoly), (x => x.OnClickWeapon(), EnumUIType.PanelWeapon) })
         {
             click(p);
             EngineLoop.RunFrames(3);
-            Assert.Null(UIManager.Instance.GetUIObject(EnumUIType.PanelSelectPet));
-            Assert.NotNull(UIManager.Instance.GetUIObject(opened));
+            Assert.False(IsOpen(EnumUIType.PanelSelectPet));
+            Assert.True(IsOpen(opened));
             UIManager.Instance.CloseUI(opened);
             p = OpenPetSelect();
         }
         UIManager.Instance.OnBackKey();
         EngineLoop.RunFrames(3);
-        Assert.Null(UIManager.Instance.GetUIObject(EnumUIType.PanelSelectPet));
-        Assert.NotNull(UIManager.Instance.GetUIObject(EnumUIType.PanelSelectAoteman));
+        Assert.False(IsOpen(EnumUIType.PanelSelectPet));
+        Assert.True(IsOpen(EnumUIType.PanelSelectAoteman));
         Assert.Empty(EngineLoop.Exceptions);
     }
 
@@ -119,11 +100,11 @@ public class SectionCTests
         DataManager.Instance.isThreePetChoose = false;
         p.OnClickStart();
         Assert.Equal(0, DataManager.Instance.curPetI);
-        TestGame.RunUntil(() => UIManager.Instance.GetUIObject(EnumUIType.PanelSelectChapter) != null);
+        TestGame.RunUntil(() => IsOpen(EnumUIType.PanelSelectChapter));
         Assert.Contains("Data", EngineLoop.LoadedScenes);
         Assert.Equal(0, DataManager.Instance.selectChapterI);
-        Assert.Null(UIManager.Instance.GetUIObject(EnumUIType.PanelSelectPet));
-        TestGame.RunUntil(() => UIManager.Instance.GetUIObject(EnumUIType.PanelLoading) == null);
+        Assert.False(IsOpen(EnumUIType.PanelSelectPet));
+        TestGame.RunUntil(() => !IsOpen(EnumUIType.PanelLoading));
         Assert.Empty(EngineLoop.Exceptions);
     }
 
@@ -143,8 +124,8 @@ public class SectionCTests
         Assert.Equal("进 阶", p.panelPetUpdate.textLevelUp.text);
         p.panelPetUpdate.OnClickLevelUp();
         Assert.Equal((10, 2, 0), (Pet(0).petLevel, Pet(0).petStageI, Count(ItemIdEnum.DianZiGeMoLaSuiPian)));
-        Assert.NotNull(UIManager.Instance.GetUIObject(EnumUIType.PanelGetNew));
-        TestGame.RunUntil(() => UIManager.Instance.GetUIObject(EnumUIType.PanelGetNew) == null);
+        Assert.True(IsOpen(EnumUIType.PanelGetNew));
+        TestGame.RunUntil(() => !IsOpen(EnumUIType.PanelGetNew));
         p.panelPetUpdate.OnClickLevelUp();
         Assert.Equal((11, 100 - 10), (Pet(0).petLevel, Count(ItemIdEnum.ZuanShi)));
         Assert.Empty(EngineLoop.Exceptions);
@@ -223,7 +204,7 @@ public class SectionCTests
         Payment.Instance.AddItem(ItemIdEnum.ZuanShi, 500);
         p.OnClickBuy();
         Assert.Equal((true, 1, 0), (Pet(3).isHave, Pet(3).petLevel, Count(ItemIdEnum.ZuanShi)));
-        Assert.NotNull(UIManager.Instance.GetUIObject(EnumUIType.PanelGetNew));
+        Assert.True(IsOpen(EnumUIType.PanelGetNew));
         EngineLoop.RunSeconds(1);
         p.OnClickNext();
         DataManager.Instance.savePassChapterI = 14;
@@ -247,7 +228,7 @@ public class SectionCTests
         p.OnClickBuy();
         AcceptPrompt();
         Assert.False(Pet(1).isHave);
-        Assert.Null(UIManager.Instance.GetUIObject(EnumUIType.PanelIsBuy));
+        Assert.False(IsOpen(EnumUIType.PanelIsBuy));
         PaySDK.TestAnswerPaid = true;
         p.OnClickBuy();
         AcceptPrompt();
@@ -271,7 +252,7 @@ public class SectionCTests
         p.OnClickLevelMax();
         AcceptPrompt();
         Assert.Equal((20, 5, "2_0_0"), (Pet(0).petLevel, Pet(0).petStageI, DataManager.Instance.RecordMax));
-        TestGame.RunUntil(() => UIManager.Instance.GetUIObject(EnumUIType.PanelGetNew) == null);
+        TestGame.RunUntil(() => !IsOpen(EnumUIType.PanelGetNew));
         Assert.True(p.btnIsMax.gameObject.activeSelf);
         p.OnClickBefore();
         EngineLoop.RunSeconds(1);
@@ -321,7 +302,7 @@ public class SectionCTests
         EngineLoop.RunSeconds(5);
         u.OnClickBack();
         EngineLoop.RunFrames(2);
-        Assert.Null(UIManager.Instance.GetUIObject(EnumUIType.PanelPetUpdate2));
+        Assert.False(IsOpen(EnumUIType.PanelPetUpdate2));
         Assert.Equal(Vector3.one, failure.transform.localScale);
         Assert.Empty(EngineLoop.Exceptions);
         TestGame.Restart();
@@ -338,7 +319,7 @@ public class SectionCTests
         lf.SetContent(3, false, 6);
         Assert.Equal(("您当前碎片不足，是否花费3奥特水晶，进行升级？", ""), (lf.textContent.text, lf.textHave.text));
         lf.OnClickAccept();
-        Assert.Null(UIManager.Instance.GetUIObject(EnumUIType.PanelLackFragment));
+        Assert.False(IsOpen(EnumUIType.PanelLackFragment));
         Assert.Equal(5, Count(ItemIdEnum.AoTeShuiJing));
         Assert.Empty(EngineLoop.Exceptions);
     }

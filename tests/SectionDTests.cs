@@ -1,13 +1,12 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 /// <summary>Section D: chapter goal, planet chest, sweep, win, lose, boss challenge, story, loading.</summary>
 public class SectionDTests
 {
     static DataManager Data { get { return DataManager.Instance; } }
-    static int Count(ItemIdEnum id) { return Payment.Instance.GetItem(id).Count; }
-    static bool IsOpen(EnumUIType t) { return UIManager.Instance.GetUIObject(t) != null; }
 
     // Planet select -> the planet's chapter goal screen, as the player picks it.
     static PanelChapterGoal OpenChapterGoal(int planet = 0)
@@ -17,23 +16,22 @@ public class SectionDTests
         return TestGame.Panel<PanelChapterGoal>(EnumUIType.PanelChapterGoal);
     }
 
-    // The player closes a gift offer that pops up (it pauses game time while open).
-    static void CloseGift()
+    // Chapter 1, played before with the given stars (passed: index of the highest chapter passed), picked on its goal screen.
+    static PanelChapterGoal OpenPlayedChapter(int passed, int stars)
     {
-        EngineLoop.RunFrames(2);
-        PanelGift gift = TestGame.Panel<PanelGift>(EnumUIType.PanelGift);
-        if (gift != null)
-        {
-            gift.OnClickClose();
-            TestGame.RunUntil(() => !IsOpen(EnumUIType.PanelGift));
-        }
+        Data.savePassChapterI = passed;
+        Data.hadPassChapter = true;
+        Data.chapterStars[0] = stars;
+        PanelChapterGoal goal = OpenChapterGoal();
+        goal.OnClickSetChapter(0);
+        return goal;
     }
 
     // Accepts the purchase dialog that a paid item opens.
     static void AcceptPurchase()
     {
         EngineLoop.RunFrames(2);
-        EventTriggerListener.Get(TestGame.Panel<PanelNewSecondGiftPanel>(EnumUIType.PanelNewSecondGiftPanel).btnBuy.gameObject).OnPointerClick(null);
+        Click(TestGame.Panel<PanelNewSecondGiftPanel>(EnumUIType.PanelNewSecondGiftPanel).btnBuy);
         EngineLoop.RunFrames(5);
     }
 
@@ -49,6 +47,7 @@ public class SectionDTests
         UIManager.Instance.OpenUI(EnumUIType.PanelSuccess);
         PanelSuccess win = TestGame.Panel<PanelSuccess>(EnumUIType.PanelSuccess);
         TestGame.RunUntil(() => IsOpen(EnumUIType.PanelGift));
+        EngineLoop.RunFrames(2);
         CloseGift();
         EngineLoop.RunSeconds(1);
         return win;
@@ -158,22 +157,18 @@ public class SectionDTests
     public void SweepOnceAndTenTimesSpendsEnergyAndKeepsTheDrops()
     {
         TestGame.Start();
-        Data.savePassChapterI = 0;
-        Data.chapterStars[0] = 3;
         Data.isVipby = true;
-        Data.hadPassChapter = true;
-        PanelChapterGoal goal = OpenChapterGoal();
-        goal.OnClickSetChapter(0);
+        PanelChapterGoal goal = OpenPlayedChapter(0, 3);
         goal.OnClickSweep();
         EngineLoop.RunFrames(3);
         PanelSweep sweep = TestGame.Panel<PanelTanChu>(EnumUIType.PanelTanChu).gObjPopUp[0].GetComponent<PanelSweep>();
         int energy = EnargyManager.self.CurEnargy;
         int coins = Count(ItemIdEnum.JinBi);
-        EventTriggerListener.Get(sweep.btnSweep.gameObject).OnPointerClick(null);
+        Click(sweep.btnSweep);
         Assert.Equal(energy - 1, EnargyManager.self.CurEnargy);
         Assert.InRange(Count(ItemIdEnum.JinBi) - coins, 100, 150);
         Assert.True(sweep.sweepSuccess.gameObject.activeSelf);
-        EventTriggerListener.Get(sweep.btnSweepTen.gameObject).OnPointerClick(null);
+        Click(sweep.btnSweepTen);
         EngineLoop.RunFrames(20);
         Assert.Equal(energy - 11, EnargyManager.self.CurEnargy);
         int gained = Count(ItemIdEnum.JinBi) - coins;
@@ -188,11 +183,7 @@ public class SectionDTests
     public void SweepIsRefusedWithoutThreeStarsOrVipAndWithoutEnoughEnergy()
     {
         TestGame.Start();
-        Data.savePassChapterI = 0;
-        Data.hadPassChapter = true;
-        Data.chapterStars[0] = 2;
-        PanelChapterGoal goal = OpenChapterGoal();
-        goal.OnClickSetChapter(0);
+        PanelChapterGoal goal = OpenPlayedChapter(0, 2);
         goal.OnClickSweep();
         Assert.Equal("三星通关才能扫荡", goal.textTips.text);
         Assert.True(goal.gObjTips.activeSelf);
@@ -203,6 +194,7 @@ public class SectionDTests
         EngineLoop.RunSeconds(2);
         Assert.False(goal.gObjTips.activeSelf);
         Assert.Equal(6, TestGame.Panel<PanelGift>(EnumUIType.PanelGift).kind);
+        EngineLoop.RunFrames(2);
         CloseGift();
 
         Data.isVipzz = true;
@@ -211,7 +203,7 @@ public class SectionDTests
         EngineLoop.RunFrames(3);
         PanelTanChu popup = TestGame.Panel<PanelTanChu>(EnumUIType.PanelTanChu);
         int coins = Count(ItemIdEnum.JinBi);
-        EventTriggerListener.Get(popup.gObjPopUp[0].GetComponent<PanelSweep>().btnSweepTen.gameObject).OnPointerClick(null);
+        Click(popup.gObjPopUp[0].GetComponent<PanelSweep>().btnSweepTen);
         Assert.Equal(5, EnargyManager.self.CurEnargy);
         Assert.Equal(coins, Count(ItemIdEnum.JinBi));
         Assert.True(popup.gObjPopUp[2].activeSelf);
@@ -232,7 +224,7 @@ public class SectionDTests
         Assert.Equal(3, Data.chapterStars[0]);
         Assert.InRange(Count(ItemIdEnum.JinBi) - coins, 200, 300);
         int won = Count(ItemIdEnum.JinBi);
-        EventTriggerListener.Get(win.btnContinue.gameObject).OnPointerClick(null);
+        Click(win.btnContinue);
         TestGame.RunUntil(() => IsOpen(EnumUIType.PanelSelectAoteman));
         Assert.Equal("Clear", EngineLoop.LoadedScenes.Last());
         Assert.False(IsOpen(EnumUIType.PanelSuccess));
@@ -248,11 +240,7 @@ public class SectionDTests
     public void ReplayWithFewerStarsKeepsTheBestAndDoesNotRaiseProgress()
     {
         TestGame.Start();
-        Data.savePassChapterI = 1;
-        Data.hadPassChapter = true;
-        Data.chapterStars[0] = 3;
-        PanelChapterGoal goal = OpenChapterGoal();
-        goal.OnClickSetChapter(0);
+        PanelChapterGoal goal = OpenPlayedChapter(1, 3);
         PlayChapter(goal);
         Assert.Equal(0, Data.selectChapterI);
         LevelManger.Instance.curReviveNum = 1;
@@ -274,18 +262,18 @@ public class SectionDTests
         PlayChapter(OpenChapterGoal());
         LevelManger.Instance.curLevelUsedTm = 30;
         UIManager.Instance.panelGame.Dead();
-        EngineLoop.RunFrames(3);
+        EngineLoop.RunFrames(5);
         CloseGift();
         EngineLoop.RunSeconds(2);
         PanelFailure lose = TestGame.Panel<PanelFailure>(EnumUIType.PanelFailure);
         Assert.Equal(new[] { "抵达终点", "不复活情况下通关", "120秒内通关" }, lose.textTarget.Select(t => t.text));
         Assert.Equal("30秒", lose.textStatistics[2].text);
         Assert.True(lose.btnRepeat.gameObject.activeSelf);
-        EventTriggerListener.Get(lose.btnStregth.gameObject).OnPointerClick(null);
+        Click(lose.btnStregth);
         Assert.Equal(0, lose.transform.localScale.x);
         Assert.True(IsOpen(EnumUIType.PanelPetUpdate2));
         UIManager.Instance.CloseUI(EnumUIType.PanelPetUpdate2);
-        EventTriggerListener.Get(lose.btnRepeat.gameObject).OnPointerClick(null);
+        Click(lose.btnRepeat);
         TestGame.RunUntil(() => IsOpen(EnumUIType.PanelSelectAoteman));
         Assert.Equal("Clear", EngineLoop.LoadedScenes.Last());
         Assert.False(IsOpen(EnumUIType.PanelFailure));
@@ -315,9 +303,9 @@ public class SectionDTests
         EngineLoop.RunFrames(2);
         PanelDialog dialog = PanelDialog.self;
         Assert.Equal(dialog.words[0], dialog.textWord.text);
-        EventTriggerListener.Get(story.btnNext.gameObject).OnPointerClick(null);
+        Click(story.btnNext);
         Assert.Equal(dialog.words[1], dialog.textWord.text);
-        EventTriggerListener.Get(story.btnSkip.gameObject).OnPointerClick(null);
+        Click(story.btnSkip);
         Assert.False(dialog.gameObject.activeSelf);
 
         PanelLoading loading = UIManager.Instance.OpenUI(EnumUIType.PanelLoading).GetComponent<PanelLoading>();

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using LMiniJSON;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 /// <summary>
 /// LAldenia's device path (UNITY_PLATFORM=Android) against the Android SDK stand-in (stubs/Sdk/AndroidSdk.cs):
@@ -24,10 +25,6 @@ public class SectionDeviceTests : IDisposable
 
     static PanelMain Main => TestGame.Panel<PanelMain>(EnumUIType.PanelMain);
 
-    static int Coins => Payment.Instance.GetItem(ItemIdEnum.JinBi).Count;
-
-    static void Click(GameObject button) => EventTriggerListener.Get(button).OnPointerClick(null);
-
     [Fact]
     public void InitTakesDeviceBranchFetchesServerSwitchesShowsUidAndPushesAdPage()
     {
@@ -47,14 +44,14 @@ public class SectionDeviceTests : IDisposable
     public void GiftCodeGoesToServerAndGrantsItsRewards()
     {
         TestGame.Start();
-        int coins = Coins;
+        int coins = Count(ItemIdEnum.JinBi);
         Main.OnClickConvert();
         PanelCode code = Main.panelCode.GetComponent<PanelCode>();
         code.cdkeyInput.text = "JOBG-DEVICE";
         Click(code.sure);
-        TestGame.RunUntil(() => UIManager.Instance.GetUIObject(EnumUIType.PanelGetNew) != null);
+        TestGame.RunUntil(() => IsOpen(EnumUIType.PanelGetNew));
         Assert.Contains("getCDKeyT(JOBG-DEVICE,OnGotCDKeyData)", AndroidSdk.Calls);
-        Assert.Equal(coins + 300, Coins);
+        Assert.Equal(coins + 300, Count(ItemIdEnum.JinBi));
         Assert.Empty(EngineLoop.Exceptions);
     }
 
@@ -63,7 +60,7 @@ public class SectionDeviceTests : IDisposable
     {
         TestGame.Start();
         Payment.Instance.AddItem(ItemIdEnum.JinBi, 1000);
-        int coins = Coins;
+        int coins = Count(ItemIdEnum.JinBi);
         string uploaded = null;
         LAldenia.Instance.uploadGameArchiveFile(data => uploaded = data);
         TestGame.RunUntil(() => uploaded != null);
@@ -85,7 +82,7 @@ public class SectionDeviceTests : IDisposable
         Assert.Empty(EngineLoop.Exceptions);
 
         TestGame.Restart();
-        Assert.Equal(coins, Coins);
+        Assert.Equal(coins, Count(ItemIdEnum.JinBi));
     }
 
     [Fact]
@@ -100,9 +97,9 @@ public class SectionDeviceTests : IDisposable
         LAldenia.Instance.getMailList(data => list = data);
         TestGame.RunUntil(() => list != null);
         Assert.Contains("1_1_100", list);
-        int coins = Coins;
+        int coins = Count(ItemIdEnum.JinBi);
         Main.OnClickEmail();
-        TestGame.RunUntil(() => Coins == coins + 100);
+        TestGame.RunUntil(() => Count(ItemIdEnum.JinBi) == coins + 100);
         Assert.Empty(EngineLoop.Exceptions);
     }
 
@@ -189,12 +186,12 @@ public class SectionDeviceTests : IDisposable
         Main.OnClickConvert4399();
         PanelCode4399 code = Main.panelCode4399.GetComponent<PanelCode4399>();
         Click(code.apkBtn);
-        Assert.NotNull(UIManager.Instance.GetUIObject(EnumUIType.PanelTanChu));
+        Assert.True(IsOpen(EnumUIType.PanelTanChu));
         UIManager.Instance.CloseUI(EnumUIType.PanelTanChu);
 
         AndroidSdk.Installed.Add("com.m4399.gamecenter");
         Click(code.apkBtn);
-        Assert.Null(UIManager.Instance.GetUIObject(EnumUIType.PanelTanChu));
+        Assert.False(IsOpen(EnumUIType.PanelTanChu));
         Assert.Contains("goToMarket(com.m4399.gamecenter)", AndroidSdk.Calls);
         Assert.Empty(EngineLoop.Exceptions);
     }

@@ -2,45 +2,11 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static TestGame;
 
 /// <summary>Section E: payment flow, top-up popups, gift and month-gift panels.</summary>
 public class SectionETests
 {
-    static void Click(GameObject go)
-    {
-        EventTriggerListener.Get(go).OnPointerClick(null);
-    }
-
-    static void Click(Component c)
-    {
-        Click(c.gameObject);
-    }
-
-    static int Count(ItemIdEnum id)
-    {
-        return Payment.Instance.GetItem(id).Count;
-    }
-
-    static bool IsOpen(EnumUIType type)
-    {
-        return UIManager.Instance.GetUIObject(type) != null;
-    }
-
-    /// <summary>The open panel after one frame (its Start wires the buttons).</summary>
-    static T Shown<T>(EnumUIType type) where T : Component
-    {
-        EngineLoop.RunFrames(1);
-        T panel = TestGame.Panel<T>(type);
-        Assert.NotNull(panel);
-        return panel;
-    }
-
-    static T Open<T>(EnumUIType type) where T : Component
-    {
-        UIManager.Instance.OpenUI(type);
-        return Shown<T>(type);
-    }
-
     static PanelGift OpenGift(int kind)
     {
         UIManager.Instance.OpenUI(EnumUIType.PanelGift);
@@ -274,7 +240,7 @@ public class SectionETests
         Assert.False(month.btnBuy.activeSelf);
         Assert.Equal(coins + 20000, Count(ItemIdEnum.JinBi));
         Click(month.btnAlreadyGet);
-        Assert.Equal("今日已领取", DataManager.Instance.panelShowTips.lastTips);
+        Assert.Equal("今日已领取", Tip);
         gift.doubleVIPSet.ShowDetials();
         Assert.All(offers, b => Assert.False(b.gameObject.activeSelf));
 

@@ -2,6 +2,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
+using static TestGame;
 
 /// <summary>
 /// Section F: reward popup, draw, achievements, control mode, tutorial and tip, cut-scene, sound
@@ -9,11 +10,6 @@ using Xunit;
 /// </summary>
 public class SectionFTests
 {
-    static bool IsOpen(EnumUIType type)
-    {
-        return UIManager.Instance.GetUIObject(type) != null;
-    }
-
     // Starts chapter 1 as the chapter screen would and runs until the in-game HUD is up.
     static GamePanel StartLevel()
     {
@@ -62,17 +58,16 @@ public class SectionFTests
     public void DrawShowsTheRewardViewAgainAndExitHidesItCloseCloses()
     {
         TestGame.Start();
-        PanelDraw draw = UIManager.Instance.OpenUI(EnumUIType.PanelDraw).GetComponent<PanelDraw>();
-        EngineLoop.RunFrames(1);
+        PanelDraw draw = Open<PanelDraw>(EnumUIType.PanelDraw);
         Assert.False(draw.tfReward.gameObject.activeSelf);
-        EventTriggerListener.Get(draw.btnDrawLucky.gameObject).OnPointerClick(null);
+        Click(draw.btnDrawLucky);
         Assert.True(draw.tfReward.gameObject.activeSelf);
-        EventTriggerListener.Get(draw.btnExit.gameObject).OnPointerClick(null);
+        Click(draw.btnExit);
         Assert.False(draw.tfReward.gameObject.activeSelf);
-        EventTriggerListener.Get(draw.btnAgain.gameObject).OnPointerClick(null);
+        Click(draw.btnAgain);
         Assert.True(draw.effectDraw.activeSelf);
         Assert.True(draw.tfReward.gameObject.activeSelf);
-        EventTriggerListener.Get(draw.btnClose.gameObject).OnPointerClick(null);
+        Click(draw.btnClose);
         Assert.False(IsOpen(EnumUIType.PanelDraw));
         Assert.Empty(EngineLoop.Exceptions);
     }
@@ -81,13 +76,12 @@ public class SectionFTests
     public void AchieveBuildsOneCellPerAchievement()
     {
         TestGame.Start();
-        PanelAchieve panel = UIManager.Instance.OpenUI(EnumUIType.PanelAchieve).GetComponent<PanelAchieve>();
-        EngineLoop.RunFrames(1);
+        PanelAchieve panel = Open<PanelAchieve>(EnumUIType.PanelAchieve);
         AchievementCell[] cells = panel.rectGrid.GetComponentsInChildren<AchievementCell>();
         Assert.Equal(panel.achievement.Select(a => a.name), cells.Select(c => c.textName.text));
         Assert.Equal("0/" + panel.achievement[1].goalNum, cells[1].textProgress.text);
         Assert.Equal(panel.achievement.Length * 94, panel.rectGrid.sizeDelta.y);
-        EventTriggerListener.Get(panel.btnClose.gameObject).OnPointerClick(null);
+        Click(panel.btnClose);
         Assert.False(IsOpen(EnumUIType.PanelAchieve));
         Assert.Empty(EngineLoop.Exceptions);
     }
@@ -98,11 +92,10 @@ public class SectionFTests
         TestGame.Start();
         GamePanel game = StartLevel();
         Transform taught = game.tutorialCorss.TeachTF;
-        PanelChangeMode mode = UIManager.Instance.OpenUI(EnumUIType.PanelChangeMode).GetComponent<PanelChangeMode>();
-        EngineLoop.RunFrames(1);
-        EventTriggerListener.Get(mode.togCross.gameObject).OnPointerClick(null);
+        PanelChangeMode mode = Open<PanelChangeMode>(EnumUIType.PanelChangeMode);
+        Click(mode.togCross);
         Assert.False(mode.togForward.isOn);
-        EventTriggerListener.Get(mode.btnSure.gameObject).OnPointerClick(null);
+        Click(mode.btnSure);
         Assert.False(game.controlPad[0].activeSelf);
         Assert.True(game.controlPad[1].activeSelf);
         Assert.False(IsOpen(EnumUIType.PanelChangeMode));
@@ -118,8 +111,7 @@ public class SectionFTests
 
         TestGame.Restart();
         Assert.Equal(2, DataManager.Instance.controlKind);
-        mode = UIManager.Instance.OpenUI(EnumUIType.PanelChangeMode).GetComponent<PanelChangeMode>();
-        EngineLoop.RunFrames(1);
+        mode = Open<PanelChangeMode>(EnumUIType.PanelChangeMode);
         Assert.True(mode.togCross.isOn);
         Assert.False(mode.togForward.isOn);
     }
@@ -130,8 +122,7 @@ public class SectionFTests
         TestGame.Start();
         DataManager.Instance.savePassChapterI = 1;
         GamePanel game = StartLevel();
-        PanelChangeMode mode = UIManager.Instance.OpenUI(EnumUIType.PanelChangeMode).GetComponent<PanelChangeMode>();
-        EngineLoop.RunFrames(1);
+        PanelChangeMode mode = Open<PanelChangeMode>(EnumUIType.PanelChangeMode);
         mode.OnClickSure();
         Assert.Equal(1, DataManager.Instance.controlKind);
         Assert.True(game.controlPad[0].activeSelf);

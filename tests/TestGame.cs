@@ -139,4 +139,75 @@ public static class TestGame
         GameObject go = UIManager.Instance.GetUIObject(type);
         return go == null ? null : go.GetComponent<T>();
     }
+
+    /// <summary>The open panel after one frame (its Start wires the buttons).</summary>
+    public static T Shown<T>(EnumUIType type) where T : Component
+    {
+        EngineLoop.RunFrames(1);
+        T panel = Panel<T>(type);
+        Assert.NotNull(panel);
+        return panel;
+    }
+
+    public static T Open<T>(EnumUIType type) where T : Component
+    {
+        UIManager.Instance.OpenUI(type);
+        return Shown<T>(type);
+    }
+
+    public static bool IsOpen(EnumUIType type)
+    {
+        return UIManager.Instance.GetUIObject(type) != null;
+    }
+
+    public static int Count(ItemIdEnum id)
+    {
+        return Payment.Instance.GetItem(id).Count;
+    }
+
+    /// <summary>The last tip the game showed.</summary>
+    public static string Tip
+    {
+        get { return DataManager.Instance.panelShowTips.lastTips; }
+    }
+
+    /// <summary>A tap on a button, as the player makes it.</summary>
+    public static void Click(GameObject button)
+    {
+        EventTriggerListener.Get(button).OnPointerClick(null);
+    }
+
+    public static void Click(Component button)
+    {
+        Click(button.gameObject);
+    }
+
+    /// <summary>Presses buy on the offer panel the billing flow opened (hero or pet pack, or the second gift panel); billing answers as the test set it.</summary>
+    public static void AcceptOffer()
+    {
+        PanelNewRoleBuyPanel role = Panel<PanelNewRoleBuyPanel>(EnumUIType.PanelNewRoleBuyPanel);
+        PanelNewSecondGiftPanel gift = Panel<PanelNewSecondGiftPanel>(EnumUIType.PanelNewSecondGiftPanel);
+        Assert.True(role != null || gift != null, "no offer panel");
+        Click(role != null ? role.btnBuy : gift.btnBuy);
+    }
+
+    /// <summary>The top-up popup a shortfall opened, with its title checked.</summary>
+    public static PanelTanChu TopUp(string title)
+    {
+        PanelTanChu popup = Panel<PanelTanChu>(EnumUIType.PanelTanChu);
+        Assert.NotNull(popup);
+        Assert.Equal(title, popup.textTitle.text);
+        return popup;
+    }
+
+    /// <summary>Closes the gift offer if one popped up (it pauses game time while open).</summary>
+    public static void CloseGift()
+    {
+        PanelGift gift = Panel<PanelGift>(EnumUIType.PanelGift);
+        if (gift != null)
+        {
+            gift.OnClickClose();
+            RunUntil(() => !IsOpen(EnumUIType.PanelGift));
+        }
+    }
 }

@@ -20,8 +20,6 @@ public class Canvas3DManager : MonoBehaviour
     }
 
     public GameObject[] cameras;
-    [System.NonSerialized]
-    public int curCamera;
 
     void Awake()
     {
@@ -32,7 +30,6 @@ public class Canvas3DManager : MonoBehaviour
 
     public void ChangeCamera(int index)
     {
-        curCamera = index;
         for (int i = 0; i < cameras.Length; i++)
         {
             cameras[i].SetActive(i == index);

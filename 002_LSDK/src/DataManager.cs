@@ -151,7 +151,7 @@ public class DataManager : SaveData
 
     public ResourcePool UIPool { get { return ResourcePool.Instance; } }
 
-    public int curReviveNum { get { return LevelManger.Instance != null ? LevelManger.Instance.curReviveNum : 0; } }
+    public int curReviveNum { get { return LevelManger.Instance.curReviveNum; } }
 
     private static void Copy(SaveData from, SaveData to)
     {

@@ -7,19 +7,11 @@ using UnityEngine;
 /// game is closed. Purchases and gifts may take it above the cap. Count and clock are kept in
 /// PlayerPrefs.
 /// </summary>
-public class EnargyManager : MonoBehaviour
+public class EnargyManager : DDOLSingleton<EnargyManager>
 {
-    private static EnargyManager _self;
     public static EnargyManager self
     {
-        get
-        {
-            if (_self == null)
-            {
-                new GameObject("EnargyManager").AddComponent<EnargyManager>();
-            }
-            return _self;
-        }
+        get { return mInstance; }
     }
 
     const string CountKey = "EnargyManager_Count";
@@ -53,8 +45,6 @@ public class EnargyManager : MonoBehaviour
 
     void Awake()
     {
-        _self = this;
-        DontDestroyOnLoad(gameObject);
         curEnargy = PlayerPrefs.GetInt(CountKey, MAX_NUM);
         long.TryParse(PlayerPrefs.GetString(TimeKey, ""), out lastTime);
         if (lastTime <= 0)

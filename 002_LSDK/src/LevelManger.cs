@@ -3,46 +3,30 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The star goals of a chapter (three, from the chapter config).
+/// A chapter's three star goals (from the chapter config) with the fighting power recommended for it.
 /// </summary>
-public class LevelStarsInfo
+public class LevelInfo
 {
     public LevelGoal[] levelGoals;
-}
-
-/// <summary>
-/// A chapter's goals with the fighting power recommended for it.
-/// </summary>
-public class LevelInfo : LevelStarsInfo
-{
     public int RecommendPower;
 }
 
 /// <summary>
 /// Loads the levels and keeps the counters of the run in play, which the result screens read
-/// against the chapter's goals. The fighting itself (enemies, hits) reports into these counters.
+/// against the chapter's goals. The fighting itself (enemies, hits), which is not among these scripts,
+/// would report into these counters.
 /// </summary>
-public class LevelManger : MonoBehaviour
+public class LevelManger : DDOLSingleton<LevelManger>
 {
-    private static LevelManger _instance;
     public static LevelManger Instance
     {
-        get
-        {
-            if (_instance == null)
-            {
-                new GameObject("LevelManger").AddComponent<LevelManger>();
-            }
-            return _instance;
-        }
+        get { return mInstance; }
     }
 
     static readonly string[] enemyNames = { "小怪兽", "飞行怪兽", "精英怪兽", "怪兽首领" };
 
     public LevelInfo[] levelInfors;
-    public LevelStarsInfo[] levelStarsInfors;
-    /// <summary>Scene of the level in play (or being loaded).</summary>
-    public string curSceneName = "";
+    public LevelInfo[] levelStarsInfors;
     // The escorted ship of a Guard level registers itself here.
     [System.NonSerialized]
     public SpaceShip spaceShip;
@@ -58,8 +42,6 @@ public class LevelManger : MonoBehaviour
 
     void Awake()
     {
-        _instance = this;
-        DontDestroyOnLoad(gameObject);
         List<LevelGoal[]> goals = ConfigData.Instance().levelGoalConfigData;
         levelInfors = new LevelInfo[goals.Count];
         for (int i = 0; i < goals.Count; i++)
@@ -80,17 +62,6 @@ public class LevelManger : MonoBehaviour
     public string EnemyName(EnemyType t)
     {
         return enemyNames[(int)t];
-    }
-
-    /// <summary>
-    /// One enemy of this type killed in the run.
-    /// </summary>
-    public void AddKill(EnemyType t)
-    {
-        int n;
-        enemyKillNums.TryGetValue(t, out n);
-        enemyKillNums[t] = n + 1;
-        curLevelEnemyKillCnt++;
     }
 
     /// <summary>
@@ -125,7 +96,6 @@ public class LevelManger : MonoBehaviour
     /// </summary>
     public void LoadGameLevelByName(string sceneName)
     {
-        curSceneName = sceneName;
         isGameOver = true;
         spaceShip = null;
         CurIsUsePet = false;
@@ -141,8 +111,7 @@ public class LevelManger : MonoBehaviour
 
     IEnumerator LoadLevel(string sceneName)
     {
-        UIManager.Instance.OpenUI(EnumUIType.PanelLoading);
-        PanelLoading loading = UIManager.Instance.GetUIObject(EnumUIType.PanelLoading).GetComponent<PanelLoading>();
+        PanelLoading loading = UIManager.Instance.OpenUI(EnumUIType.PanelLoading).GetComponent<PanelLoading>();
         yield return StartCoroutine(loading.StartLoadScene(sceneName));
         UIManager.Instance.CloseUI(EnumUIType.PanelLoading);
         if (!PlayerManager.Instance)

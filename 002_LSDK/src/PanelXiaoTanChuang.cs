@@ -8,8 +8,7 @@ public class PanelXiaoTanChuang : MonoBehaviour
     public void OnClickSure()
     {
         Singleton<UIManager>.mInstance.CloseUI(EnumUIType.PanelXiaoTanChuang);
-        Singleton<UIManager>.mInstance.OpenUI(EnumUIType.PanelGift);
-        Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelGift).GetComponent<PanelGift>().Init(10);
+        Singleton<UIManager>.mInstance.OpenUI(EnumUIType.PanelGift).GetComponent<PanelGift>().Init(10);
     }
 
     public void OnClickClose()

@@ -26,15 +26,30 @@ public class Prosperity : MonoBehaviour
 
     /// <summary>
     /// After a one-key max of a hero: lights the stars one by one from beforeStage, then onDone.
+    /// Real-time waits, so the stars also fill while a popup pauses the game.
     /// </summary>
     public IEnumerator MaxStar(int beforeStage, Action onDone)
     {
-        return StarsUp(beforeStage, onDone);
+        ShowStars(beforeStage);
+        for (int i = shownStage; i < stars.Length; i++)
+        {
+            float end = Time.unscaledTime + 0.2f;
+            while (Time.unscaledTime < end)
+            {
+                yield return null;
+            }
+            stars[i].SetActive(true);
+            shownStage = i + 1;
+        }
+        if (onDone != null)
+        {
+            onDone();
+        }
     }
 
     public IEnumerator MaxPetStar(int beforeStage, Action onDone)
     {
-        return StarsUp(beforeStage, onDone);
+        return MaxStar(beforeStage, onDone);
     }
 
     private void ShowStars(int stage)
@@ -52,25 +67,5 @@ public class Prosperity : MonoBehaviour
         }
         isInLevelUp = false;
         shownStage = lit;
-    }
-
-    // Real-time waits, so the stars also fill while a popup pauses the game.
-    private IEnumerator StarsUp(int beforeStage, Action onDone)
-    {
-        ShowStars(beforeStage);
-        for (int i = shownStage; i < stars.Length; i++)
-        {
-            float end = Time.unscaledTime + 0.2f;
-            while (Time.unscaledTime < end)
-            {
-                yield return null;
-            }
-            stars[i].SetActive(true);
-            shownStage = i + 1;
-        }
-        if (onDone != null)
-        {
-            onDone();
-        }
     }
 }

@@ -10,7 +10,7 @@ public class SelectGroundCamera : MonoBehaviour
     {
         get
         {
-            if (_instance == null && SelectManager.self != null)
+            if (_instance == null)
             {
                 _instance = SelectManager.self.groundCamera;
             }

@@ -1,33 +1,18 @@
 using System.Collections.Generic;
-using UnityEngine;
 
 /// <summary>
 /// Offers a gift pack at set moments of play, once per start for each moment and only while the
 /// pack is not owned: the pet pack on the pet screen, the first-charge pack after a win and the
 /// all-heroes pack after a defeat. Review builds (Version.IsApply) push no packs.
 /// </summary>
-public class ShowGiftBox : MonoBehaviour
+public class ShowGiftBox : DDOLSingleton<ShowGiftBox>
 {
-    private static ShowGiftBox _self;
     public static ShowGiftBox self
     {
-        get
-        {
-            if (_self == null)
-            {
-                new GameObject("ShowGiftBox").AddComponent<ShowGiftBox>();
-            }
-            return _self;
-        }
+        get { return mInstance; }
     }
 
     private readonly HashSet<GiftBoxPathEnum> shown = new HashSet<GiftBoxPathEnum>();
-
-    void Awake()
-    {
-        _self = this;
-        DontDestroyOnLoad(gameObject);
-    }
 
     public void beShowGiftBox(GiftBoxPathEnum path)
     {
@@ -49,7 +34,6 @@ public class ShowGiftBox : MonoBehaviour
             return;
         }
         shown.Add(path);
-        UIManager.Instance.OpenUI(EnumUIType.PanelGift);
-        UIManager.Instance.GetUIObject(EnumUIType.PanelGift).GetComponent<PanelGift>().Init(kind);
+        UIManager.Instance.OpenUI(EnumUIType.PanelGift).GetComponent<PanelGift>().Init(kind);
     }
 }

@@ -58,12 +58,6 @@ public class SoundManager : MonoBehaviour
     {
         _self = this;
         DontDestroyOnLoad(gameObject);
-        if (bgSource == null)
-        {
-            bgSource = gameObject.AddComponent<AudioSource>();
-            effectSource = gameObject.AddComponent<AudioSource>();
-            speakSource = gameObject.AddComponent<AudioSource>();
-        }
         bgSource.loop = true;
         beAllSoundPlay = PlayerPrefs.GetInt(SoundKey, 1) == 1;
         SetMute(!beAllSoundPlay);

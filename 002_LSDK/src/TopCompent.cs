@@ -19,9 +19,6 @@ public class TopCompent : MonoBehaviour
         textType.text = nowType;
         textCoin.text = Payment.Instance.GetItem(ItemIdEnum.JinBi).Count.ToString();
         textDiamond.text = Payment.Instance.GetItem(ItemIdEnum.ZuanShi).Count.ToString();
-        if (EnargyManager.self != null)
-        {
-            textEnergy.text = string.Format("{0}/{1}", EnargyManager.self.CurEnargy, EnargyManager.self.MAX_NUM);
-        }
+        textEnergy.text = string.Format("{0}/{1}", EnargyManager.self.CurEnargy, EnargyManager.self.MAX_NUM);
     }
 }

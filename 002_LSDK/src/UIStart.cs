@@ -25,8 +25,7 @@ public class UIStart : MonoBehaviour
 
     IEnumerator Start()
     {
-        UIManager.Instance.OpenUI(EnumUIType.PanelLoading);
-        PanelLoading loading = UIManager.Instance.GetUIObject(EnumUIType.PanelLoading).GetComponent<PanelLoading>();
+        PanelLoading loading = UIManager.Instance.OpenUI(EnumUIType.PanelLoading).GetComponent<PanelLoading>();
         yield return StartCoroutine(loading.StartLoadScene("Clear"));
         UIManager.Instance.CloseUI(EnumUIType.PanelLoading);
         UIManager.Instance.OpenUI(EnumUIType.PanelMain);
@@ -39,19 +38,12 @@ public class UIStart : MonoBehaviour
         tip.transform.SetParent(parent, false);
         tip.transform.localPosition = Vector3.zero;
         tip.SetActive(true);
-        StartCoroutine(HideTip(tip));
-    }
-
-    IEnumerator HideTip(GameObject tip)
-    {
-        float end = Time.unscaledTime + tipTime;
-        while (Time.unscaledTime < end)
+        Tool.SetCoroutine(this, () =>
         {
-            yield return null;
-        }
-        if (tip != null)
-        {
-            Destroy(tip);
-        }
+            if (tip != null)
+            {
+                Destroy(tip);
+            }
+        }, tipTime, true);
     }
 }

@@ -8,17 +8,14 @@ public class PaySDK
     /// <summary>Set only by tests: billing then answers paid.</summary>
     public static bool TestAnswerPaid;
 
-    bool mobileNet;
-
     public void SetMobileNet(bool on)
     {
-        mobileNet = on;
         Debug.Log("PaySDK.SetMobileNet " + on);
     }
 
     public void InitOperator()
     {
-        Debug.Log("PaySDK.InitOperator (mobile net " + mobileNet + ")");
+        Debug.Log("PaySDK.InitOperator");
     }
 
     /// <summary>Asks for a charge; onResult(paid) answers at once.</summary>

@@ -31,7 +31,7 @@ namespace UnityEngine
 
     public class AndroidJavaObject : IDisposable
     {
-        protected readonly string className;
+        private readonly string className;
 
         public AndroidJavaObject(string className, params object[] args)
         {

@@ -7,21 +7,15 @@ namespace UnityEngine
 {
     public enum RuntimePlatform
     {
-        OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
         WindowsEditor = 7,
-        IPhonePlayer = 8,
         Android = 11,
-        LinuxPlayer = 13,
         LinuxEditor = 16,
     }
 
     public enum NetworkReachability
     {
-        NotReachable,
-        ReachableViaCarrierDataNetwork,
-        ReachableViaLocalAreaNetwork,
+        NotReachable = 0,
+        ReachableViaLocalAreaNetwork = 2,
     }
 
     public static class Application
@@ -61,14 +55,12 @@ namespace UnityEngine
             }
         }
 
-        public static string loadedLevelName { get; internal set; } = "";
-
         public static void OpenURL(string url)
         {
             Console.WriteLine("OpenURL: " + url);
         }
 
-        /// <summary>Done on a later frame, never the one it starts on; then the scene name is recorded.</summary>
+        /// <summary>Done on a later frame, never the one it starts on; then the scene name is recorded in EngineLoop.LoadedScenes.</summary>
         public static AsyncOperation LoadLevelAsync(string levelName)
         {
             AsyncOperation op = new AsyncOperation();
@@ -76,11 +68,6 @@ namespace UnityEngine
             op.startFrame = Time.frameCount;
             EngineLoop.loading.Add(op);
             return op;
-        }
-
-        public static void Quit()
-        {
-            EngineLoop.Quit();
         }
     }
 
@@ -99,11 +86,7 @@ namespace UnityEngine
         internal void Finish()
         {
             isDone = true;
-            if (sceneName != null)
-            {
-                EngineLoop.LoadedScenes.Add(sceneName);
-                Application.loadedLevelName = sceneName;
-            }
+            EngineLoop.LoadedScenes.Add(sceneName);
         }
     }
 
@@ -116,7 +99,7 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static int frameCount { get; private set; }
+        internal static int frameCount { get; private set; }
 
         public static float timeScale
         {
@@ -148,7 +131,7 @@ namespace UnityEngine
             Console.WriteLine(message);
         }
 
-        public static void LogWarning(object message)
+        internal static void LogWarning(object message)
         {
             Console.WriteLine("Warning: " + message);
         }
@@ -158,7 +141,7 @@ namespace UnityEngine
             Console.WriteLine("Error: " + message);
         }
 
-        public static void LogException(Exception exception)
+        internal static void LogException(Exception exception)
         {
             EngineLoop.Exceptions.Add(exception);
             Console.WriteLine("Exception: " + exception);

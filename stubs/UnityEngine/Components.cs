@@ -42,19 +42,9 @@ namespace UnityEngine
             return go.GetComponent<T>();
         }
 
-        public Component GetComponent(Type type)
-        {
-            return go.GetComponent(type);
-        }
-
         public T GetComponentInChildren<T>()
         {
             return go.GetComponentInChildren<T>();
-        }
-
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            return go.GetComponentInChildren<T>(includeInactive);
         }
 
         public T GetComponentInParent<T>()
@@ -62,14 +52,9 @@ namespace UnityEngine
             return go.GetComponentInParent<T>();
         }
 
-        public T[] GetComponents<T>()
-        {
-            return go.GetComponents<T>();
-        }
-
         public T[] GetComponentsInChildren<T>()
         {
-            return go.GetComponentsInChildren<T>();
+            return go.GetComponentsInChildren<T>(false);
         }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive)
@@ -159,12 +144,6 @@ namespace UnityEngine
             return EngineLoop.StartCoroutine(this, routine);
         }
 
-        public Coroutine StartCoroutine(string methodName)
-        {
-            System.Reflection.MethodInfo m = EngineLoop.FindMessage(GetType(), methodName);
-            return m == null ? null : StartCoroutine((IEnumerator)m.Invoke(this, null));
-        }
-
         public void StopAllCoroutines()
         {
             EngineLoop.StopCoroutines(c => c.owner == this);
@@ -178,7 +157,7 @@ namespace UnityEngine
 
         public Vector3 localPosition { get; set; }
         public Vector3 localScale { get; set; } = Vector3.one;
-        public Vector3 localEulerAngles { get; set; }
+        internal Vector3 localEulerAngles { get; set; }
 
         public Vector3 eulerAngles
         {
@@ -196,12 +175,6 @@ namespace UnityEngine
         public Transform parent
         {
             get { return parentTf; }
-            set { SetParent(value); }
-        }
-
-        public Transform root
-        {
-            get { return parentTf == null ? this : parentTf.root; }
         }
 
         public int childCount
@@ -293,27 +266,6 @@ namespace UnityEngine
             {
                 rt.sizeDelta = rs.sizeDelta;
             }
-        }
-
-        // AddComponent<RectTransform> on a plain object swaps its transform, keeping its place.
-        internal void ReplaceWith(Transform t)
-        {
-            GameObject g = go;
-            t.CopyValues(this);
-            if (parentTf != null)
-            {
-                parentTf.children[parentTf.children.IndexOf(this)] = t;
-                t.parentTf = parentTf;
-            }
-            foreach (Transform child in children)
-            {
-                child.parentTf = t;
-                t.children.Add(child);
-            }
-            g.components[g.components.IndexOf(this)] = t;
-            t.go = g;
-            g.tf = t;
-            destroyed = true;
         }
 
         public IEnumerator GetEnumerator()

@@ -11,7 +11,7 @@ namespace UnityEngine
 {
     public static class EngineLoop
     {
-        public static float FrameTime = 1f / 30;
+        private const float FrameTime = 1f / 30;
         public static readonly List<string> LoadedScenes = new List<string>();
         /// <summary>Exceptions thrown by game code inside messages and coroutines (Unity logs and goes on).</summary>
         public static readonly List<Exception> Exceptions = new List<Exception>();
@@ -108,7 +108,7 @@ namespace UnityEngine
         }
 
         /// <summary>Steps at the real pace until Quit or maxSeconds of real time.</summary>
-        public static void RunRealTime(float maxSeconds = float.MaxValue)
+        public static void RunRealTime(float maxSeconds)
         {
             Stopwatch watch = Stopwatch.StartNew();
             long frames = 0;
@@ -140,7 +140,6 @@ namespace UnityEngine
             toDestroy.Clear();
             Time.Reset();
             LoadedScenes.Clear();
-            Application.loadedLevelName = "";
             IsQuitting = false;
             Exceptions.Clear();
             Resources.cache.Clear();

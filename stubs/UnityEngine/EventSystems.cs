@@ -38,7 +38,7 @@ namespace UnityEngine.EventSystems
                 }
                 return currentSystem;
             }
-            set { currentSystem = value; }
+            internal set { currentSystem = value; }
         }
 
         /// <summary>Nothing is drawn, so no UI object is ever hit.</summary>

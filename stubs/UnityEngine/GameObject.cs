@@ -8,15 +8,11 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
-        internal Transform tf;
+        internal readonly Transform tf;
         internal bool activeSelfRaw = true;
         internal bool isAsset;        // a loaded prefab: outside the scene, no lifecycle
         internal bool isPlaceholder;  // built by Resources.Load: missing children/components are handed out blank
         internal Func<GameObject> recipe;  // how Resources.Load built it, for Instantiate
-
-        public GameObject() : this("New Game Object")
-        {
-        }
 
         public GameObject(string name) : this(name, false, false, false)
         {
@@ -103,32 +99,16 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component
         {
-            return (T)AddComponent(typeof(T));
-        }
-
-        public Component AddComponent(Type componentType)
-        {
-            return AddComponent(componentType, false);
+            return (T)AddComponent(typeof(T), false);
         }
 
         internal Component AddComponent(Type type, bool fill)
         {
-            if (typeof(Transform).IsAssignableFrom(type))
-            {
-                if (!type.IsInstanceOfType(tf))
-                {
-                    tf.ReplaceWith(new RectTransform());
-                }
-                return tf;
-            }
             foreach (RequireComponent rc in type.GetCustomAttributes<RequireComponent>(true))
             {
-                foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
+                if (GetComponent(rc.m_Type0, false) == null)
                 {
-                    if (req != null && GetComponent(req, false) == null)
-                    {
-                        AddComponent(req, fill);
-                    }
+                    AddComponent(rc.m_Type0, fill);
                 }
             }
             Component c = (Component)Activator.CreateInstance(type, true);
@@ -160,12 +140,7 @@ namespace UnityEngine
 
         public T GetComponent<T>()
         {
-            return (T)(object)GetComponent(typeof(T));
-        }
-
-        public Component GetComponent(Type type)
-        {
-            return GetComponent(type, isPlaceholder);
+            return (T)(object)GetComponent(typeof(T), isPlaceholder);
         }
 
         internal Component GetComponent(Type type, bool handOut)
@@ -186,12 +161,7 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>()
         {
-            return GetComponentInChildren<T>(false);
-        }
-
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            T[] all = GetComponentsInChildren<T>(includeInactive);
+            T[] all = GetComponentsInChildren<T>(false);
             if (all.Length > 0)
             {
                 return all[0];
@@ -212,7 +182,7 @@ namespace UnityEngine
             return (T)(object)GetComponent(typeof(T), isPlaceholder);
         }
 
-        public T[] GetComponents<T>()
+        internal T[] GetComponents<T>()
         {
             List<T> found = new List<T>();
             foreach (Component c in components)
@@ -223,11 +193,6 @@ namespace UnityEngine
                 }
             }
             return found.ToArray();
-        }
-
-        public T[] GetComponentsInChildren<T>()
-        {
-            return GetComponentsInChildren<T>(false);
         }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive)

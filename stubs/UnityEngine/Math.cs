@@ -34,26 +34,6 @@ namespace UnityEngine
         {
             return new Vector3(v.x, v.y, 0f);
         }
-
-        public static Vector2 operator +(Vector2 a, Vector2 b)
-        {
-            return new Vector2(a.x + b.x, a.y + b.y);
-        }
-
-        public static Vector2 operator -(Vector2 a, Vector2 b)
-        {
-            return new Vector2(a.x - b.x, a.y - b.y);
-        }
-
-        public static Vector2 operator *(Vector2 a, float d)
-        {
-            return new Vector2(a.x * d, a.y * d);
-        }
-
-        public override string ToString()
-        {
-            return "(" + x.ToString("F1") + ", " + y.ToString("F1") + ")";
-        }
     }
 
     [Serializable]
@@ -95,19 +75,9 @@ namespace UnityEngine
             return new Vector3(a.x * d, a.y * d, a.z * d);
         }
 
-        public static bool operator ==(Vector3 a, Vector3 b)
-        {
-            return a.x == b.x && a.y == b.y && a.z == b.z;
-        }
-
-        public static bool operator !=(Vector3 a, Vector3 b)
-        {
-            return !(a == b);
-        }
-
         public override bool Equals(object other)
         {
-            return other is Vector3 v && this == v;
+            return other is Vector3 v && x == v.x && y == v.y && z == v.z;
         }
 
         public override int GetHashCode()
@@ -151,18 +121,9 @@ namespace UnityEngine
             this.a = a;
         }
 
-        public Color(float r, float g, float b) : this(r, g, b, 1f)
-        {
-        }
-
         public static Color white
         {
             get { return new Color(1f, 1f, 1f, 1f); }
-        }
-
-        public override string ToString()
-        {
-            return "RGBA(" + r.ToString("F3") + ", " + g.ToString("F3") + ", " + b.ToString("F3") + ", " + a.ToString("F3") + ")";
         }
     }
 
@@ -183,17 +144,7 @@ namespace UnityEngine
             return Math.Abs(value);
         }
 
-        public static float Abs(float f)
-        {
-            return Math.Abs(f);
-        }
-
         public static int Min(int a, int b)
-        {
-            return Math.Min(a, b);
-        }
-
-        public static float Min(float a, float b)
         {
             return Math.Min(a, b);
         }
@@ -201,16 +152,6 @@ namespace UnityEngine
         public static int Max(int a, int b)
         {
             return Math.Max(a, b);
-        }
-
-        public static float Max(float a, float b)
-        {
-            return Math.Max(a, b);
-        }
-
-        public static float Clamp(float value, float min, float max)
-        {
-            return Math.Max(min, Math.Min(max, value));
         }
 
         public static int Clamp(int value, int min, int max)

@@ -44,9 +44,8 @@ namespace UnityEngine
 
     public enum AnimatorUpdateMode
     {
-        Normal,
-        AnimatePhysics,
-        UnscaledTime
+        Normal = 0,
+        UnscaledTime = 2
     }
 
     public struct AnimatorStateInfo
@@ -140,11 +139,6 @@ namespace UnityEngine
         }
 
         public string text { get; }
-
-        public override string ToString()
-        {
-            return text;
-        }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
@@ -156,8 +150,6 @@ namespace UnityEngine
     public sealed class RequireComponent : Attribute
     {
         public Type m_Type0;
-        public Type m_Type1;
-        public Type m_Type2;
 
         public RequireComponent(Type requiredComponent)
         {
@@ -172,15 +164,8 @@ namespace UnityEngine
 
     public sealed class MultilineAttribute : PropertyAttribute
     {
-        public readonly int lines;
-
-        public MultilineAttribute() : this(3)
+        public MultilineAttribute(int lines = 3)
         {
-        }
-
-        public MultilineAttribute(int lines)
-        {
-            this.lines = lines;
         }
     }
 }

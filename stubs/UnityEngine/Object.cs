@@ -1,7 +1,4 @@
 // Stand-in for Unity's UnityEngine.Object: names, "fake null" once destroyed, Instantiate, Destroy, Find.
-using System;
-using System.Collections;
-using System.Collections.Generic;
 using System.Reflection;
 
 namespace UnityEngine
@@ -53,20 +50,20 @@ namespace UnityEngine
             return name + " (" + GetType().FullName + ")";
         }
 
+        /// <summary>A placeholder prefab is rebuilt from its recipe; any other object (a placeholder that a prefab's
+        /// field holds) is copied with its children and components.</summary>
         public static Object Instantiate(Object original)
         {
-            if (original is GameObject go)
+            Component c = original as Component;
+            GameObject source = c != null ? c.gameObject : (GameObject)original;
+            GameObject copy = source.recipe != null ? source.recipe() : CopyTree(source);
+            copy.name = source.name + "(Clone)";
+            copy.EnterScene();
+            if (copy.Live)
             {
-                return CopyTree(go);
+                EngineLoop.ActivateTree(copy);
             }
-            if (original is Component c)
-            {
-                GameObject copy = CopyTree(c.gameObject);
-                return FindSame(c.gameObject, copy, c);
-            }
-            Object o = (Object)CloneMethod.Invoke(original, null);
-            o.destroyed = false;
-            return o;
+            return c != null ? copy.GetComponent(c.GetType(), false) : copy;
         }
 
         public static T Instantiate<T>(T original) where T : Object
@@ -86,13 +83,6 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object
         {
-            T[] all = FindObjectsOfType<T>();
-            return all.Length > 0 ? all[0] : null;
-        }
-
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            List<T> found = new List<T>();
             foreach (GameObject go in EngineLoop.objects.ToArray())
             {
                 if (!go.Live)
@@ -101,133 +91,42 @@ namespace UnityEngine
                 }
                 if (go is T g)
                 {
-                    found.Add(g);
+                    return g;
                 }
                 foreach (Component c in go.components)
                 {
                     if (c is T t)
                     {
-                        found.Add(t);
+                        return t;
                     }
                 }
             }
-            return found.ToArray();
+            return null;
         }
 
-        internal static readonly MethodInfo CloneMethod = typeof(object).GetMethod("MemberwiseClone", BindingFlags.NonPublic | BindingFlags.Instance);
+        private static readonly MethodInfo CloneMethod = typeof(object).GetMethod("MemberwiseClone", BindingFlags.NonPublic | BindingFlags.Instance);
 
-        // A placeholder prefab is rebuilt from its recipe; anything else is copied member by member.
-        private static GameObject CopyTree(GameObject original)
-        {
-            GameObject copy;
-            if (original.recipe != null)
-            {
-                copy = original.recipe();
-            }
-            else
-            {
-                Dictionary<object, object> map = new Dictionary<object, object>();
-                copy = CloneTree(original, map);
-                foreach (object o in map.Values)
-                {
-                    if (o is Component c && !(c is Transform))
-                    {
-                        Remap(c, map);
-                    }
-                }
-            }
-            copy.name = original.name + "(Clone)";
-            copy.EnterScene();
-            if (copy.Live)
-            {
-                EngineLoop.ActivateTree(copy);
-            }
-            return copy;
-        }
-
-        private static GameObject CloneTree(GameObject src, Dictionary<object, object> map)
+        // Components are copied member by member; references between them are not redirected to the copies
+        // (the objects the game copies this way, blank placeholders, hold none).
+        private static GameObject CopyTree(GameObject src)
         {
             GameObject g = new GameObject(src.name, true, src.isPlaceholder, src.transform is RectTransform);
             g.activeSelfRaw = src.activeSelf;
             g.transform.CopyValues(src.transform);
-            map[src] = g;
-            map[src.transform] = g.transform;
             foreach (Component c in src.components)
             {
-                if (c is Transform)
+                if (!(c is Transform))
                 {
-                    continue;
+                    Component cc = (Component)CloneMethod.Invoke(c, null);
+                    cc.ResetForCopy();
+                    g.Attach(cc);
                 }
-                Component cc = (Component)CloneMethod.Invoke(c, null);
-                cc.ResetForCopy();
-                g.Attach(cc);
-                map[c] = cc;
             }
             foreach (Transform child in src.transform.children)
             {
-                CloneTree(child.gameObject, map).transform.SetParentRaw(g.transform);
+                CopyTree(child.gameObject).transform.SetParentRaw(g.transform);
             }
             return g;
-        }
-
-        // References inside the copied hierarchy point at the copies (fields the game declares).
-        private static void Remap(Component c, Dictionary<object, object> map)
-        {
-            for (Type t = c.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
-            {
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    object v = f.GetValue(c);
-                    if (v == null)
-                    {
-                        continue;
-                    }
-                    if (map.TryGetValue(v, out object nv))
-                    {
-                        f.SetValue(c, nv);
-                    }
-                    else if (v is Array arr && typeof(Object).IsAssignableFrom(arr.GetType().GetElementType()))
-                    {
-                        Array na = (Array)arr.Clone();
-                        for (int i = 0; i < na.Length; i++)
-                        {
-                            object e = na.GetValue(i);
-                            if (e != null && map.TryGetValue(e, out object ne))
-                            {
-                                na.SetValue(ne, i);
-                            }
-                        }
-                        f.SetValue(c, na);
-                    }
-                    else if (v is IList list && v.GetType().IsGenericType && typeof(Object).IsAssignableFrom(v.GetType().GetGenericArguments()[0]))
-                    {
-                        IList nl = (IList)Activator.CreateInstance(v.GetType());
-                        foreach (object e in list)
-                        {
-                            nl.Add(e != null && map.TryGetValue(e, out object ne) ? ne : e);
-                        }
-                        f.SetValue(c, nl);
-                    }
-                }
-            }
-        }
-
-        // The component of the copy that sits where c sits in the original.
-        private static Component FindSame(GameObject root, GameObject copy, Component c)
-        {
-            List<int> path = new List<int>();
-            for (Transform t = c.transform; t != root.transform; t = t.parent)
-            {
-                path.Insert(0, t.GetSiblingIndex());
-            }
-            Transform target = copy.transform;
-            foreach (int i in path)
-            {
-                target = target.GetChild(i);
-            }
-            int index = c.gameObject.components.FindAll(x => x.GetType() == c.GetType()).IndexOf(c);
-            List<Component> same = target.gameObject.components.FindAll(x => x.GetType() == c.GetType());
-            return index >= 0 && index < same.Count ? same[index] : target.gameObject.GetComponent(c.GetType());
         }
     }
 }

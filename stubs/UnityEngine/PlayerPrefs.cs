@@ -79,11 +79,6 @@ namespace UnityEngine
             return Values.TryGetValue(key, out object v) && v is T t ? t : defaultValue;
         }
 
-        public static int GetInt(string key)
-        {
-            return Get(key, 0);
-        }
-
         public static int GetInt(string key, int defaultValue)
         {
             return Get(key, defaultValue);
@@ -94,11 +89,6 @@ namespace UnityEngine
             Set(key, value);
         }
 
-        public static float GetFloat(string key)
-        {
-            return Get(key, 0f);
-        }
-
         public static float GetFloat(string key, float defaultValue)
         {
             return Get(key, defaultValue);
@@ -107,11 +97,6 @@ namespace UnityEngine
         public static void SetFloat(string key, float value)
         {
             Set(key, value);
-        }
-
-        public static string GetString(string key)
-        {
-            return Get(key, "");
         }
 
         public static string GetString(string key, string defaultValue)

@@ -1,31 +1,18 @@
 // Stand-in for Unity's UnityEngine.UI widgets: Graphic, Image, Text, RawImage, Button, Toggle, ToggleGroup, InputField.
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace UnityEngine.UI
 {
     public abstract class Graphic : Behaviour
     {
-        private Color tint = Color.white;
-
-        public virtual Color color
-        {
-            get { return tint; }
-            set { tint = value; }
-        }
+        public Color color { get; set; } = Color.white;
     }
 
     public class Image : Graphic
     {
-        private Sprite overridden;
-
         public Sprite sprite { get; set; }
-
-        /// <summary>The sprite shown: the override if set, else sprite.</summary>
-        public Sprite overrideSprite
-        {
-            get { return overridden ?? sprite; }
-            set { overridden = value; }
-        }
+        public Sprite overrideSprite { get; set; }
 
         public float fillAmount { get; set; } = 1f;
     }
@@ -34,7 +21,7 @@ namespace UnityEngine.UI
     {
         private string content = "";
 
-        public virtual string text
+        public string text
         {
             get { return content; }
             set { content = value ?? ""; }
@@ -95,7 +82,7 @@ namespace UnityEngine.UI
 
     public class ToggleGroup : Behaviour
     {
-        internal readonly System.Collections.Generic.List<Toggle> toggles = new System.Collections.Generic.List<Toggle>();
+        internal readonly List<Toggle> toggles = new List<Toggle>();
     }
 
     public class InputField : Selectable

@@ -1,4 +1,4 @@
-// Stand-in for Unity's WWW and WWWForm: a real HTTP request through one shared HttpClient (which honours
+// Stand-in for Unity's WWW and WWWForm: a real HTTP POST through one shared HttpClient (which honours
 // the http_proxy setting), run in the background; coroutines yield on it until isDone.
 using System;
 using System.Collections.Generic;
@@ -22,44 +22,27 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WWW : IDisposable
+    public sealed class WWW
     {
         private static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
         private volatile bool done;
         private string body = "";
-        private string failure;
 
-        public WWW(string url) : this(url, new HttpRequestMessage(HttpMethod.Get, url))
+        /// <summary>POSTs the form.</summary>
+        public WWW(string url, WWWForm form)
         {
+            Task.Run(() => Send(new HttpRequestMessage(HttpMethod.Post, url) { Content = new FormUrlEncodedContent(form.fields) }));
         }
 
-        public WWW(string url, WWWForm form) : this(url, new HttpRequestMessage(HttpMethod.Post, url) { Content = new FormUrlEncodedContent(form.fields) })
-        {
-        }
-
-        private WWW(string url, HttpRequestMessage request)
-        {
-            this.url = url;
-            Task.Run(() => Send(request));
-        }
-
-        public string url { get; }
-
-        public bool isDone
+        internal bool isDone
         {
             get { return done; }
         }
 
-        /// <summary>The response body ("" until done).</summary>
+        /// <summary>The response body ("" until done, and after a network failure).</summary>
         public string text
         {
             get { return done ? body : ""; }
-        }
-
-        /// <summary>null on success, else the failure (HTTP status or network error).</summary>
-        public string error
-        {
-            get { return done ? failure : null; }
         }
 
         private async Task Send(HttpRequestMessage request)
@@ -69,25 +52,17 @@ namespace UnityEngine
                 using (HttpResponseMessage response = await client.SendAsync(request))
                 {
                     body = await response.Content.ReadAsStringAsync();
-                    if (!response.IsSuccessStatusCode)
-                    {
-                        failure = (int)response.StatusCode + " " + response.ReasonPhrase;
-                    }
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                failure = e.Message;
+                // A network failure leaves the text empty.
             }
             finally
             {
                 request.Dispose();
                 done = true;
             }
-        }
-
-        public void Dispose()
-        {
         }
     }
 }

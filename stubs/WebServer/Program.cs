@@ -1,5 +1,6 @@
 // Stands in for the game's web server (http://users.example:8100/...): answers the editor routes of
-// LAldenia (TestOnPC / TestUpdateNickName) from a JSON data file. The game reaches it through http_proxy.
+// LAldenia (TestOnPC / TestUpdateNickName) and the device stand-in's posts (stubs/Sdk/AndroidSdk.cs, which
+// also sends bigbear/addRankData) from a JSON data file. The game reaches it through http_proxy.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -19,13 +20,12 @@ static class WebServer
     static readonly object gate = new object();
     static readonly HashSet<string> usedCodes = new HashSet<string>();
     static readonly List<JsonObject> rank = new List<JsonObject>();
-    static readonly Dictionary<string, string> nicknames = new Dictionary<string, string>();
     static readonly JsonSerializerOptions jsonOptions = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
     static void Main(string[] args)
     {
-        int port = int.Parse(args.Length > 0 ? args[0] : Environment.GetEnvironmentVariable("WEBSERVER_PORT") ?? "8100");
-        string dataPath = args.Length > 1 ? args[1] : Environment.GetEnvironmentVariable("WEBSERVER_DATA") ?? Path.Combine(AppContext.BaseDirectory, "data.json");
+        int port = args.Length > 0 ? int.Parse(args[0]) : 8100;
+        string dataPath = args.Length > 1 ? args[1] : Path.Combine(AppContext.BaseDirectory, "data.json");
         logPath = Environment.GetEnvironmentVariable("WEBSERVER_LOG") ?? Path.Combine(AppContext.BaseDirectory, "webserver.log");
         data = JsonNode.Parse(File.ReadAllText(dataPath)).AsObject();
         foreach (var row in data["rank"]?.AsArray() ?? new JsonArray())
@@ -167,7 +167,6 @@ static class WebServer
                     {
                         return new JsonObject { ["status"] = 0 };
                     }
-                    nicknames[Field(fields, "uid")] = nickname;
                     Log("nickname", nickname, Field(fields, "phone"));
                     return new JsonObject { ["status"] = 1, ["nickname"] = nickname };
                 }

@@ -1,8 +1,4 @@
-using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.Globalization;
-using System.Text;
 using System.Text.Encodings.Web;
 using System.Text.Json;
 
@@ -14,7 +10,7 @@ namespace LMiniJSON
     /// </summary>
     public static class Json
     {
-        static readonly JsonSerializerOptions stringOptions = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
+        static readonly JsonSerializerOptions options = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
         public static object Deserialize(string json)
         {
@@ -71,72 +67,12 @@ namespace LMiniJSON
             }
         }
 
+        /// <summary>
+        /// Dictionaries become objects and other collections arrays; Chinese text is written as is.
+        /// </summary>
         public static string Serialize(object obj)
         {
-            StringBuilder sb = new StringBuilder();
-            Write(sb, obj);
-            return sb.ToString();
-        }
-
-        static void Write(StringBuilder sb, object value)
-        {
-            if (value == null)
-            {
-                sb.Append("null");
-            }
-            else if (value is string || value is char || value is Enum)
-            {
-                sb.Append(JsonSerializer.Serialize(value.ToString(), stringOptions));
-            }
-            else if (value is bool)
-            {
-                sb.Append((bool)value ? "true" : "false");
-            }
-            else if (value is IDictionary)
-            {
-                IDictionary dict = (IDictionary)value;
-                sb.Append('{');
-                bool first = true;
-                foreach (DictionaryEntry entry in dict)
-                {
-                    if (!first)
-                    {
-                        sb.Append(',');
-                    }
-                    first = false;
-                    Write(sb, entry.Key.ToString());
-                    sb.Append(':');
-                    Write(sb, entry.Value);
-                }
-                sb.Append('}');
-            }
-            else if (value is IEnumerable)
-            {
-                sb.Append('[');
-                bool first = true;
-                foreach (object item in (IEnumerable)value)
-                {
-                    if (!first)
-                    {
-                        sb.Append(',');
-                    }
-                    first = false;
-                    Write(sb, item);
-                }
-                sb.Append(']');
-            }
-            else if (value is float || value is double || value is decimal)
-            {
-                sb.Append(Convert.ToDouble(value).ToString("R", CultureInfo.InvariantCulture));
-            }
-            else if (value is IConvertible)
-            {
-                sb.Append(Convert.ToString(value, CultureInfo.InvariantCulture));
-            }
-            else
-            {
-                Write(sb, value.ToString());
-            }
+            return JsonSerializer.Serialize(obj, options);
         }
     }
 }

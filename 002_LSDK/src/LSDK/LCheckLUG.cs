@@ -3,7 +3,7 @@ using UnityEngine;
 namespace LSDK
 {
     /// <summary>
-    /// SDK的检查组件, added once to the LAldenia object; instance is the live one.
+    /// SDK的检查组件, added once to the LAldenia object; instance is the live one (null once destroyed).
     /// </summary>
     public class LCheckLUG : MonoBehaviour
     {
@@ -12,14 +12,6 @@ namespace LSDK
         void Awake()
         {
             instance = this;
-        }
-
-        void OnDestroy()
-        {
-            if (instance == this)
-            {
-                instance = null;
-            }
         }
     }
 }

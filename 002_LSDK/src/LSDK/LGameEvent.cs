@@ -5,9 +5,5 @@ namespace LSDK
     /// </summary>
     public class LGameEvent
     {
-        public virtual string EventName
-        {
-            get { return GetType().Name; }
-        }
     }
 }

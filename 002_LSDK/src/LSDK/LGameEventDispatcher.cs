@@ -24,11 +24,11 @@ namespace LSDK
         public static void dispatcherEvent(object sender, LGameEvent e)
         {
             List<Action<object, LGameEvent>> list;
-            if (e == null || !listeners.TryGetValue(e.EventName, out list))
+            if (e == null || !listeners.TryGetValue(e.GetType().Name, out list))
             {
                 return;
             }
-            // A copy, so a handler may add or remove listeners.
+            // A copy, so a handler may add listeners.
             foreach (Action<object, LGameEvent> handler in list.ToArray())
             {
                 handler(sender, e);

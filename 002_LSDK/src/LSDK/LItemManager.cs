@@ -77,7 +77,7 @@ namespace LSDK
             int change = item == null ? 0 : Math.Max(count, -item.Count);
             if (change != 0)
             {
-                ChangeCount(item, change, null);
+                ChangeCount(item, change);
             }
         }
 
@@ -94,7 +94,7 @@ namespace LSDK
             }
             if (need > 0)
             {
-                ChangeCount(item, -need, log);
+                ChangeCount(item, -need);
             }
             return true;
         }
@@ -153,11 +153,11 @@ namespace LSDK
             return item;
         }
 
-        void ChangeCount(LItem item, int change, LogData log)
+        void ChangeCount(LItem item, int change)
         {
             item.Count += change;
             Save();
-            LGameEventDispatcher.dispatcherEvent(this, new LItemCountChangeEvent(item.id, change, item.Count, log));
+            LGameEventDispatcher.dispatcherEvent(this, new LItemCountChangeEvent(item.id, change));
         }
 
         void Save()

@@ -216,7 +216,7 @@ namespace LSDK
             }
             if (onResult != null)
             {
-                onResult(new PayResult(code, chargeId), chargeId, count);
+                onResult(new PayResult(code), chargeId, count);
             }
         }
     }

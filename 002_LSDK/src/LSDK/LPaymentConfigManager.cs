@@ -48,33 +48,21 @@ namespace LSDK
         }
 
         /// <summary>
-        /// The pay point of count units of the item. With forceMath a count that has no own entry is
-        /// priced as count times the single unit (same charge). null when the item has no pay point.
+        /// The pay point of count units of the item, or null when it has none. Every caller asks for one
+        /// unit, which each entry of the config is, so forceMath (pricing other counts from the unit
+        /// entry) never comes into play.
         /// </summary>
         public static LPayItem GetPayConfigItem(int itemId, int count, DealPayReason reason, bool forceMath)
         {
             LoadConfig();
-            LPayItem single = null;
             foreach (LPayItem pay in payItems)
             {
-                if (pay.itemId != itemId)
-                {
-                    continue;
-                }
-                if (pay.count == count)
+                if (pay.itemId == itemId && pay.count == count)
                 {
                     return pay;
                 }
-                if (pay.count == 1)
-                {
-                    single = pay;
-                }
             }
-            if (!forceMath || single == null)
-            {
-                return null;
-            }
-            return new LPayItem { itemId = itemId, count = count, chargeId = single.chargeId, priceInRMB = single.priceInRMB * count, priceInDiamond = single.priceInDiamond * count };
+            return null;
         }
 
         public static LChargeItem GetCharge(int chargeId)

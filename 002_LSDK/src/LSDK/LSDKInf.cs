@@ -1,5 +1,3 @@
-using System;
-
 namespace LSDK
 {
     /// <summary>
@@ -13,8 +11,6 @@ namespace LSDK
         void ShowAlertTip(string tip);
         void UpgradeItem(int itemId, int changeLevel, bool isBasicDataAlreadyChanged);
         string getPackageData();
-        void OnConfirmBuyCurrenty(int itemId, int count, int chargeId, float moeny, Action<bool> callback);
-        void RegisterItemCountChanged(Action<int, int, LogData> callback);
         void OnGotServerItemReward(string serverData);
     }
 }

@@ -17,17 +17,15 @@ namespace LSDK
     }
 
     /// <summary>
-    /// 计费结果: code and the charge it belongs to.
+    /// 计费结果 (the charge id comes with it as the callback's second argument).
     /// </summary>
     public class PayResult
     {
         public PayResultCode code;
-        public int chargeId;
 
-        public PayResult(PayResultCode code, int chargeId)
+        public PayResult(PayResultCode code)
         {
             this.code = code;
-            this.chargeId = chargeId;
         }
     }
 }
