@@ -279,6 +279,14 @@ public class SectionDTests
         Assert.False(IsOpen(EnumUIType.PanelFailure));
         Assert.Equal(-1, Data.savePassChapterI);
         Assert.Equal(0, Data.chapterStars[0]);
+        // The level's objects went with its scene: out of battle, the pet screen's start loads Data first.
+        Assert.True(PlayerManager.Instance == null);
+        TestGame.Panel<PanelSelectAoteman>(EnumUIType.PanelSelectAoteman).OnClickStart();
+        EngineLoop.RunFrames(3);
+        CloseGift();
+        TestGame.Panel<PanelSelectPet>(EnumUIType.PanelSelectPet).OnClickStart();
+        TestGame.RunUntil(() => IsOpen(EnumUIType.PanelSelectChapter));
+        Assert.Equal("Data", EngineLoop.LoadedScenes.Last());
         Assert.Empty(EngineLoop.Exceptions);
     }
 

@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// Start of the first scene: shows the loading panel while the menu scene ("Clear") loads, then
 /// opens the main menu with its music. Also shows the short "level up" tips of the upgrade
-/// screens. Prefab: Resources/UI/UIStart.
+/// screens, so it is kept across scenes. Prefab: Resources/UI/UIStart.
 /// </summary>
 public class UIStart : MonoBehaviour
 {
@@ -17,6 +17,7 @@ public class UIStart : MonoBehaviour
     void Awake()
     {
         instance = this;
+        DontDestroyOnLoad(gameObject);
         foreach (GameObject tip in tips)
         {
             tip.SetActive(false);

@@ -60,7 +60,8 @@ namespace UnityEngine
             Console.WriteLine("OpenURL: " + url);
         }
 
-        /// <summary>Done on a later frame, never the one it starts on; then the scene name is recorded in EngineLoop.LoadedScenes.</summary>
+        /// <summary>Done on a later frame, never the one it starts on; then the objects of the scene before it that are not
+        /// marked with DontDestroyOnLoad are destroyed and the scene name is recorded in EngineLoop.LoadedScenes.</summary>
         public static AsyncOperation LoadLevelAsync(string levelName)
         {
             AsyncOperation op = new AsyncOperation();
@@ -85,6 +86,13 @@ namespace UnityEngine
 
         internal void Finish()
         {
+            foreach (GameObject g in EngineLoop.objects.ToArray())
+            {
+                if (g.tf.parent == null && !g.keepOnLoad)
+                {
+                    EngineLoop.DestroyNow(g);
+                }
+            }
             isDone = true;
             EngineLoop.LoadedScenes.Add(sceneName);
         }

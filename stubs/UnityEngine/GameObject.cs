@@ -13,6 +13,7 @@ namespace UnityEngine
         internal bool isAsset;        // a loaded prefab: outside the scene, no lifecycle
         internal bool isPlaceholder;  // built by Resources.Load: missing children/components are handed out blank
         internal Func<GameObject> recipe;  // how Resources.Load built it, for Instantiate
+        internal bool keepOnLoad;     // marked with DontDestroyOnLoad
 
         public GameObject(string name) : this(name, false, false, false)
         {

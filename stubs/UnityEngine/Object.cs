@@ -76,9 +76,11 @@ namespace UnityEngine
             EngineLoop.ScheduleDestroy(obj);
         }
 
-        /// <summary>No scenes are unloaded by the stand-in; kept as a marker only.</summary>
+        /// <summary>Keeps the object's GameObject (with its children) when a scene load unloads the scene before it.</summary>
         public static void DontDestroyOnLoad(Object target)
         {
+            Component c = target as Component;
+            (c != null ? c.gameObject : (GameObject)target).keepOnLoad = true;
         }
 
         public static T FindObjectOfType<T>() where T : Object
