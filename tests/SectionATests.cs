@@ -103,7 +103,7 @@ public class SectionATests
         int coins = Count(ItemIdEnum.JinBi), diamonds = Count(ItemIdEnum.ZuanShi);
 
         main.OnClickConvert();
-        code.cdkeyInput.text = "JOBA-GIFT";
+        code.cdkeyInput.text = "GIFT-COINS";
         Click(code.sure.transform);
         Assert.False(code.gameObject.activeSelf);
         TestGame.RunUntil(() => IsOpen(EnumUIType.PanelGetNew));
@@ -111,7 +111,7 @@ public class SectionATests
         Assert.Equal(coins + 5000, Count(ItemIdEnum.JinBi));
         Assert.Equal(diamonds + 100, Count(ItemIdEnum.ZuanShi));
 
-        foreach (string again in new[] { "JOBA-GIFT", "NO-SUCH-CODE", "" })
+        foreach (string again in new[] { "GIFT-COINS", "NO-SUCH-CODE", "" })
         {
             main.activityRect.gameObject.SetActive(false);
             main.OnClickConvert();
@@ -137,8 +137,8 @@ public class SectionATests
 
         main.OnClickConvert4399();
         Click(code.paste.transform);
-        LAldenia.Instance.SendMessage("OnGotClipboardResult", "JOBA-4399");
-        Assert.Equal("JOBA-4399", code.cdkeyInput.text);
+        LAldenia.Instance.SendMessage("OnGotClipboardResult", "GIFT-HERO");
+        Assert.Equal("GIFT-HERO", code.cdkeyInput.text);
         Click(code.sure.transform);
         TestGame.RunUntil(() => IsOpen(EnumUIType.PanelGetNew));
         Assert.Equal(crystals + 20, Count(ItemIdEnum.AoTeShuiJing));

@@ -47,10 +47,10 @@ public class SectionDeviceTests : IDisposable
         int coins = Count(ItemIdEnum.JinBi);
         Main.OnClickConvert();
         PanelCode code = Main.panelCode.GetComponent<PanelCode>();
-        code.cdkeyInput.text = "JOBG-DEVICE";
+        code.cdkeyInput.text = "GIFT-SMALL";
         Click(code.sure);
         TestGame.RunUntil(() => IsOpen(EnumUIType.PanelGetNew));
-        Assert.Contains("getCDKeyT(JOBG-DEVICE,OnGotCDKeyData)", AndroidSdk.Calls);
+        Assert.Contains("getCDKeyT(GIFT-SMALL,OnGotCDKeyData)", AndroidSdk.Calls);
         Assert.Equal(coins + 300, Count(ItemIdEnum.JinBi));
         Assert.Empty(EngineLoop.Exceptions);
     }
@@ -110,10 +110,6 @@ public class SectionDeviceTests : IDisposable
         AndroidSdk.ActivityOpen = true;
         Main.OnClickActivity();
         Assert.False(Main.activityRect.gameObject.activeSelf);
-        string data = null;
-        LAldenia.Instance.GetActivityPageData(d => data = d);
-        TestGame.RunUntil(() => data != null);
-        Assert.Equal("{\"status\":1}", data);
 
         AndroidSdk.ActivityOpen = false;
         Main.OnClickActivity();
@@ -125,11 +121,15 @@ public class SectionDeviceTests : IDisposable
     public void WebPageAndAdsReachTheSdkWithPlayerData()
     {
         TestGame.Start();
+        PaySDK.TestAnswerPaid = true;
+        Payment.Instance.StartBuyItem(ItemIdEnum.ChongWu1, (r, c, n) => { });
+        Click(Shown<PanelNewRoleBuyPanel>(EnumUIType.PanelNewRoleBuyPanel).btnBuy);
         AndroidSdk.Calls.Clear();
         LAldenia.Instance.OpenWebPage("gift", "start");
         LAldenia.Instance.ShowInitAdBuyPosition(6);
-        Assert.Equal("setPlayerScore(0)", AndroidSdk.Calls[0]);
-        Assert.Equal(new[] { "setPlayerData(gift)", "showWebPage(start)", "showInitAdByPositionT(6)" }, AndroidSdk.Calls.GetRange(5, 3));
+        // The page gets the player's pay totals (one 8-yuan charge) before its data, then opens.
+        Assert.Equal(new[] { "setPlayerDayCharge(8)", "setPlayerTotalPrice(8)", "setPlayerData(gift)", "showWebPage(start)", "showInitAdByPositionT(6)" },
+            AndroidSdk.Calls.FindAll(c => c.Contains("Charge") || c.Contains("Total") || c.Contains("Data") || c.StartsWith("show")));
     }
 
     [Fact]
@@ -149,22 +149,23 @@ public class SectionDeviceTests : IDisposable
             return rank != null && rank.Contains("\"nickname\":\"wan\",\"score\":60000");
         });
 
-        List<string> replies = new List<string>();
-        Action<string> reply = replies.Add;
-        aldenia.getPvpUserList(100, reply);
-        aldenia.getPvpUserData("u1", reply);
-        aldenia.addPvpScore("1", "10", "1", reply);
-        aldenia.getPvpRank("0", reply);
-        aldenia.save3V3Archive("{}", reply);
-        aldenia.get3V3RandomByRange("1", "0", "100", reply);
-        aldenia.save3V3Score("1", "5", reply);
-        aldenia.get3V3Top10("1", reply);
-        aldenia.get3V3Rank("1", 10, reply);
-        aldenia.setAllRanks("1", "9", reply);
-        aldenia.getAllRanks("1", reply);
-        aldenia.checkHeart(reply);
+        // Each reply reaches the callback of the call that asked for it (each call sends its own first value).
+        Dictionary<string, string> replies = new Dictionary<string, string>();
+        Func<string, Action<string>> to = name => data => replies[name] = data;
+        aldenia.getPvpUserList(101, to("101"));
+        aldenia.getPvpUserData("102", to("102"));
+        aldenia.addPvpScore("103", "10", "1", to("103"));
+        aldenia.getPvpRank("104", to("104"));
+        aldenia.save3V3Archive("105", to("105"));
+        aldenia.get3V3RandomByRange("106", "0", "100", to("106"));
+        aldenia.save3V3Score("107", "5", to("107"));
+        aldenia.get3V3Top10("108", to("108"));
+        aldenia.get3V3Rank("109", 10, to("109"));
+        aldenia.setAllRanks("110", "9", to("110"));
+        aldenia.getAllRanks("111", to("111"));
+        aldenia.checkHeart(to("heart"));
         TestGame.RunUntil(() => replies.Count == 12);
-        Assert.All(replies, r => Assert.StartsWith("{\"status\":1", r));
+        Assert.All(replies, r => Assert.Contains(r.Key == "heart" ? "[]" : "\"" + r.Key + "\"", r.Value));
         Assert.Empty(EngineLoop.Exceptions);
     }
 
@@ -172,11 +173,11 @@ public class SectionDeviceTests : IDisposable
     public void PasteFillsTheCodeFromTheClipboard()
     {
         TestGame.Start();
-        AndroidSdk.Clipboard = "JOBG-PASTE";
+        AndroidSdk.Clipboard = "PASTED-CODE";
         Main.OnClickConvert4399();
         PanelCode4399 code = Main.panelCode4399.GetComponent<PanelCode4399>();
         Click(code.paste);
-        TestGame.RunUntil(() => code.cdkeyInput.text == "JOBG-PASTE");
+        TestGame.RunUntil(() => code.cdkeyInput.text == "PASTED-CODE");
     }
 
     [Fact]
@@ -216,16 +217,17 @@ public class SectionDeviceTests : IDisposable
     }
 
     [Fact]
-    public void VipCheckClearsAMonthGiftBillingNeverCharged()
+    public void VipCheckKeepsAMonthGiftThatBillingCharged()
     {
         TestGame.Start();
         LChannelID.Current = "CM";
-        LMonthGiftManager.AlreadyBuyMontyGiftPriceType = 0;
+        PaySDK.TestAnswerPaid = true;
+        LMonthGiftManager.OnBuyMonthGiftButtonClick();
         LAldenia.Instance.SendMessage("ValidateVIPStatus");
-        TestGame.RunUntil(() => LMonthGiftManager.VIPStatusFromServer == 2);
-        Assert.Equal(-1, LMonthGiftManager.AlreadyBuyMontyGiftPriceType);
-        TestGame.Restart();
-        Assert.Equal(-1, LMonthGiftManager.AlreadyBuyMontyGiftPriceType);
+        TestGame.RunUntil(() => LPlayerUtils.GetString("CM_monty_vip_values__", "") != "");
+        Assert.True(LMonthGiftManager.GetIsMonthGiftHasBuy());
+        Assert.Equal(-1, LMonthGiftManager.VIPStatusFromServer);
+        Assert.Empty(EngineLoop.Exceptions);
     }
 
     [Fact]

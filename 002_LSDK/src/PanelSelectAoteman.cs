@@ -954,8 +954,8 @@ public class PanelSelectAoteman : MonoBehaviour
 
                         System.Action checkBuy = delegate
                         {
-                            // The check looks only at the missing crystals times 50. For example,
-                            // 3 needed with 1 held needs 100 diamonds.
+                            // Each missing crystal costs 50 diamonds. For example,
+                            // 3 needed with 1 held costs 100 diamonds.
                             if (Payment.Instance.GetItem(ItemIdEnum.ZuanShi).Count >= (heroData.costCrystal - Payment.Instance.GetItem(ItemIdEnum.AoTeShuiJing).Count) * 50)
                             {
                                 Payment.Instance.UseItem(ItemIdEnum.ZuanShi, (heroData.costCrystal - Payment.Instance.GetItem(ItemIdEnum.AoTeShuiJing).Count) * 50, currentItemID);

@@ -72,7 +72,7 @@ public static class AndroidSdk
             case "downloadGameArchiveFileT":
                 bool kept = File.Exists(Cloud((string)a[0]));
                 return Reply(callback, kept ? Json.Serialize(new Dictionary<string, object> { { "status", 1 }, { "key", a[0] }, { "path", Cloud((string)a[0]) } }) : "{\"status\":0}");
-            case "getMonthpaycodeT": return Reply(callback, "{\"status\":2}"); // billing never charged a month pay code
+            case "getMonthpaycodeT": return Reply(callback, "{\"status\":" + (PaySDK.Charged.Exists(c => c.Contains("包月")) ? 1 : 2) + "}"); // 2: billing never charged a month pay code
             case "getTotelPriceT": return Reply(callback, "{\"status\":1,\"data\":{\"date_sum_pay\":\"0\"}}");
             case "commonMethodT": return Reply(callback, Json.Serialize(new Dictionary<string, object> { { "name", a[0] }, { "status", 1 }, { "data", a[1] } }));
             case "doRestart": EngineLoop.Quit(); return null; // the app's process ends; the next start loads the save

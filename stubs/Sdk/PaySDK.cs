@@ -1,12 +1,15 @@
 // Stand-in for the carrier/billing SDK (operator pay SDK behind LPayment.paySDK). It charges
 // nothing: every pay request answers unpaid, unless a test's own call sets TestAnswerPaid.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 public class PaySDK
 {
     /// <summary>Set only by tests: billing then answers paid.</summary>
     public static bool TestAnswerPaid;
+    /// <summary>Names of the charges billing answered paid, oldest first (what the billing side knows of this player).</summary>
+    public static readonly List<string> Charged = new List<string>();
 
     public void SetMobileNet(bool on)
     {
@@ -22,6 +25,10 @@ public class PaySDK
     public void Pay(int chargeId, float money, string name, Action<bool> onResult)
     {
         Debug.Log(string.Format("PaySDK.Pay {0} {1} {2}元 -> {3}", chargeId, name, money, TestAnswerPaid ? "paid" : "unpaid"));
+        if (TestAnswerPaid)
+        {
+            Charged.Add(name);
+        }
         onResult(TestAnswerPaid);
     }
 

@@ -40,7 +40,7 @@ namespace UnityEngine
             get { return NetworkReachability.ReachableViaLocalAreaNetwork; }
         }
 
-        /// <summary>UNITY_PERSISTENT_DATA_PATH if set, else ~/.local/share/aoteman (created).</summary>
+        /// <summary>UNITY_PERSISTENT_DATA_PATH if set, else ~/.local/share/game-save (created).</summary>
         public static string persistentDataPath
         {
             get
@@ -48,7 +48,7 @@ namespace UnityEngine
                 string path = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH");
                 if (string.IsNullOrEmpty(path))
                 {
-                    path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".local", "share", "aoteman");
+                    path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".local", "share", "game-save");
                 }
                 Directory.CreateDirectory(path);
                 return path;
