@@ -195,8 +195,9 @@ public class SectionATests
         setting.BtnSound();
         Assert.False(SoundManager.self.beAllSoundPlay);
         Assert.True(setting.musicOff.gameObject.activeSelf);
-        setting.togForward.isOn = false;
+        Assert.True(setting.togForward.isOn);
         setting.togCross.isOn = true;
+        Assert.False(setting.togForward.isOn);
         setting.OnClickSure();
         Assert.False(IsOpen(EnumUIType.PanelGameSetting));
 
@@ -212,11 +213,13 @@ public class SectionATests
         TestGame.Start();
         MenuReady();
         int diamonds = Count(ItemIdEnum.ZuanShi);
-        LAldenia.Instance.giveUserReward("{\"status\":1,\"data\":[\"1_2_50\",\"2_4_2\",\"3_0_2\"]}");
+        LAldenia.Instance.giveUserReward("{\"status\":1,\"data\":[\"1_2_50\",\"1_104_1\",\"2_4_2\",\"3_0_2\"]}");
         Assert.Equal(diamonds + 50, Count(ItemIdEnum.ZuanShi));
         Assert.Equal(2, Payment.Instance.GetItem(ItemIdEnum.AoTeShuiJing).Level);
         Assert.Equal(1, DataManager.Instance.savePassChapterI);
-        Assert.Equal("恭喜你获得钻石x50\n恭喜你升级奥特水晶 x 2级\n恭喜你解锁了2关卡\n", Tip);
+        Assert.Equal("恭喜你获得钻石x50\n恭喜你获得欧布·闪电x1\n恭喜你升级奥特水晶 x 2级\n恭喜你解锁了2关卡\n", Tip);
+        Assert.True(DataManager.Instance._savePlayers[3].isHave);
+        Assert.StartsWith("欧布·闪电", ConfigData.Instance().roleConfigData[3][1].name);
         Assert.True(IsOpen(EnumUIType.PanelGetNew));
 
         LAldenia.Instance.giveUserReward("{\"status\":1,\"data\":[\"3_-1_0\"]}");

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using static TestGame;
@@ -20,6 +21,26 @@ public class SectionBTests
         Dm.isPassStartCG = true;
         Run(TestGame.Panel<PanelMain>(EnumUIType.PanelMain).OnClickStart);
         return TestGame.Panel<PanelSelectAoteman>(EnumUIType.PanelSelectAoteman);
+    }
+
+    [Fact]
+    public void ChapterTwoTeachesTheLevelUpThenPointsAtOneKeyMax()
+    {
+        TestGame.Start();
+        Dm.savePassChapterI = 2;
+        PanelSelectAoteman psa = OpenHeroSelect();
+        Transform place = psa.btnLevelUp2.transform.parent;
+        Run(psa.OnClickLevelUp, 0.5f);
+        Assert.Equal(2, Hero(0).level);
+        PanelTutorial teach = TestGame.Panel<PanelTutorial>(EnumUIType.PanelTutorial);
+        Assert.Equal("点击升级，让奥特曼变得更强", teach.explainText.text);
+        Assert.Same(teach.transform, psa.btnLevelUp2.transform.parent);
+        Run(psa.OnClickLevelUp);
+        Assert.Equal(3, Hero(0).level);
+        Assert.False(IsOpen(EnumUIType.PanelTutorial));
+        Assert.Same(place, psa.btnLevelUp2.transform.parent);
+        Assert.Equal("点击一键满级", Object.FindObjectOfType<PanelTip>().tipText.text);
+        Assert.Empty(EngineLoop.Exceptions);
     }
 
     [Fact]
@@ -102,6 +123,7 @@ public class SectionBTests
         Assert.Equal(11, Hero(0).level);
         Assert.Equal(100 - 20, Count(ItemIdEnum.ZuanShi));
         Assert.Equal("等级:11", update.textLevel.text);
+        Assert.Equal(new[] { true, true, false, false, false }, update.prosperity.stars.Select(star => star.activeSelf));
 
         TestGame.Restart();
         Assert.Equal(11, Hero(0).level);

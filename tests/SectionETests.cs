@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -49,6 +50,24 @@ public class SectionETests
         Assert.Equal(new[] { PayResultCode.Failed, PayResultCode.Cancel }, codes);
         Assert.False(DataManager.Instance.isVipby);
         Assert.False(IsOpen(EnumUIType.PanelGift));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void FirstGiftAfterTheCgTeachesItsReceiveButtonAndGrantsThePack()
+    {
+        TestGame.Start();
+        UIManager.Instance.OpenUI(EnumUIType.PanelGift);
+        PanelGift gift = TestGame.Panel<PanelGift>(EnumUIType.PanelGift);
+        gift.Init(0, 1);
+        PanelTutorial teach = Shown<PanelTutorial>(EnumUIType.PanelTutorial);
+        Assert.Equal("点击领取新手礼包", teach.explainText.text);
+        Assert.Same(teach.transform, gift.btnReceive[0].transform.parent);
+        int coins = Count(ItemIdEnum.JinBi);
+        Click(gift.btnReceive[0]);
+        Assert.Equal(coins + 500, Count(ItemIdEnum.JinBi));
+        Assert.False(IsOpen(EnumUIType.PanelTutorial));
+        Assert.True(DataManager.Instance.isPassStartCG);
         Assert.Empty(EngineLoop.Exceptions);
     }
 
@@ -186,6 +205,17 @@ public class SectionETests
         Assert.True(shop.pages[1].activeSelf);
         Assert.False(shop.pages[0].activeSelf);
         Assert.False(IsOpen(EnumUIType.PanelNewSecondGiftPanel));
+        // The diamond tab holds the two diamond packs that other channels bill from the popup.
+        ShopItem[] packs = shop.pages[1].GetComponentsInChildren<ShopItem>(true);
+        Assert.Equal(new[] { ItemIdEnum.ZuanShi288, ItemIdEnum.ZuanShi888 }, packs.Select(p => p.itemId));
+        int diamonds = Count(ItemIdEnum.ZuanShi);
+        PaySDK.TestAnswerPaid = true;
+        Click(packs[0]);
+        EngineLoop.RunFrames(1);
+        AcceptOffer();
+        Assert.Equal(diamonds + 165, Count(ItemIdEnum.ZuanShi));
+        shop.OnClickMenu(0);
+        Assert.Equal(ItemIdEnum.JinBi50000, shop.pages[0].GetComponentInChildren<ShopItem>().itemId);
         Assert.Empty(EngineLoop.Exceptions);
     }
 

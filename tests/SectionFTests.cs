@@ -160,6 +160,10 @@ public class SectionFTests
         EngineLoop.RunSeconds(0.5f);
         Assert.True(IsOpen(EnumUIType.PanelSuitUp));
         Assert.True(suit.objCard.activeSelf);
+        TestGame.RunUntil(() => suit.objXenter.activeSelf, 5);
+        Assert.False(suit.objCard.activeSelf);
+        EngineLoop.RunSeconds(0.5f);
+        Assert.True(IsOpen(EnumUIType.PanelSuitUp));
         TestGame.RunUntil(() => !IsOpen(EnumUIType.PanelSuitUp), 5);
         Assert.Equal(1, Time.timeScale);
         Assert.True(SoundManager.self.bgSource.isPlaying);
