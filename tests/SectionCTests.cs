@@ -225,6 +225,14 @@ public class SectionCTests
         TestGame.Start();
         PanelSelectPet p = OpenPetSelect();
         p.OnClickNext();
+        // The server's ShowBtUI switch picks the validated price layout.
+        TestGame.RunUntil(() => LBaseData.serverDynamicData.Count > 0);
+        p.UpdateDisplay();
+        Assert.True(p.ksObj.gameObject.activeSelf);
+        Assert.False(p.ygObj.gameObject.activeSelf);
+        ServerSwitches("{\"ShowBtUI\":0}");
+        p.UpdateDisplay();
+        Assert.True(p.ygObj.gameObject.activeSelf);
         p.OnClickBuy();
         AcceptPrompt();
         Assert.False(Pet(1).isHave);

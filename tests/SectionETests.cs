@@ -161,8 +161,8 @@ public class SectionETests
     public void TopUpPopupKinds()
     {
         TestGame.Start();
-        // Coin pack without the second confirmation: the popup closes and billing starts at once.
-        DataManager.Instance.isShowSecondPopup = false;
+        // Coin pack without the second confirmation (server switch off): the popup closes and billing starts at once.
+        ServerSwitches("{\"isShowCostConfirm\":0}");
         int coins = Count(ItemIdEnum.JinBi);
         bool granted = false;
         Open<PanelTanChu>(EnumUIType.PanelTanChu).InitBuy(2, 100, () => granted = true);
@@ -197,7 +197,7 @@ public class SectionETests
 
         // China Unicom: top-ups go to the shop's diamond tab instead of billing.
         LChannelID.Current = "CU";
-        DataManager.Instance.isShowSecondPopup = true;
+        ServerSwitches("{\"isShowCostConfirm\":1}");
         popup = Open<PanelTanChu>(EnumUIType.PanelTanChu);
         popup.InitBuy(3, 50, null);
         Click(popup.btnBuyCoin);

@@ -165,6 +165,13 @@ public static class TestGame
         return Payment.Instance.GetItem(id).Count;
     }
 
+    /// <summary>The server switches answer with these values (after the server stand-in's own answer came).</summary>
+    public static void ServerSwitches(string param)
+    {
+        RunUntil(() => LBaseData.serverDynamicData.Count > 0);
+        LAldenia.Instance.SendMessage("onGotPackageListData", "{\"status\":1,\"param\":" + param + "}");
+    }
+
     /// <summary>The last tip the game showed.</summary>
     public static string Tip
     {

@@ -134,10 +134,12 @@ public class DataManager : SaveData
     public bool isFourRoleGift = true;
     public bool isTwoPetGift = true;
     public bool isCGGift = false;
-    public bool ShowBtUI = false;
+    /// <summary>The validated purchase layout: the server switch ShowBtUI, forced on some channels.</summary>
+    public bool ShowBtUI { get { return LAldenia.Instance.UseValidateUI(); } }
     public bool IsSpecialUser = false;
     public bool isHideMonth = false;
-    public bool isShowSecondPopup = true;
+    /// <summary>Coin and diamond buys ask first: the server switch isShowCostConfirm.</summary>
+    public bool isShowSecondPopup { get { return LBaseData.isNeedCurrencyConfirm; } }
 
     public PanelShowTips panelShowTips = new PanelShowTips();
 
