@@ -258,7 +258,11 @@ public class SectionETests
         Click(dsc.btnBack);
         Assert.False(IsOpen(EnumUIType.PackageDsc));
 
-        MonthlyPackage month = Open<MonthlyPackage>(EnumUIType.MonthlyPackage);
+        // The hero screen's month button opens the month page.
+        PanelSelectAoteman heroes = Open<PanelSelectAoteman>(EnumUIType.PanelSelectAoteman);
+        Assert.True(heroes.monthBtn.gameObject.activeSelf);
+        Click(heroes.monthBtn);
+        MonthlyPackage month = Shown<MonthlyPackage>(EnumUIType.MonthlyPackage);
         Assert.Equal("原价 30元/月", month.yuanjia.text);
         Assert.False(month.btnDsc.activeSelf);
         Click(month.btnBuy);

@@ -174,6 +174,7 @@ public class PanelSelectAoteman : MonoBehaviour
         isUpdate = false;
         DataManager.Instance.GetPower();
         slideEventTrigger.setMoveAction(OnClickBefore, OnClickNext, OnClickPoint);
+        EventTriggerListener.Get(monthBtn.gameObject).SetEventHandle(EnumTouchEventType.OnClick, (go, args, param) => UIManager.mInstance.OpenUI(EnumUIType.MonthlyPackage));
         powerNum = 0;
         // Begins on the last viewed hero. Once the level-up teaching is done, or that hero has
         // reached level 3, it jumps to the first hero not yet owned, checked in the order 3, 4, 2,
