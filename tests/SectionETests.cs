@@ -38,7 +38,7 @@ public class SectionETests
         Assert.Equal(1, Count(ItemIdEnum.ChongWu1));
         Assert.False(IsOpen(EnumUIType.PanelNewRoleBuyPanel));
 
-        // A gift charge is confirmed on PanelGift; StartBuyCharge's caller hears every answer.
+        // A gift charge is confirmed on PanelGift; the charge takes the page's first answer only (closing after a buy is no second answer).
         PaySDK.TestAnswerPaid = false;
         List<PayResultCode> codes = new List<PayResultCode>();
         Payment.Instance.StartBuyCharge(ChargeIdEnum.BaiYinVIP, ItemIdEnum.BaiYinVIP, (r, c, n) => codes.Add(r.code));
@@ -47,7 +47,7 @@ public class SectionETests
         Click(gift.btnReceive[2]);
         Click(gift.btnClose[2]);
         EngineLoop.RunSeconds(1);
-        Assert.Equal(new[] { PayResultCode.Failed, PayResultCode.Cancel }, codes);
+        Assert.Equal(new[] { PayResultCode.Failed }, codes);
         Assert.False(DataManager.Instance.isVipby);
         Assert.False(IsOpen(EnumUIType.PanelGift));
         Assert.Empty(EngineLoop.Exceptions);
@@ -147,8 +147,13 @@ public class SectionETests
         Click(second.btnBuy);
         Assert.Equal(0, Count(ItemIdEnum.ZuanShi));
         Assert.Equal(25, EnargyManager.self.CurEnargy);
+        Click(second.btnCancel);
         PaySDK.TestAnswerPaid = true;
-        Click(second.btnBuy);
+        popup = Open<PanelTanChu>(EnumUIType.PanelTanChu);
+        popup.Init(3);
+        Click(popup.btnBuyEnergy);
+        Click(popup.btnBuyCoin);
+        Click(Shown<PanelNewSecondGiftPanel>(EnumUIType.PanelNewSecondGiftPanel).btnBuy);
         EngineLoop.RunSeconds(0.5f);
         Assert.Equal(65, Count(ItemIdEnum.ZuanShi));
         Assert.Equal(45, EnargyManager.self.CurEnargy);
@@ -170,8 +175,13 @@ public class SectionETests
         PanelNewSecondGiftPanel second = Shown<PanelNewSecondGiftPanel>(EnumUIType.PanelNewSecondGiftPanel);
         Click(second.btnBuy);
         Assert.Equal(coins, Count(ItemIdEnum.JinBi));
+        // The charge took its answer: another buy on the same prompt bills nothing; a new top-up does.
         PaySDK.TestAnswerPaid = true;
         Click(second.btnBuy);
+        Assert.Empty(PaySDK.Charged);
+        Click(second.btnCancel);
+        Open<PanelTanChu>(EnumUIType.PanelTanChu).InitBuy(2, 100, () => granted = true);
+        Click(Shown<PanelNewSecondGiftPanel>(EnumUIType.PanelNewSecondGiftPanel).btnBuy);
         Assert.True(granted);
         Assert.Equal(coins + 65000, Count(ItemIdEnum.JinBi));
         PaySDK.TestAnswerPaid = false;
@@ -230,6 +240,10 @@ public class SectionETests
         Assert.False(DataManager.Instance.isVipzz);
         int diamonds = Count(ItemIdEnum.ZuanShi);
         PaySDK.TestAnswerPaid = true;
+        UIManager.Instance.CloseUI(EnumUIType.PanelGift);
+        EngineLoop.RunFrames(1);
+        gift = OpenGift(6);
+        Click(gift.btnReceive[7]);
         Click(gift.btnReceive[7]);
         Assert.True(DataManager.Instance.isVipzz);
         Assert.Equal(diamonds + 500, Count(ItemIdEnum.ZuanShi));

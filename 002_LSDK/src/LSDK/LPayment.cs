@@ -137,7 +137,7 @@ namespace LSDK
 
         /// <summary>
         /// The charge flow: the listener's OnStart, then (askGift) its confirm panel through
-        /// OnShowGift, then billing. done gets Success, Failed (unpaid) or Cancel.
+        /// OnShowGift, then billing. done gets Success, Failed (unpaid) or Cancel, once.
         /// </summary>
         internal void Charge(LChargeItem charge, bool askGift, Action<PayResultCode> done)
         {
@@ -150,8 +150,15 @@ namespace LSDK
                 done(code);
             };
             Action bill = () => paySDK.Pay(charge.id, charge.money, charge.name, (bool paid) => finish(paid ? PayResultCode.Success : PayResultCode.Failed));
+            // The confirm panel may answer again (accept, then close): the charge takes the first answer only.
+            bool answered = false;
             Action<bool> confirm = (bool accepted) =>
             {
+                if (answered)
+                {
+                    return;
+                }
+                answered = true;
                 if (accepted)
                 {
                     bill();
