@@ -91,6 +91,14 @@ public class SectionATests
         main.OnClickLogin();
         Assert.True(IsOpen(EnumUIType.PanelSevenLogin));
         Assert.False(IsOpen(EnumUIType.PanelMain));
+        // Its back button, and the back key, lead back to the main menu.
+        Click(Shown<PanelSevenLogin>(EnumUIType.PanelSevenLogin).btnBack);
+        Assert.False(IsOpen(EnumUIType.PanelSevenLogin));
+        Shown<PanelMain>(EnumUIType.PanelMain).OnClickLogin();
+        EngineLoop.RunFrames(1);
+        UIManager.Instance.OnBackKey();
+        Assert.False(IsOpen(EnumUIType.PanelSevenLogin));
+        Assert.True(IsOpen(EnumUIType.PanelMain));
         Assert.Empty(EngineLoop.Exceptions);
     }
 
