@@ -60,6 +60,7 @@ public class SectionDTests
         PanelChapterGoal goal = OpenChapterGoal();
         Assert.Equal(0, Data.selectChapterI);
         Assert.Equal(new[] { "抵达终点", "不复活情况下通关", "120秒内通关" }, goal.textTarget.Select(t => t.text));
+        Assert.Equal("抵达终点", goal.textGoal.text);
         Assert.Equal("第1关", goal.textChapter[0].text);
         Assert.True(goal.items[0].gameObject.activeSelf);
         Assert.Equal("0/15", goal.textBoxStar.text);

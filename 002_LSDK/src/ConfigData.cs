@@ -28,6 +28,8 @@ public class ConfigData
     public List<Dictionary<int, StageProduce_Data>> levelProduceConfigData = new List<Dictionary<int, StageProduce_Data>>();
     /// <summary>The three star goals of each chapter.</summary>
     public List<LevelGoal[]> levelGoalConfigData = new List<LevelGoal[]>();
+    /// <summary>Each chapter's own goal (what clears the level), apart from its three star goals.</summary>
+    public List<LevelGoal[]> levelOwnGoalConfigData = new List<LevelGoal[]>();
     /// <summary>Power recommended for each chapter.</summary>
     public List<int> recommendPowerConfigData = new List<int>();
     /// <summary>Chapter-gated diamond unlock of each pet, null when the pet has none.</summary>
@@ -97,6 +99,7 @@ public class ConfigData
             produce[c + 1] = new StageProduce_Data { produces = chapters[c].produces, produces2 = chapters[c].produces2 };
             levelProduceConfigData.Add(produce);
             levelGoalConfigData.Add(chapters[c].goals);
+            levelOwnGoalConfigData.Add(chapters[c].goal);
             recommendPowerConfigData.Add(chapters[c].recommendPower);
         }
 
@@ -114,7 +117,7 @@ public class ConfigData
     private class PetFile { public int levelLimit; public int creatCostFragment; public int[] costCoin; public int[] costDiamond; public int[] costFragment; public PetEntry[] pets; }
     private class HallowFile { public int levelLimit; public int[] costCoin; public int[] costDiamond; public HallowData[] hallows; }
     private class WeaponFile { public int weaponsPerRole; public int[] stageLevelLimit; }
-    private class ChapterEntry { public string produces; public string produces2; public int recommendPower; public LevelGoal[] goals; }
+    private class ChapterEntry { public string produces; public string produces2; public int recommendPower; public LevelGoal[] goal; public LevelGoal[] goals; }
 }
 
 /// <summary>Hero row: the cap and the cost of the next level (coins below 10, diamonds from 10, crystals for each advance).</summary>

@@ -44,11 +44,12 @@ public class LevelManger : DDOLSingleton<LevelManger>
     {
         List<LevelGoal[]> goals = ConfigData.Instance().levelGoalConfigData;
         levelInfors = new LevelInfo[goals.Count];
+        levelStarsInfors = new LevelInfo[goals.Count];
         for (int i = 0; i < goals.Count; i++)
         {
-            levelInfors[i] = new LevelInfo { levelGoals = goals[i], RecommendPower = ConfigData.Instance().recommendPowerConfigData[i] };
+            levelInfors[i] = new LevelInfo { levelGoals = ConfigData.Instance().levelOwnGoalConfigData[i], RecommendPower = ConfigData.Instance().recommendPowerConfigData[i] };
+            levelStarsInfors[i] = new LevelInfo { levelGoals = goals[i], RecommendPower = levelInfors[i].RecommendPower };
         }
-        levelStarsInfors = levelInfors;
     }
 
     void Update()
