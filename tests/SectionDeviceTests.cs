@@ -208,10 +208,10 @@ public class SectionDeviceTests : IDisposable
         Assert.False(LAldenia.Instance.IsNicknameMofifed);
 
         ok = null;
-        LAldenia.Instance.UpdateNickName("JobgHero", "13800000000", (r, d) => ok = r);
+        LAldenia.Instance.UpdateNickName("NewName", "13800000000", (r, d) => ok = r);
         TestGame.RunUntil(() => ok != null);
         Assert.True(ok);
-        Assert.Equal("JobgHero", LAldenia.Instance.NickName);
+        Assert.Equal("NewName", LAldenia.Instance.NickName);
         TestGame.Restart();
         Assert.True(LAldenia.Instance.IsNicknameMofifed);
     }
