@@ -299,6 +299,11 @@ public class SectionATests
             Assert.Equal(diamonds + (billed ? 165 : 0), Count(ItemIdEnum.ZuanShi));
         }
         Assert.Equal("恭喜你获得钻石x165\n", Tip);
+        // A paid offer without a reward line grants nothing of the one before.
+        LAldenia.Instance.CallDiscount("{\"chargeId\":3}", null);
+        EngineLoop.Step();
+        Click(TestGame.Panel<PanelNewSecondGiftPanel>(EnumUIType.PanelNewSecondGiftPanel).btnBuy);
+        Assert.Equal(diamonds + 165, Count(ItemIdEnum.ZuanShi));
         Assert.Empty(EngineLoop.Exceptions);
     }
 

@@ -325,8 +325,6 @@ public class LAldenia : MonoBehaviour {
             {
                 var param = json["param"] as Dictionary<string, object>;
 
-                ParseParam(param);
-
                 if (Application.isEditor)
                 {
                     if (!string.IsNullOrEmpty(testParamKey))
@@ -334,6 +332,8 @@ public class LAldenia : MonoBehaviour {
                         param[testParamKey] = testParamValue;
                     }
                 }
+
+                ParseParam(param);
 
                 int showCostConfirm = 0;
                 if (param.ContainsKey("isShowCostConfirm"))
@@ -690,7 +690,7 @@ public class LAldenia : MonoBehaviour {
                 if (!string.IsNullOrEmpty(downloadPath))
                 {
                     string key = json.ContainsKey("key") ? json["key"].ToString() : "";
-                    if (!string.IsNullOrEmpty(downloadPath))
+                    if (!string.IsNullOrEmpty(key))
                     {   
                         try
                         {
@@ -1088,6 +1088,7 @@ public class LAldenia : MonoBehaviour {
             {
                 int chargeId = int.Parse(json["chargeId"].ToString());
 
+                rewardItem = null;
                 if (json.ContainsKey("data"))
                 {
                     rewardItem = json["data"].ToString();
@@ -1530,7 +1531,7 @@ public class LAldenia : MonoBehaviour {
         {
             if (mUpdateNicknameCallback != null)
             {
-                mUpdateNicknameCallback(true, res);
+                mUpdateNicknameCallback(false, res);
             }
             return;
         }
