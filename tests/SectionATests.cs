@@ -364,6 +364,13 @@ public class SectionATests
         Assert.True(DataManager.Instance.isVipzz);
         Assert.True(DataManager.Instance.isBuyOnePercent);
         Assert.Equal(20, DataManager.Instance._savePets[1].petLevel);
+        // A max order for a weapon other than the equipped one takes that weapon's own limit.
+        DataManager.Instance._savePlayers[0].saveWeapons[1].weaponStageI = 2;
+        DataManager.Instance.RecordMax = "4_0_1";
+        censor.MissionOrders("{\"9\":\"x\"}");
+        censor.ProcessMissionOrder();
+        Assert.Equal(ConfigData.Instance().equipConfigData[1][2][0].levelLimit, DataManager.Instance._savePlayers[0].saveWeapons[1].weaponLevel);
+        Assert.NotEqual(ConfigData.Instance().equipConfigData[0][0][0].levelLimit, DataManager.Instance._savePlayers[0].saveWeapons[1].weaponLevel);
         Assert.Equal(2, DataManager.Instance._savePlayers.Count(p => p.isHave));
         Assert.Equal(diamonds + 715 + 500 + 50 + 100, Count(ItemIdEnum.ZuanShi));
         Assert.Empty(EngineLoop.Exceptions);

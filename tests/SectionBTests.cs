@@ -107,6 +107,12 @@ public class SectionBTests
         Assert.Equal(4, Hero(0).level);
         Assert.Equal(2000 - 200 - 400, Count(ItemIdEnum.JinBi));
         Assert.Equal(1300, DataManager.fighterPower[0]);
+        // Two quick hero switches: the count settles on the power of the hero shown last.
+        psa.OnClickNext();
+        EngineLoop.RunFrames(2);
+        psa.OnClickBefore();
+        EngineLoop.RunSeconds(2);
+        Assert.Equal(DataManager.fighterPower[0].ToString(), string.Concat(psa.panelAotemanUpdate.imgFightNum.Where(d => d.gameObject.activeSelf).Reverse().Select(d => System.Array.IndexOf(psa.spriteNum, d.overrideSprite))));
 
         // Level 4 is an advance: crystals, stage + 1, the reward panel.
         Run(psa.OnClickLevelUp);

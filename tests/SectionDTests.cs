@@ -257,6 +257,23 @@ public class SectionDTests
     }
 
     [Fact]
+    public void ReviveGoalAllowsAsManyRevivesAsItNames()
+    {
+        TestGame.Start();
+        Data.savePassChapterI = 0;
+        Data.hadPassChapter = true;
+        PanelChapterGoal goal = OpenChapterGoal();
+        goal.OnClickSetChapter(1);
+        PlayChapter(goal);
+        LevelManger.Instance.curReviveNum = 2;
+        PanelSuccess win = Win();
+        Assert.Equal("复活次数不超过2", win.textTarget[2].text);
+        Assert.Equal("2次", win.textStatisticss[2].text);
+        Assert.True(win.imgLightStar[2].gameObject.activeSelf);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
     public void LoseShowsGoalRowsGetStrongerAndGoesBackToHeroSelect()
     {
         TestGame.Start();
@@ -300,13 +317,18 @@ public class SectionDTests
         PanelBossChallenge boss = TestGame.Panel<PanelBossChallenge>(EnumUIType.PanelBossChallenge);
         Assert.Equal(Count(ItemIdEnum.JinBi).ToString(), boss.textCoin.text);
         Assert.Equal(Count(ItemIdEnum.ZuanShi).ToString(), boss.textDiamond.text);
-        boss.OnClickCharacter(4);
-        TestGame.RunUntil(() => IsOpen(EnumUIType.GamePanel));
-        Assert.Equal("151", EngineLoop.LoadedScenes.Last());
-        Assert.Equal(4, Data.selectChapterI);
         boss.OnClickBack();
         Assert.False(IsOpen(EnumUIType.PanelBossChallenge));
         Assert.True(IsOpen(EnumUIType.PanelSelectChapter));
+        TestGame.Panel<PanelSelectChapter>(EnumUIType.PanelSelectChapter).OnClickBossChallenge();
+        EngineLoop.RunFrames(3);
+        TestGame.Panel<PanelBossChallenge>(EnumUIType.PanelBossChallenge).OnClickCharacter(4);
+        PanelLoading bar = TestGame.Panel<PanelLoading>(EnumUIType.PanelLoading);
+        TestGame.RunUntil(() => IsOpen(EnumUIType.GamePanel));
+        Assert.Equal("151", EngineLoop.LoadedScenes.Last());
+        Assert.Equal(4, Data.selectChapterI);
+        Assert.False(IsOpen(EnumUIType.PanelBossChallenge));
+        Assert.Equal("100%", bar.progressNum.text);
 
         PanelJuqing story = ((GameObject)Object.Instantiate(Resources.Load("UI/PanelJuqing"))).GetComponent<PanelJuqing>();
         EngineLoop.RunFrames(2);

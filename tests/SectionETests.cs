@@ -79,6 +79,15 @@ public class SectionETests
         EngineLoop.RunSeconds(1);
         Assert.False(IsOpen(EnumUIType.PanelGift));
         Assert.False(IsOpen(EnumUIType.PanelNewSecondGiftPanel));
+        // Chapter one's gift goes back to the heroes once, however often close is tapped before it does.
+        PanelGift first = OpenGift(0);
+        first.Init(0, 3);
+        int scenes = EngineLoop.LoadedScenes.Count;
+        Click(first.btnClose[0]);
+        Click(first.btnClose[0]);
+        TestGame.RunUntil(() => IsOpen(EnumUIType.PanelSelectAoteman));
+        EngineLoop.RunSeconds(3);
+        Assert.Equal(new[] { "Clear" }, EngineLoop.LoadedScenes.Skip(scenes));
 
         LChannelID.Current = "CM";
         int coins = Count(ItemIdEnum.JinBi);
@@ -260,9 +269,13 @@ public class SectionETests
     public void MonthGiftBuyClaimAndItsTexts()
     {
         TestGame.Start();
-        LChannelID.Current = "CM";
         PanelGift gift = OpenGift(6);
         BtnDsc[] offers = gift.doubleVIPSet.GetComponentsInChildren<BtnDsc>(true);
+        Assert.All(offers, b => Assert.False(b.gameObject.activeSelf));
+        // The channel's month gift comes later: the hidden offers show again on their refresh events.
+        LChannelID.Current = "CM";
+        DataManager.Instance.CallMonthDelForGold();
+        DataManager.Instance.CallMonthDelForDiamond();
         Assert.All(offers, b => Assert.True(b.gameObject.activeSelf));
         Assert.Equal("购买超值月卡即可获赠白银会员，费用10元每月，每天可领取大量道具奖励，点击确认立即购买", offers[0].GetComponent<Text>().text);
         Click(offers[1]);

@@ -17,21 +17,25 @@ public class BtnDsc : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Listens to one of three refresh events chosen by isUnregister and isForGold. OnDisable must
-	/// pick the same one, so change both together.
+	/// Listens to one of three refresh events chosen by isUnregister and isForGold, also while
+	/// hidden, so a later event can show the button again. OnDestroy must pick the same one, so
+	/// change both together.
 	/// </summary>
 	private void OnEnable()
 	{
         if (!isUnregister)
         {
+            DataManager.Instance.monthDel -= Refresh;
             DataManager.Instance.monthDel += Refresh;
         }
         else if (isForGold)
         {
+            DataManager.Instance.monthDelForGold -= Refresh;
             DataManager.Instance.monthDelForGold += Refresh;
         }
         else
         {
+            DataManager.Instance.monthDelForDiamond -= Refresh;
             DataManager.Instance.monthDelForDiamond += Refresh;
         }
 		// Refreshes right away so the first frame shows the current state without waiting for an
@@ -39,7 +43,7 @@ public class BtnDsc : MonoBehaviour {
 		Refresh();
 	}
 
-	private void OnDisable()
+	private void OnDestroy()
 	{
         if (!isUnregister)
         {

@@ -228,10 +228,10 @@ public class MissionOrderCensor : MonoBehaviour {
                 {
                     DataManager.Instance._savePlayers[nums[1]].saveWeapons[weaponI].weaponStageI = 3;
                 }
-                // The limit is looked up through the role's equipped weaponI, not through nums[2].
-                // Each role uses three slots in equipConfigData.
+                // The limit is looked up through the ordered weapon nums[2]. Each role uses three
+                // slots in equipConfigData.
                 DataManager.Instance._savePlayers[nums[1]].saveWeapons[weaponI].weaponLevel =
-                       ConfigData.Instance().equipConfigData[nums[1] * 3 + (int)DataManager.Instance._savePlayers[nums[1]].weaponI][(int)DataManager.Instance._savePlayers[nums[1]].saveWeapons[(int)DataManager.Instance._savePlayers[nums[1]].weaponI].weaponStageI][(int)DataManager.Instance._savePlayers[nums[1]].saveWeapons[(int)DataManager.Instance._savePlayers[nums[1]].weaponI].weaponLevel].levelLimit;
+                       ConfigData.Instance().equipConfigData[nums[1] * 3 + weaponI][(int)DataManager.Instance._savePlayers[nums[1]].saveWeapons[weaponI].weaponStageI][(int)DataManager.Instance._savePlayers[nums[1]].saveWeapons[weaponI].weaponLevel].levelLimit;
                 break;
         }
     }

@@ -109,6 +109,8 @@ public class PanelAotemanUpdate : MonoBehaviour
 	/// 战斗力显示的数值
 	/// </summary>
 	int powerNumNow;
+	// The running count, stopped when a new change starts so only one count moves the value.
+	Coroutine changingPower;
 	/// <summary>
 	/// 战斗力未加满的数值
 	/// </summary>
@@ -436,7 +438,11 @@ public class PanelAotemanUpdate : MonoBehaviour
 		powerNum = DataManager.fighterPower[DataManager.Instance.curPlayerI];
 		if (powerNum != powerNumNow)
 		{
-			StartCoroutine(ChangingPower());
+			if (changingPower != null)
+			{
+				StopCoroutine(changingPower);
+			}
+			changingPower = StartCoroutine(ChangingPower());
 		}
 	}
 
@@ -466,7 +472,7 @@ public class PanelAotemanUpdate : MonoBehaviour
 		{
             // A negative product means this step would overshoot the target, so the step is cut
             // down to land exactly on it.
-            if ((powerNum - powerNumNow) * (powerNum - (add + powerNumNow)) < 0)
+            if ((long)(powerNum - powerNumNow) * (powerNum - (add + powerNumNow)) < 0)
             {
                 add = powerNum - powerNumNow;
             }
@@ -478,12 +484,14 @@ public class PanelAotemanUpdate : MonoBehaviour
 
 	void UpdatePower()
 	{
+		// The shown value is clamped, not powerNumNow, so a count to a larger target still ends.
+		int shownNum = powerNumNow;
 		// The display has 6 digit images, so the value is clamped to 0..999999.
-		if (powerNumNow > 999999)
-			powerNumNow = 999999;
-        else if (powerNumNow < 0)
+		if (shownNum > 999999)
+			shownNum = 999999;
+        else if (shownNum < 0)
         {
-            powerNumNow = 0;
+            shownNum = 0;
         }
         for (int i = 0; i < 6; i++)
 		{
@@ -491,10 +499,10 @@ public class PanelAotemanUpdate : MonoBehaviour
 		}
 		// The number of digits comes from log10. For 0 the result is not a finite value, so no
 		// digit is set. Digits are filled from the least significant one at index 0.
-		for (int i = 0; i < (int)Mathf.Log10((float)powerNumNow) + 1; i++)
+		for (int i = 0; i < (int)Mathf.Log10((float)shownNum) + 1; i++)
 		{
 			imgFightNum[i].gameObject.SetActive(true);
-			imgFightNum[i].overrideSprite = panelSelectAoteman.spriteNum[(powerNumNow / (int)Mathf.Pow(10, i)) % 10];
+			imgFightNum[i].overrideSprite = panelSelectAoteman.spriteNum[(shownNum / (int)Mathf.Pow(10, i)) % 10];
 		}
 	}
 

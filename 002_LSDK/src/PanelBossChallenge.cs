@@ -29,9 +29,9 @@ public class PanelBossChallenge : MonoBehaviour {
 	/// <param name="i">游戏等级</param>
 	public void OnClickCharacter(int i)
 	{
-		// Loads the chosen level, then reopens this panel and closes chapter selection.
+		// Loads the chosen level, then closes this panel and chapter selection.
 		LevelManger.Instance.loadGameLevel (i);
-		Singleton<UIManager>.mInstance.OpenUI (EnumUIType.PanelBossChallenge);
+		Singleton<UIManager>.mInstance.CloseUI (EnumUIType.PanelBossChallenge);
 		Singleton<UIManager>.mInstance.CloseUI (EnumUIType.PanelSelectChapter);
 	}
 

@@ -744,7 +744,7 @@ public class PanelChapterGoal : MonoBehaviour
         string[] rewards;
         // Chapters already passed use the produces list, and the current or unpassed chapter uses
         // produces2. Entries are split by ';' and fields by ','.
-        if (DataManager.Instance.savePassChapterI > DataManager.Instance.selectChapterI)
+        if (DataManager.Instance.savePassChapterI >= DataManager.Instance.selectChapterI)
             rewards = data.produces.Split(';');
         else
             rewards = data.produces2.Split(';');
@@ -895,7 +895,7 @@ public class PanelChapterGoal : MonoBehaviour
         }
         else
                     //角色都购买了就升角色
-                    if (DataManager.Instance._savePlayers[0].level < ConfigData.Instance().roleConfigData[0][DataManager.Instance._savePlayers[0].level].levelLimit || DataManager.Instance._savePlayers[2].level < ConfigData.Instance().roleConfigData[1][DataManager.Instance._savePlayers[2].level].levelLimit || DataManager.Instance._savePlayers[3].level < ConfigData.Instance().roleConfigData[2][DataManager.Instance._savePlayers[3].level].levelLimit || DataManager.Instance._savePlayers[4].level < ConfigData.Instance().roleConfigData[2][DataManager.Instance._savePlayers[4].level].levelLimit)
+                    if (DataManager.Instance._savePlayers[0].level < ConfigData.Instance().roleConfigData[0][DataManager.Instance._savePlayers[0].level].levelLimit || DataManager.Instance._savePlayers[2].level < ConfigData.Instance().roleConfigData[2][DataManager.Instance._savePlayers[2].level].levelLimit || DataManager.Instance._savePlayers[3].level < ConfigData.Instance().roleConfigData[3][DataManager.Instance._savePlayers[3].level].levelLimit || DataManager.Instance._savePlayers[4].level < ConfigData.Instance().roleConfigData[4][DataManager.Instance._savePlayers[4].level].levelLimit)
         {
             for (int i = 0; i < 5; i++)
             {

@@ -26,6 +26,8 @@ public class PanelGift : MonoBehaviour
     private Action action;
     private Action<bool> Callback0 = null;
     private Action<bool> Callback1 = null;
+    // Set by the first close; the panel is destroyed when it closes, so later closes are ignored.
+    private bool isClosing;
     public GameObject[] vipAlreadys;
     List<itemGet> itemGetNews;
     public TeachStep reward;
@@ -82,6 +84,11 @@ public class PanelGift : MonoBehaviour
     }
     public void OnClickClose()
     {
+        if (isClosing)
+        {
+            return;
+        }
+        isClosing = true;
         Logment.Instance.SetPageLog(false, "礼包界面", "返回按钮", UIManager.mInstance.beforePanelName);
         SoundManager.self.SetEffectAC(SoundManager.self.exit);
         // Time is resumed before the delayed close below, so the 0.5 s waits in Tool.SetCoroutine

@@ -190,9 +190,9 @@ public class PanelHoly : MonoBehaviour
         {
             UpdateDisPlay();
         };
-        // The cap is read from the config row selected by the level of artifact 1, not of the
-        // current artifact, both here and in OnClickLevelUpMax.
-        if (DataManager.Instance._saveHallows[currentHolyIndex].hallowLevel < ConfigData.Instance().hallowConfigData[currentHolyIndex][DataManager.Instance._saveHallows[1].hallowLevel].levelLimit)
+        // The cap is read from the config row of the current artifact's own level, both here and
+        // in OnClickLevelUpMax.
+        if (DataManager.Instance._saveHallows[currentHolyIndex].hallowLevel < ConfigData.Instance().hallowConfigData[currentHolyIndex][DataManager.Instance._saveHallows[currentHolyIndex].hallowLevel].levelLimit)
         {
             // The diamond check requires level > 5 and the coin check level <= 5, so a shortfall
             // in the unused currency never blocks the upgrade.
@@ -249,7 +249,7 @@ public class PanelHoly : MonoBehaviour
     public void OnClickLevelUpMax()
     {
         SoundManager.self.SetEffectAC(SoundManager.self.upgrade);
-        if (DataManager.Instance._saveHallows[currentHolyIndex].hallowLevel<ConfigData.Instance().hallowConfigData[currentHolyIndex][DataManager.Instance._saveHallows[1].hallowLevel].levelLimit)
+        if (DataManager.Instance._saveHallows[currentHolyIndex].hallowLevel<ConfigData.Instance().hallowConfigData[currentHolyIndex][DataManager.Instance._saveHallows[currentHolyIndex].hallowLevel].levelLimit)
         {
             Action a = () =>
             {
@@ -262,7 +262,7 @@ public class PanelHoly : MonoBehaviour
                      {
                          // Jumps straight to the cap only when the real-money payment reports
                          // Complete; other results leave the level unchanged.
-                         DataManager.Instance._saveHallows[currentHolyIndex].hallowLevel = ConfigData.Instance().hallowConfigData[currentHolyIndex][DataManager.Instance._saveHallows[1].hallowLevel].levelLimit;
+                         DataManager.Instance._saveHallows[currentHolyIndex].hallowLevel = ConfigData.Instance().hallowConfigData[currentHolyIndex][DataManager.Instance._saveHallows[currentHolyIndex].hallowLevel].levelLimit;
                          DataManager.Instance.SetSaveData();
                          UpdateDisPlay();
                          UIManager.mInstance.OpenUI(EnumUIType.PanelGetNew);

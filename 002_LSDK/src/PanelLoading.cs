@@ -96,7 +96,7 @@ public class PanelLoading : MonoBehaviour
         AsyncOperation SceneAsyncOperation = new AsyncOperation();
         SceneAsyncOperation = Application.LoadLevelAsync(sceneStr);
 
-        while (SceneAsyncOperation.isDone)
+        while (!SceneAsyncOperation.isDone)
         {
             ToProgress = SceneAsyncOperation.progress;
             while (DisplayProgress < ToProgress)
@@ -107,6 +107,7 @@ public class PanelLoading : MonoBehaviour
                 progressNum.text = ((int)(progressImg.fillAmount * 100)).ToString() + "%";
                 yield return null;
             }
+            yield return null;
         }
 
         // After the real load the target becomes 1, so the bar finishes at a faster step of 0.02
@@ -116,6 +117,9 @@ public class PanelLoading : MonoBehaviour
         while (DisplayProgress < ToProgress)
         {
             DisplayProgress += 0.02f;
+            progressImg.fillAmount = DisplayProgress;
+            updateParticleLoad();
+            progressNum.text = ((int)(progressImg.fillAmount * 100)).ToString() + "%";
             yield return null;
         }
 

@@ -197,6 +197,12 @@ public class PanelMain : MonoBehaviour
         }
     }
 
+    void OnDestroy()
+    {
+        LAldenia.OnChannelLoginListener -= SetAnZhiLoginSuccess;
+        LAldenia.OnChannelLoginListener -= Set360LoginSuccess;
+    }
+
     public void OnClickService()
     {
         LAldenia.Instance.OpenKefu();
@@ -258,7 +264,8 @@ public class PanelMain : MonoBehaviour
 
     public void SetAnZhiLoginFunc ()
     {
-        // The handler is added on every tap and never removed, so repeated taps stack callbacks.
+        // Removed first, so repeated taps keep one handler; OnDestroy removes it.
+        LAldenia.OnChannelLoginListener -= SetAnZhiLoginSuccess;
         LAldenia.OnChannelLoginListener += SetAnZhiLoginSuccess;
         LSDKManager.Instance.sdkInstance.Login();
         
@@ -291,6 +298,7 @@ public class PanelMain : MonoBehaviour
     }
 
     public void Set360LoginFunc() {
+        LAldenia.OnChannelLoginListener -= Set360LoginSuccess;
         LAldenia.OnChannelLoginListener += Set360LoginSuccess;
         LSDKManager.Instance.sdkInstance.Login();
     }

@@ -51,6 +51,8 @@ public class PanelPetUpdate : MonoBehaviour
 
     int powerNum;
     int powerNumNow;
+    // The running count, stopped when a new change starts so only one count moves the value.
+    Coroutine changingPower;
     int powerBefore;
 
 
@@ -330,7 +332,11 @@ public class PanelPetUpdate : MonoBehaviour
 
         if (powerNum != powerNumNow)
         {
-            StartCoroutine(ChangingPower());
+            if (changingPower != null)
+            {
+                StopCoroutine(changingPower);
+            }
+            changingPower = StartCoroutine(ChangingPower());
         }
     }
 
@@ -364,7 +370,7 @@ public class PanelPetUpdate : MonoBehaviour
         {
             // A negative product means the next step would pass the target. That step is cut to
             // land exactly on it, so the loop can end on equality.
-            if ((powerNum - powerNumNow) * (powerNum - (add + powerNumNow)) < 0)
+            if ((long)(powerNum - powerNumNow) * (powerNum - (add + powerNumNow)) < 0)
             {
                 add = powerNum - powerNumNow;
             }
@@ -380,14 +386,16 @@ public class PanelPetUpdate : MonoBehaviour
 
     void UpdatePower()
     {
+        // The shown value is clamped, not powerNumNow, so a count to a larger target still ends.
+        int shownNum = powerNumNow;
         // Clamped to six digits because only six digit images are drawn.
-        if (powerNumNow > 999999)
+        if (shownNum > 999999)
         {
-            powerNumNow = 999999;
+            shownNum = 999999;
         }
-        else if (powerNumNow < 0)
+        else if (shownNum < 0)
         {
-            powerNumNow = 0;
+            shownNum = 0;
         }
 
         for (int i = 0; i < 6; i++)
@@ -397,10 +405,10 @@ public class PanelPetUpdate : MonoBehaviour
 
         // Log10 gives the digit count minus one. Example: 12345 gives 4.09, so 5 digits are drawn.
         // Index 0 is the ones digit, so the images run right to left.
-        for (int i = 0; i < (int)Mathf.Log10(powerNumNow) + 1; i++)
+        for (int i = 0; i < (int)Mathf.Log10(shownNum) + 1; i++)
         {
             imgFightNum[i].gameObject.SetActive(true);
-            imgFightNum[i].overrideSprite = panelSelectPet.spriteNum[(powerNumNow / (int)Mathf.Pow(10, i)) % 10];
+            imgFightNum[i].overrideSprite = panelSelectPet.spriteNum[(shownNum / (int)Mathf.Pow(10, i)) % 10];
         }
     }
 }

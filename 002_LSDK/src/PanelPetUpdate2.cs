@@ -45,6 +45,8 @@ public class PanelPetUpdate2 : MonoBehaviour
 
     int powerNum;
     int powerNumNow = 0;
+    // The running count, stopped when a new change starts so only one count moves the value.
+    Coroutine changingPower;
     int powerBefore;
     public Image[] imgFightNum;
     public Sprite[] spriteNum;
@@ -153,11 +155,13 @@ public class PanelPetUpdate2 : MonoBehaviour
     // 显示战力数字
     void UpdatePower()
     {
+        // The shown value is clamped, not powerNumNow, so a count to a larger target still ends.
+        int shownNum = powerNumNow;
         // The value is clamped to 0..999999 because only six digit images exist.
-        if (powerNumNow > 999999) {
-            powerNumNow = 999999;
-        } else if (powerNumNow < 0) {
-            powerNumNow = 0;
+        if (shownNum > 999999) {
+            shownNum = 999999;
+        } else if (shownNum < 0) {
+            shownNum = 0;
         }
         for (int i = 0; i < 6; i++) {
             imgFightNum[i].gameObject.SetActive(false);
@@ -165,11 +169,11 @@ public class PanelPetUpdate2 : MonoBehaviour
         // The digit count is floor(log10) + 1, for example 4 digits for 1234. At zero, Log10 gives
         // negative infinity, and the cast result then drives the loop count, so zero is not
         // handled like the other values.
-        for (int i = 0; i < (int)Mathf.Log10(powerNumNow) + 1; i++) {
+        for (int i = 0; i < (int)Mathf.Log10(shownNum) + 1; i++) {
             imgFightNum[i].gameObject.SetActive(true);
             // Digit i counts from the ones place. For 1234 and i = 1 it gives (1234 / 10) % 10 =
             // 3. The clamp above keeps at most six digits, matching the six images.
-            imgFightNum[i].overrideSprite = spriteNum[(powerNumNow / (int)Mathf.Pow(10, i)) % 10];
+            imgFightNum[i].overrideSprite = spriteNum[(shownNum / (int)Mathf.Pow(10, i)) % 10];
         }
     }
 
@@ -292,7 +296,10 @@ public class PanelPetUpdate2 : MonoBehaviour
         gObjFight.SetActive(true);
 
         if (powerNum != powerNumNow) {
-            StartCoroutine(ChangingPower());
+            if (changingPower != null) {
+                StopCoroutine(changingPower);
+            }
+            changingPower = StartCoroutine(ChangingPower());
         }
     }
 
@@ -317,7 +324,7 @@ public class PanelPetUpdate2 : MonoBehaviour
         while (powerNumNow != powerNum) {
             // The product is negative only when adding the step would carry past the target, so
             // the last step is cut to the exact gap and the loop can end.
-            if ((powerNum - powerNumNow) * (powerNum - (add + powerNumNow)) < 0) {
+            if ((long)(powerNum - powerNumNow) * (powerNum - (add + powerNumNow)) < 0) {
                 add = (powerNum - powerNumNow);
             }
             powerNumNow = powerNumNow + add;
@@ -434,9 +441,9 @@ public class PanelPetUpdate2 : MonoBehaviour
     void PieceCompose(int i)
     {
         SoundManager.self.SetEffectAC(SoundManager.self.exit);
-        // Composing always needs and spends 20 fragments, while the shortfall in the popup is
-        // worked out from creatCostFragment.
-        if (Payment.Instance.GetItem(DataManager.Instance.GetFragmentId(curSlectI)).Count < 20) {
+        // Composing needs and spends creatCostFragment fragments, the cost the popup and the
+        // display use.
+        if (Payment.Instance.GetItem(DataManager.Instance.GetFragmentId(curSlectI)).Count < petData.creatCostFragment) {
             if (i == 0) {
                 return;
             }
@@ -451,7 +458,7 @@ public class PanelPetUpdate2 : MonoBehaviour
             }, curTempUse);
         } else {
             DataManager.Instance._savePets[curSlectI].isHave = true;
-            Payment.Instance.UseItem(DataManager.Instance.GetFragmentId(curSlectI), 20, DataManager.Instance.GetPetItemId(curSlectI));
+            Payment.Instance.UseItem(DataManager.Instance.GetFragmentId(curSlectI), petData.creatCostFragment, DataManager.Instance.GetPetItemId(curSlectI));
             DataManager.Instance.SetSaveData();
             UpdateDisplay();
             SwitchPower();

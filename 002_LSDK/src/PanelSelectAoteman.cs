@@ -244,7 +244,7 @@ public class PanelSelectAoteman : MonoBehaviour
                 // The product goes negative only when this step would carry the counter past the
                 // target. The step is then cut to the exact remainder, so powerNumNow lands on
                 // powerNum and the equality check above can end the animation.
-                if ((powerNum - powerNumNow) * (powerNum - (y + powerNumNow)) < 0)
+                if ((long)(powerNum - powerNumNow) * (powerNum - (y + powerNumNow)) < 0)
                 {
                     y = powerNum - powerNumNow;
                 }
@@ -897,14 +897,16 @@ public class PanelSelectAoteman : MonoBehaviour
     /// </summary>
     private void UpdatePower()
     {
+        // The shown value is clamped, not powerNumNow, so a count to a larger target still ends.
+        int shownNum = powerNumNow;
         // The counter is clamped to six digits to match the six digit images.
-        if (powerNumNow > 999999)
+        if (shownNum > 999999)
         {
-            powerNumNow = 999999;
+            shownNum = 999999;
         }
-        else if (powerNumNow < 0)
+        else if (shownNum < 0)
         {
-            powerNumNow = 0;
+            shownNum = 0;
         }
         for (int i = 0; i < 6; i++)
         {
@@ -913,10 +915,10 @@ public class PanelSelectAoteman : MonoBehaviour
         // The number of digits is floor(log10(n)) + 1, so 4705 gives 4 digits. Image i shows the
         // 10^i digit, with the ones digit in slot 0. When power is 0, Log10 gives negative
         // infinity, and the int cast of that is not a digit count.
-        for (int i = 0; i < (int)Mathf.Log10(powerNumNow) + 1; i++)
+        for (int i = 0; i < (int)Mathf.Log10(shownNum) + 1; i++)
         {
             imgFightNum[i].gameObject.SetActive(true);
-            imgFightNum[i].overrideSprite = spriteNum[(powerNumNow / (int)Mathf.Pow(10, i)) % 10];
+            imgFightNum[i].overrideSprite = spriteNum[(shownNum / (int)Mathf.Pow(10, i)) % 10];
         }
     }
 

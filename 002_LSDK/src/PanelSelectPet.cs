@@ -48,6 +48,8 @@ public class PanelSelectPet : MonoBehaviour
     public GameObject[] holy;
     //战斗力
     int powerNum, powerNumNow, powerBefore;
+    // The running count, stopped when a new change starts so only one count moves the value.
+    Coroutine changingPower;
     public GameObject objUpPower, objDownPower;
     //当前拥有碎片数量
     public Text[] textNowFragment;
@@ -739,7 +741,11 @@ public class PanelSelectPet : MonoBehaviour
         // No coroutine is started when the power is unchanged, so the up and down arrows stay
         // hidden.
         if (powerNum != powerNumNow)
-            StartCoroutine(ChangingPower());
+        {
+            if (changingPower != null)
+                StopCoroutine(changingPower);
+            changingPower = StartCoroutine(ChangingPower());
+        }
     }
     IEnumerator ChangingPower()
     {
@@ -765,7 +771,7 @@ public class PanelSelectPet : MonoBehaviour
         {
             // If this step would go past the target, the two factors have opposite signs. The step
             // is then cut to land exactly on powerNum, so the loop can end.
-            if ((powerNum - powerNumNow) * (powerNum - (add + powerNumNow)) < 0)
+            if ((long)(powerNum - powerNumNow) * (powerNum - (add + powerNumNow)) < 0)
             {
                 add = powerNum - powerNumNow;
             }
@@ -779,15 +785,17 @@ public class PanelSelectPet : MonoBehaviour
     }
     void UpdatePower()
     {
+        // The shown value is clamped, not powerNumNow, so a count to a larger target still ends.
+        int shownNum = powerNumNow;
         // Clamped to six digits because only six digit images exist. The loop below indexes
         // imgFightNum[0..5].
-        if (powerNumNow >= 999999)
+        if (shownNum >= 999999)
         {
-            powerNumNow = 999999;
+            shownNum = 999999;
         }
-        else if (powerNumNow < 0)
+        else if (shownNum < 0)
         {
-            powerNumNow = 0;
+            shownNum = 0;
         }
 
         // All six digits are hidden first, so a shorter number leaves no stale high digits.
@@ -798,10 +806,10 @@ public class PanelSelectPet : MonoBehaviour
         // Mathf.Log10 gives the digit count minus one. Example: 4567 gives 3.66, so four digits
         // are drawn, lowest digit at index 0. At 0, Log10 is negative infinity and the int cast is
         // undefined, so the loop count cannot be relied on.
-        for (int i = 0; i < (int)Mathf.Log10(powerNumNow) + 1; i++)
+        for (int i = 0; i < (int)Mathf.Log10(shownNum) + 1; i++)
         {
             imgFightNum[i].gameObject.SetActive(true);
-            imgFightNum[i].overrideSprite = spriteNum[(powerNumNow / (int)Mathf.Pow(10, i)) % 10];
+            imgFightNum[i].overrideSprite = spriteNum[(shownNum / (int)Mathf.Pow(10, i)) % 10];
         }
     }
     public void UpdateDisplay()

@@ -321,9 +321,9 @@ public class PanelSuccess : MonoBehaviour
 					break;
 				case ChapterGoalType.Revive:
 					{
-						// This is a strict comparison: with reviveCount 2, one revive passes and
-						// two fail.
-						if (LevelManger.Instance.curReviveNum < LevelManger.Instance.levelStarsInfors[DataManager.Instance.selectChapterI].levelGoals[i].reviveCount) {
+						// Passes with at most reviveCount revives: with reviveCount 2, two revives
+						// pass and three fail.
+						if (LevelManger.Instance.curReviveNum <= LevelManger.Instance.levelStarsInfors[DataManager.Instance.selectChapterI].levelGoals[i].reviveCount) {
 							imgLightStar[i].gameObject.SetActive(true);
 							textStatisticss[i].text = string.Format("{0}次", LevelManger.Instance.curReviveNum);
 							textStatisticss[i].color = Color.white;
@@ -409,12 +409,12 @@ public class PanelSuccess : MonoBehaviour
             yield return new WaitForSeconds(0.2f);
         }
         // Each step shows the left effect for 0.25s, then swaps it for the right one and starts
-        // the next left one. From i == 2 onward, the previous right effect is hidden.
+        // the next left one. From i == 1 onward, the previous right effect is hidden.
         for (int i = 0; i < 3; i++)
         {
             gObjEffectLeft[i].SetActive(true);
 
-            if(i > 1)
+            if(i > 0)
             {
                 gObjEffectRight[i - 1].SetActive(false);
             }

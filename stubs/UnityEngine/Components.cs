@@ -144,6 +144,11 @@ namespace UnityEngine
             return EngineLoop.StartCoroutine(this, routine);
         }
 
+        public void StopCoroutine(Coroutine routine)
+        {
+            EngineLoop.StopCoroutines(c => c == routine);
+        }
+
         public void StopAllCoroutines()
         {
             EngineLoop.StopCoroutines(c => c.owner == this);

@@ -14,7 +14,14 @@ namespace UnityEngine.UI
         public Sprite sprite { get; set; }
         public Sprite overrideSprite { get; set; }
 
-        public float fillAmount { get; set; } = 1f;
+        private float fill = 1f;
+
+        // Kept within 0..1, as the engine keeps it.
+        public float fillAmount
+        {
+            get { return fill; }
+            set { fill = System.Math.Max(0f, System.Math.Min(1f, value)); }
+        }
     }
 
     public class Text : Graphic

@@ -29,8 +29,8 @@ namespace LSDK
                 Debug.LogError("基础表已经处理完成了，不需要同步基础表");
                 return true;
             }
-            // The sync is sent with count + 1.
-            LItemManager.Instance.SynchronizeItem(itemId, count+1, 1);
+            // The sync is sent with the same count as the local change.
+            LItemManager.Instance.SynchronizeItem(itemId, count, 1);
             return true;
         }
 
@@ -106,9 +106,9 @@ namespace LSDK
             if (isBasicDataAlreadyChanged)
             {
                 Debug.LogError("基础表已经处理完成了，不需要同步基础表");
+                return;
             }
-            // Unlike ChangeItemCount, the sync runs even when the flag says the basic data is
-            // already changed.
+            // As in ChangeItemCount, the sync runs only when the basic data is not yet changed.
             LItemManager.Instance.SynchronizeItem(itemId, 1, 1);
         }
 
