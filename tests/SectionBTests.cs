@@ -189,6 +189,18 @@ public class SectionBTests
         Assert.Equal(2, Hero(0).stageI);
         Assert.Equal(400 - 350, Count(ItemIdEnum.ZuanShi));
         Assert.Equal(0, Count(ItemIdEnum.AoTeShuiJing));
+
+        // Too few diamonds as well: after the diamond top-up the same missing crystals are paid.
+        Hero(0).level = 14;
+        Payment.Instance.AddItem(ItemIdEnum.AoTeShuiJing, 5);
+        Run(psa.OnClickLevelUp);
+        Run(() => Click(TopUp("奥特水晶不足").btnBuyCoin));
+        PaySDK.TestAnswerPaid = true;
+        Run(() => Click(TopUp("钻石不足").btnBuyCoin));
+        Run(AcceptOffer);
+        Assert.Equal(15, Hero(0).level);
+        Assert.Equal(50 + 715 - 500, Count(ItemIdEnum.ZuanShi));
+        Assert.Equal(0, Count(ItemIdEnum.AoTeShuiJing));
         Assert.Empty(EngineLoop.Exceptions);
     }
 
