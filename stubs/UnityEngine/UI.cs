@@ -20,7 +20,7 @@ namespace UnityEngine.UI
         public float fillAmount
         {
             get { return fill; }
-            set { fill = System.Math.Max(0f, System.Math.Min(1f, value)); }
+            set { fill = System.Math.Clamp(value, 0f, 1f); }
         }
     }
 
