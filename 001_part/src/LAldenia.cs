@@ -746,7 +746,7 @@ public class LAldenia : MonoBehaviour {
 
     private void OnNotifyArchiveToServerResult(string data)
     {
-        bool variable = false;
+        bool success = false;
         if (!string.IsNullOrEmpty(data))
         {
             var json = Json.Deserialize(data) as Dictionary<string, object>;
@@ -757,12 +757,12 @@ public class LAldenia : MonoBehaviour {
 
                 if (status == 1)
                 {
-                    variable = true;
+                    success = true;
                 }
             }
         }
 
-        if (OnNotifyArchiveToServerResultCallback != null) OnNotifyArchiveToServerResultCallback(variable);
+        if (OnNotifyArchiveToServerResultCallback != null) OnNotifyArchiveToServerResultCallback(success);
     }
 
     public string getGameArchivePath()
@@ -888,13 +888,13 @@ public class LAldenia : MonoBehaviour {
         for (int i = 0; i < datas.Length; i++)
         {
             string item = datas[i].ToString();
-            string[] context = item.Split('_');
+            string[] parts = item.Split('_');
             int type = -1;
             int value = -1;
             int count = -1;
-            int.TryParse(context[0], out type);
-            int.TryParse(context[1], out value);
-            int.TryParse(context[2], out count);
+            int.TryParse(parts[0], out type);
+            int.TryParse(parts[1], out value);
+            int.TryParse(parts[2], out count);
             switch (type)
             {
                 case 1:
@@ -1157,10 +1157,10 @@ public class LAldenia : MonoBehaviour {
         {
             //255|name|MM
             string[] param = data.Split('|');
-            string ss = param[0];
+            string validateStr = param[0];
             string name = param[1];
             string command = param[2];
-            bool isDo = CheckChargeValidate(ss);
+            bool isDo = CheckChargeValidate(validateStr);
             mJavaClass.CallStatic(command, name, isDo);
         }
     }
@@ -1176,8 +1176,7 @@ public class LAldenia : MonoBehaviour {
         {
             return true;
         }
-        string str = validateStr;
-        string[] items = str.Split(',');
+        string[] items = validateStr.Split(',');
         int itemLength = items.Length;
         int type = -1;
         int value = -1;
@@ -1187,14 +1186,14 @@ public class LAldenia : MonoBehaviour {
             for (var i = 0; i < itemLength; i++)
             {
                 string item = items[i];
-                string[] context = item.Split('_');
-                if (context.Length < 3)
+                string[] parts = item.Split('_');
+                if (parts.Length < 3)
                 {
                     continue;
                 }
-                int.TryParse(context[0], out type);
-                int.TryParse(context[1], out value);
-                int.TryParse(context[2], out count);
+                int.TryParse(parts[0], out type);
+                int.TryParse(parts[1], out value);
+                int.TryParse(parts[2], out count);
                 switch (type)
                 {
                     case 0: return true;
@@ -1447,12 +1446,12 @@ public class LAldenia : MonoBehaviour {
             }
             else
             {
-                string deviceName = "wan";
+                string nickName = "wan";
                 if (mJavaClass != null)
                 {
-                    deviceName = mJavaClass.CallStatic<string>("getNickNameT");
+                    nickName = mJavaClass.CallStatic<string>("getNickNameT");
                 }
-                return deviceName;
+                return nickName;
             }
         }
     }
@@ -1555,13 +1554,13 @@ public class LAldenia : MonoBehaviour {
                         }
                         return;
                     }
-                    else if (string.Concat((json["status"])) == "1")
+                    else if (string.Concat(json["status"]) == "1")
                     {
                         if (mUpdateNicknameCallback != null)
                         {
                             mUpdateNicknameCallback(true, res);
                         }
-                        LPlayerUtils.Save(string.Concat("is_user_nickname_has_modify___-1111"), 1);
+                        LPlayerUtils.Save("is_user_nickname_has_modify___-1111", 1);
                         if (Application.isEditor)
                         {
                             if (json.ContainsKey("nickname"))
@@ -1686,10 +1685,7 @@ public class LAldenia : MonoBehaviour {
         {
             if (this.mJavaClass != null)
             {
-                isInstalled = this.mJavaClass.CallStatic<bool>("isInstall", new object[]
-				{
-					pkgName
-				});
+                isInstalled = this.mJavaClass.CallStatic<bool>("isInstall", pkgName);
             }
         }
         return isInstalled;
@@ -1705,10 +1701,7 @@ public class LAldenia : MonoBehaviour {
         {
             if (this.mJavaClass != null)
             {
-                this.mJavaClass.CallStatic("goToMarket", new object[]
-				{
-					pkgName
-				});
+                this.mJavaClass.CallStatic("goToMarket", pkgName);
             }
         }
     }
@@ -1720,10 +1713,7 @@ public class LAldenia : MonoBehaviour {
         {
             if (this.mJavaClass != null)
             {
-                this.mJavaClass.CallStatic("getClipboardStr", new object[]
-				{
-					"OnGotClipboardResult" 
-				});
+                this.mJavaClass.CallStatic("getClipboardStr", "OnGotClipboardResult");
                 return;
             }
         }
@@ -1763,7 +1753,7 @@ public class LAldenia : MonoBehaviour {
         string jsonString = "";
         if (param != null)
         {
-            jsonString = LMiniJSON.Json.Serialize(param);
+            jsonString = Json.Serialize(param);
         }
 
         if (Application.isEditor)
