@@ -30,15 +30,15 @@ public class DisplayItem : MonoBehaviour
         }
         if (kind == 1)
         {
-            textName.text = ConfigData.Instance().roleConfigData[index][(int)dm._savePlayers[index].level].name;
+            textName.text = ConfigData.Instance().roleConfigData[index][dm._savePlayers[index].level].name;
         }
         else if (kind == 2)
         {
-            textName.text = ConfigData.Instance().petConfigData[index][(int)dm._savePets[index].petLevel].name;
+            textName.text = ConfigData.Instance().petConfigData[index][dm._savePets[index].petLevel].name;
         }
         else
         {
-            textName.text = ConfigData.Instance().hallowConfigData[index][(int)dm._saveHallows[index].hallowLevel].name;
+            textName.text = ConfigData.Instance().hallowConfigData[index][dm._saveHallows[index].hallowLevel].name;
         }
     }
 }

@@ -125,12 +125,12 @@ public class MissionOrderCensor : MonoBehaviour {
             case 203:
                 // Charges 201 to 203 map to indices 0 to 2 of the CU tables, and only the
                 // firstDayNum amounts are granted.
-                AwardNum an = InitSet.instance.diamondsForCU[chargeId - 201];
-                AwardNum an2 = InitSet.instance.coinsForCU[chargeId - 201];
-                AwardNum an3 = InitSet.instance.strengthsForCU[chargeId - 201];
-                LItemManager.Instance.AddItem((int)ItemIdEnum.ZuanShi, an.firstDayNum);
-                LItemManager.Instance.AddItem((int)ItemIdEnum.JinBi, an2.firstDayNum);
-                EnargyManager.self.AddEnargy(an3.firstDayNum);
+                AwardNum diamondAward = InitSet.instance.diamondsForCU[chargeId - 201];
+                AwardNum coinAward = InitSet.instance.coinsForCU[chargeId - 201];
+                AwardNum strengthAward = InitSet.instance.strengthsForCU[chargeId - 201];
+                LItemManager.Instance.AddItem((int)ItemIdEnum.ZuanShi, diamondAward.firstDayNum);
+                LItemManager.Instance.AddItem((int)ItemIdEnum.JinBi, coinAward.firstDayNum);
+                EnargyManager.self.AddEnargy(strengthAward.firstDayNum);
                 DataManager.Instance.panelShowTips.ShowWordTips(string.Format("恭喜获得{0}", lc.desc));
                 break;
         }
@@ -138,32 +138,32 @@ public class MissionOrderCensor : MonoBehaviour {
 
     int GetGiftIndex(int chargeId)
     {
-        int retV = -1;
+        int giftIndex = -1;
         switch (chargeId)
         {
             case 5:
-                retV = 1;
+                giftIndex = 1;
                 break;
             case 6:
-                retV = 0;
+                giftIndex = 0;
                 break;
             case 7:
-                retV = 2;
+                giftIndex = 2;
                 break;
             case 8:
-                retV = 3;
+                giftIndex = 3;
                 break;
             case 15:
-                retV = 4;
+                giftIndex = 4;
                 break;
             case 16:
-                retV = 5;
+                giftIndex = 5;
                 break;
             case 18:
-                retV = 6;
+                giftIndex = 6;
                 break;
         }
-        return retV;
+        return giftIndex;
     }
 
     void SetGiftBuied(int chargeId)
@@ -195,11 +195,11 @@ public class MissionOrderCensor : MonoBehaviour {
     {
         // RecordMax has the form "type_index_extra" with three integer parts. Fewer parts throw an
         // exception.
-        string[] ss = DataManager.Instance.RecordMax.Split('_');
+        string[] parts = DataManager.Instance.RecordMax.Split('_');
         int[] nums = new int[3];
         for (int i = 0; i < nums.Length; i++)
         {
-            nums[i] = int.Parse(ss[i]);
+            nums[i] = int.Parse(parts[i]);
         }
         return nums;
     }
@@ -211,16 +211,16 @@ public class MissionOrderCensor : MonoBehaviour {
         switch (nums[0])
         {
             case 1:
-                DataManager.Instance._savePlayers[nums[1]].level = ConfigData.Instance().roleConfigData[nums[1]][(int)DataManager.Instance._savePlayers[nums[1]].level].levelLimit;
+                DataManager.Instance._savePlayers[nums[1]].level = ConfigData.Instance().roleConfigData[nums[1]][DataManager.Instance._savePlayers[nums[1]].level].levelLimit;
                 // The stage follows the level: level limit 20 gives 20 / 5 + 1 = 5.
-                DataManager.Instance._savePlayers[nums[1]].stageI = ConfigData.Instance().roleConfigData[nums[1]][(int)DataManager.Instance._savePlayers[nums[1]].level].levelLimit / 5 + 1;
+                DataManager.Instance._savePlayers[nums[1]].stageI = ConfigData.Instance().roleConfigData[nums[1]][DataManager.Instance._savePlayers[nums[1]].level].levelLimit / 5 + 1;
                 break;
             case 2:
                 DataManager.Instance._savePets[nums[1]].petLevel = 20;
                 DataManager.Instance._savePets[nums[1]].petStageI = 5;
                 break;
             case 3:
-                DataManager.Instance._saveHallows[nums[1]].hallowLevel = ConfigData.Instance().hallowConfigData[nums[1]][(int)DataManager.Instance._saveHallows[nums[1]].hallowLevel].levelLimit;
+                DataManager.Instance._saveHallows[nums[1]].hallowLevel = ConfigData.Instance().hallowConfigData[nums[1]][DataManager.Instance._saveHallows[nums[1]].hallowLevel].levelLimit;
                 break;
             case 4:
                 int weaponI = nums[2];
@@ -231,7 +231,7 @@ public class MissionOrderCensor : MonoBehaviour {
                 // The limit is looked up through the ordered weapon nums[2]. Each role uses three
                 // slots in equipConfigData.
                 DataManager.Instance._savePlayers[nums[1]].saveWeapons[weaponI].weaponLevel =
-                       ConfigData.Instance().equipConfigData[nums[1] * 3 + weaponI][(int)DataManager.Instance._savePlayers[nums[1]].saveWeapons[weaponI].weaponStageI][(int)DataManager.Instance._savePlayers[nums[1]].saveWeapons[weaponI].weaponLevel].levelLimit;
+                       ConfigData.Instance().equipConfigData[nums[1] * 3 + weaponI][DataManager.Instance._savePlayers[nums[1]].saveWeapons[weaponI].weaponStageI][DataManager.Instance._savePlayers[nums[1]].saveWeapons[weaponI].weaponLevel].levelLimit;
                 break;
         }
     }

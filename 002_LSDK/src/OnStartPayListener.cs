@@ -23,17 +23,17 @@ public class OnStartPayListener : LOnStartPayListener
             DataManager.Instance.CallMonthDel();
             // When the kind-6 gift panel is already open, charge 6 passes the callback in the
             // third argument and charge 5 in the fourth. Any other charge id does nothing here.
-            if (UIManager.mInstance.GetUIObject(EnumUIType.PanelGift) != null && UIManager.mInstance.GetUIObject(EnumUIType.PanelGift).GetComponent<PanelGift>().kind == 6)
+            if (UIManager.mInstance.GetUIObject(EnumUIType.PanelGift) != null && UIManager.mInstance.GetUIObject(EnumUIType.PanelGift).GetComponent<PanelGift>().kind == (int)Gift.Exciting)
             {
                 if (chargeId == 6)
                 {
                     DataManager.Instance.CallMonthDelForGold();
-                    UIManager.mInstance.GetUIObject(EnumUIType.PanelGift).GetComponent<PanelGift>().Init(6, null, callback, null);
+                    UIManager.mInstance.GetUIObject(EnumUIType.PanelGift).GetComponent<PanelGift>().Init((int)Gift.Exciting, null, callback, null);
                 }
                 else if (chargeId == 5)
                 {
                     DataManager.Instance.CallMonthDelForDiamond();
-                    UIManager.mInstance.GetUIObject(EnumUIType.PanelGift).GetComponent<PanelGift>().Init(6, null, null, callback);
+                    UIManager.mInstance.GetUIObject(EnumUIType.PanelGift).GetComponent<PanelGift>().Init((int)Gift.Exciting, null, null, callback);
                 }
             }
             else
@@ -75,31 +75,31 @@ public class OnStartPayListener : LOnStartPayListener
     int GetKind(int chargeId)
     {
         // Unlisted charges give kind -1.
-        int retV = -1;
+        int kind = -1;
         switch (chargeId)
         {
             case 5:
-                retV = 4;
+                kind = 4;
                 break;
             case 6:
-                retV = 2;
+                kind = 2;
                 break;
             case 7:
-                retV = 5;
+                kind = 5;
                 break;
             case 8:
-                retV = 3;
+                kind = 3;
                 break;
             case 15:
-                retV = 1;
+                kind = 1;
                 break;
             case 16:
-                retV = 10;
+                kind = 10;
                 break;
             case 18:
-                retV = 12;
+                kind = 12;
                 break;
         }
-        return retV;
+        return kind;
     }
 }

@@ -26,11 +26,11 @@ public class PanelBossChallenge : MonoBehaviour {
 	/// <summary>
 	/// 选择boss挑战挑战boos
 	/// </summary>
-	/// <param name="i">游戏等级</param>
-	public void OnClickCharacter(int i)
+	/// <param name="levelIndex">游戏等级</param>
+	public void OnClickCharacter(int levelIndex)
 	{
 		// Loads the chosen level, then closes this panel and chapter selection.
-		LevelManger.Instance.loadGameLevel (i);
+		LevelManger.Instance.loadGameLevel (levelIndex);
 		Singleton<UIManager>.mInstance.CloseUI (EnumUIType.PanelBossChallenge);
 		Singleton<UIManager>.mInstance.CloseUI (EnumUIType.PanelSelectChapter);
 	}

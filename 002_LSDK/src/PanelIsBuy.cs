@@ -247,31 +247,31 @@ public class PanelIsBuy : MonoBehaviour
         {
 
             int cost = Payment.Instance.GetPayConfigItem(DataManager.Instance.GetPetItemId(index), 1, DealPayReason.Buy).priceInDiamond;
-            // a is combined with action, so after a direct diamond buy action runs twice: once
+            // buyWithDiamonds is combined with action, so after a direct diamond buy action runs twice: once
             // inside and once as the appended delegate.
-            Action a = new Action(() => 
+            Action buyWithDiamonds = new Action(() => 
             {
                 Payment.Instance.UseItem(ItemIdEnum.ZuanShi, cost, DataManager.Instance.GetPetItemId(index));
                 action.Invoke();
                 UIManager.mInstance.OpenUI(EnumUIType.PanelGetNew);
                 UIManager.mInstance.GetUIObject(EnumUIType.PanelGetNew).GetComponent<PanelGetNew>().Init(2, null, 1, index);
             })+action;
-            // If diamonds are short, the top-up prompt gets the difference and runs a afterwards;
+            // If diamonds are short, the top-up prompt gets the difference and runs buyWithDiamonds afterwards;
             // no retry limit applies here.
             if (cost>Payment.Instance.GetItem(ItemIdEnum.ZuanShi).Count)
             {
                 UIManager.mInstance.OpenUI(EnumUIType.PanelTanChu);
                 PanelTanChu panel = UIManager.mInstance.GetUIObject(EnumUIType.PanelTanChu).GetComponent<PanelTanChu>();
-                panel.InitBuy(3, cost - Payment.Instance.GetItem(ItemIdEnum.ZuanShi).Count, a);
+                panel.InitBuy((int)NumType.diamondBuy, cost - Payment.Instance.GetItem(ItemIdEnum.ZuanShi).Count, buyWithDiamonds);
             }
             else
             {
-                a.Invoke();
+                buyWithDiamonds.Invoke();
             }
         }
         else
         {
-            Payment.Instance.StartBuyItem(forItemId, (PayResult payResult, int num, int payType) =>
+            Payment.Instance.StartBuyItem(forItemId, (PayResult payResult, int chargeId, int count) =>
             {
                 if (payResult.code == PayResultCode.Complete)
                 {

@@ -86,7 +86,7 @@ public class PanelLoading : MonoBehaviour
         ProgressShow = 0f;
         while (!isStartLoad)
         {
-            ShowDisprogressGress();
+            ShowPreloadProgress();
             yield return null;
         }
         float DisplayProgress = 0f;
@@ -133,7 +133,7 @@ public class PanelLoading : MonoBehaviour
         
     }
 
-    private void ShowDisprogressGress()
+    private void ShowPreloadProgress()
     {
         if(!isStartLoad)
         {

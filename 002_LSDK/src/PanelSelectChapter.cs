@@ -21,7 +21,7 @@ public class PanelSelectChapter : MonoBehaviour
 
     public void OnClickPlanet(int planet)
     {
-        if (planet * 5 > (int)DataManager.Instance.savePassChapterI + 1)
+        if (planet * 5 > DataManager.Instance.savePassChapterI + 1)
         {
             DataManager.Instance.panelShowTips.ShowWordTips("请先通关前面的关卡");
             return;

@@ -26,8 +26,8 @@ public class PanelSkill : MonoBehaviour
     public void UpdateShow()
     {
         int hero = DataManager.Instance.curPlayerI;
-        int level = (int)DataManager.Instance._savePlayers[hero].level;
-        int stage = (int)DataManager.Instance._savePlayers[hero].stageI;
+        int level = DataManager.Instance._savePlayers[hero].level;
+        int stage = DataManager.Instance._savePlayers[hero].stageI;
         textName.text = ConfigData.Instance().roleConfigData[hero][level].name;
         for (int i = 0; i < objLock.Length; i++)
         {

@@ -38,7 +38,7 @@ public class PanelSweep : MonoBehaviour
 		isTen = false;
 		// A negative selected chapter is clamped to 0; the same index picks both the outer and
 		// inner config entry, so chapter 2 reads entry [2][3].
-		int index = DataManager.Instance.selectChapterI > 0? (int)DataManager.Instance.selectChapterI : 0;
+		int index = DataManager.Instance.selectChapterI > 0? DataManager.Instance.selectChapterI : 0;
 		StageProduce_Data data = ConfigData.Instance ().levelProduceConfigData [index][ index + 1];
 		produce = data.produces2.Split (';');
 		ClearItem ();
@@ -154,18 +154,18 @@ public class PanelSweep : MonoBehaviour
 	void GetItem(int index,int times){
 		for (int t = index + times; index < t; index++) {
 			for (int i = 0; i < Mathf.Min (produce.Length, 5); i++) {
-				string[] spr = produce [i].Split (',');
+				string[] fields = produce [i].Split (',');
 				// Entries must be "id,?,min,max,chance"; anything else is skipped, and a
 				// non-numeric field throws.
-				if (spr.Length != 5)
+				if (fields.Length != 5)
 					continue;
-				ItemIdEnum itemId = (ItemIdEnum)int.Parse (spr [0]);
-				int min = int.Parse (spr [2]);
-				int max = int.Parse (spr [3]);
-				float num = float.Parse (spr [4]);
+				ItemIdEnum itemId = (ItemIdEnum)int.Parse (fields [0]);
+				int min = int.Parse (fields [2]);
+				int max = int.Parse (fields [3]);
+				float chance = float.Parse (fields [4]);
 				float random = UnityEngine.Random.Range (0f, 1f);
 				// chance is a 0..1 probability; 1 always drops.
-				if (random > num)
+				if (random > chance)
 					continue;
 				// The int Range excludes max, so "1,3" yields 1 or 2, and min == max yields min.
 				int count = UnityEngine.Random.Range (min, max);

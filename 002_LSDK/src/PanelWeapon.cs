@@ -14,7 +14,7 @@ public class PanelWeapon : MonoBehaviour
     void OnEnable()
     {
         Singleton<UIManager>.mInstance.PanelAction.Add(delegate { OnClickBack(); });
-        curWeaponI = (int)DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].weaponI;
+        curWeaponI = DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].weaponI;
         UpdateDisplay();
     }
 

@@ -16,12 +16,12 @@ public class Prosperity : MonoBehaviour
 
     public void UpdataProsperity()
     {
-        ShowStars((int)DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].stageI);
+        ShowStars(DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].stageI);
     }
 
     public void UpdataPetProsperity(int pet)
     {
-        ShowStars((int)DataManager.Instance._savePets[pet].petStageI);
+        ShowStars(DataManager.Instance._savePets[pet].petStageI);
     }
 
     /// <summary>

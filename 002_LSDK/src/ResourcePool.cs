@@ -21,7 +21,7 @@ public class ResourcePool : Singleton<ResourcePool>
         Transform tf = list.Find(t => !t.gameObject.activeSelf);
         if (tf == null)
         {
-            tf = ((GameObject)Object.Instantiate(prefab)).transform;
+            tf = Object.Instantiate(prefab).transform;
             list.Add(tf);
         }
         tf.position = pos;

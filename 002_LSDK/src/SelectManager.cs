@@ -179,7 +179,7 @@ public class SelectManager : MonoBehaviour
             GameObject[] weapons = uiPlayers[i].weapons;
             for (int j = 0; j < weapons.Length; j++)
             {
-                weapons[j].SetActive(j == (int)DataManager.Instance._savePlayers[i].weaponI);
+                weapons[j].SetActive(j == DataManager.Instance._savePlayers[i].weaponI);
             }
         }
     }

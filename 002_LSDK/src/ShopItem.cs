@@ -17,7 +17,7 @@ public class ShopItem : MonoBehaviour
 
     private void OnButtonClick(GameObject go, object _args, params object[] _params)
     {
-        Payment.Instance.StartBuyItem(itemId, (payResult, num, payType) =>
+        Payment.Instance.StartBuyItem(itemId, (payResult, chargeId, count) =>
         {
             if (giveNum > 0)
             {

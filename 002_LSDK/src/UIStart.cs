@@ -35,7 +35,7 @@ public class UIStart : MonoBehaviour
 
     public void WaitTips(Transform parent, int kind = 0)
     {
-        GameObject tip = (GameObject)Instantiate(tips[kind]);
+        GameObject tip = Instantiate(tips[kind]);
         tip.transform.SetParent(parent, false);
         tip.transform.localPosition = Vector3.zero;
         tip.SetActive(true);

@@ -160,7 +160,7 @@ public class Version : Singleton<Version> {
         // release above happen regardless.
         if (!IsApply) return;
 
-        GameObject ggo = Singleton<UIManager>.mInstance.GetUIObject(uiType);
+        GameObject uiObject = Singleton<UIManager>.mInstance.GetUIObject(uiType);
         switch (uiType) {
             case EnumUIType.PanelMain:
                 BtnControlMain btnControlMain =Singleton<UIManager>.mInstance.GetUIObject(uiType).GetComponent<BtnControlMain>();
@@ -168,7 +168,7 @@ public class Version : Singleton<Version> {
                 btnControlMain.btnActivity.gameObject.SetActive(false);
                 break;
             case EnumUIType.PanelSelectAoteman:
-                BtnControlSelectAoteman btnControlSelectAoteman = ggo.GetComponent<BtnControlSelectAoteman>();
+                BtnControlSelectAoteman btnControlSelectAoteman = uiObject.GetComponent<BtnControlSelectAoteman>();
                 btnControlSelectAoteman.btnDraw.gameObject.SetActive(false);
                 btnControlSelectAoteman.btnHoly.gameObject.SetActive(false);
                 btnControlSelectAoteman.btnSkill.gameObject.SetActive(false);
@@ -189,7 +189,7 @@ public class Version : Singleton<Version> {
 
                 break;
             case EnumUIType.PanelSelectChapter:
-                BtnControlSelectChapter btnControlSelectChapter = ggo.GetComponent<BtnControlSelectChapter>();
+                BtnControlSelectChapter btnControlSelectChapter = uiObject.GetComponent<BtnControlSelectChapter>();
                 btnControlSelectChapter.btnAchievement.gameObject.SetActive(false);
                 btnControlSelectChapter.btnBossChallenge.gameObject.SetActive(false);
                 btnControlSelectChapter.btnDraw.gameObject.SetActive(false);
@@ -200,12 +200,12 @@ public class Version : Singleton<Version> {
                 btnControlSelectChapter.leftDown.gameObject.SetActive(false);
                 break;
             case EnumUIType.PanelChapterGoal:
-                BtnControlChapterGoal btnControlChapterGoal = ggo.GetComponent<BtnControlChapterGoal>();
+                BtnControlChapterGoal btnControlChapterGoal = uiObject.GetComponent<BtnControlChapterGoal>();
                 btnControlChapterGoal.btnSweep.gameObject.SetActive(false);
                 btnControlChapterGoal.panelChapterGoal.box.SetActive(false);
                 break;
             case EnumUIType.GamePanel:
-                BtnControlGame btnControlGame = ggo.GetComponent<BtnControlGame>();
+                BtnControlGame btnControlGame = uiObject.GetComponent<BtnControlGame>();
                 btnControlGame.btnAutomatic.gameObject.SetActive(false);
                 break;
         }

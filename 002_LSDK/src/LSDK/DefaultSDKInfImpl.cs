@@ -45,11 +45,11 @@ namespace LSDK
             // while a game, failure or success panel is open, and -9999 outside a level.
             if(isMaxLevel)
             {
-                return (int)DataManager.Instance.savePassChapterI;
+                return DataManager.Instance.savePassChapterI;
             }
             if (UIManager.mInstance.GetUIObject(EnumUIType.GamePanel) != null || UIManager.mInstance.GetUIObject(EnumUIType.PanelFailure) != null || UIManager.mInstance.GetUIObject(EnumUIType.PanelSuccess) != null)
             {
-                return (int)DataManager.Instance.selectChapterI;
+                return DataManager.Instance.selectChapterI;
             }
             return -9999;
         }
@@ -68,14 +68,14 @@ namespace LSDK
             {
                 case LOpenLevelType.Openall:
                     // Unlocks up to index max-1 and reports the full chapter count.
-                    DataManager.Instance.AllUnLock((int)DataManager.Instance.ChapterMaxNum - 1);
-                    itemGetNews[0].cnt = (int)DataManager.Instance.ChapterMaxNum;
+                    DataManager.Instance.AllUnLock(DataManager.Instance.ChapterMaxNum - 1);
+                    itemGetNews[0].cnt = DataManager.Instance.ChapterMaxNum;
                     break;
                 case LOpenLevelType.ThreeLevel:
-                    DataManager.Instance.AllUnLock((int)(DataManager.Instance.savePassChapterI + levelCount));
+                    DataManager.Instance.AllUnLock(DataManager.Instance.savePassChapterI + levelCount);
                     // The reported count is capped at ChapterMaxNum. For example, saved 5 with max
                     // 6 gives 6.
-                    itemGetNews[0].cnt = DataManager.Instance.savePassChapterI + 2 >= (int)DataManager.Instance.ChapterMaxNum ? (int)DataManager.Instance.ChapterMaxNum : (int)DataManager.Instance.savePassChapterI + 2;
+                    itemGetNews[0].cnt = DataManager.Instance.savePassChapterI + 2 >= DataManager.Instance.ChapterMaxNum ? DataManager.Instance.ChapterMaxNum : DataManager.Instance.savePassChapterI + 2;
                     break;
                 case LOpenLevelType.TwoLevel:
                     // levelCount - 2 is clamped at 0. It unlocks only when progress is below that
@@ -84,7 +84,7 @@ namespace LSDK
                     if (DataManager.Instance.savePassChapterI < levelValue)
                     {
                         levelValue = levelValue < 0 ? 0 : levelValue;
-                        DataManager.Instance.AllUnLock((int)levelValue);
+                        DataManager.Instance.AllUnLock(levelValue);
                     }
                     itemGetNews[0].cnt = levelCount;
                     break;

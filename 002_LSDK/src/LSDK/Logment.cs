@@ -36,7 +36,7 @@ namespace LSDK
         {
             // The revive count and play time come from DataManager at call time, so log before
             // they are reset.
-            LAldenia.Instance.logSender.sendPlayLog(beWin, (int)DataManager.Instance.curReviveNum, distance, 0f, (int)DataManager.Instance.passGameUseTime, getCoins);
+            LAldenia.Instance.logSender.sendPlayLog(beWin, DataManager.Instance.curReviveNum, distance, 0f, (int)DataManager.Instance.passGameUseTime, getCoins);
         }
         /// <summary>
         /// 页面跳转日志（sdk3.0弹窗收集也用此方法）
