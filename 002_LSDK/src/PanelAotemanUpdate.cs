@@ -499,7 +499,7 @@ public class PanelAotemanUpdate : MonoBehaviour
 		}
 		// The number of digits comes from log10. For 0 the result is not a finite value, so no
 		// digit is set. Digits are filled from the least significant one at index 0.
-		for (int i = 0; i < (int)Mathf.Log10((float)shownNum) + 1; i++)
+		for (int i = 0; i < (int)Mathf.Log10(shownNum) + 1; i++)
 		{
 			imgFightNum[i].gameObject.SetActive(true);
 			imgFightNum[i].overrideSprite = panelSelectAoteman.spriteNum[(shownNum / (int)Mathf.Pow(10, i)) % 10];

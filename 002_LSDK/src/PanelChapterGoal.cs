@@ -186,7 +186,7 @@ public class PanelChapterGoal : MonoBehaviour
                 if (DataManager.Instance.isCanChapterBuy)
                 {
                     UIManager.Instance.OpenUI(EnumUIType.PanelGift);
-                    UIManager.Instance.GetUIObject(EnumUIType.PanelGift).GetComponent<PanelGift>().Init(6);
+                    UIManager.Instance.GetUIObject(EnumUIType.PanelGift).GetComponent<PanelGift>().Init((int)Gift.Exciting);
                 }
             });
             return;
@@ -269,7 +269,7 @@ public class PanelChapterGoal : MonoBehaviour
             if (ConfigData.Instance().petConfigData[petI][1].buyCostType == 1)
             {
                 int cost = Payment.Instance.GetPayConfigItem(DataManager.Instance.GetPetItemId(petI), 1, DealPayReason.SawShop, false).priceInDiamond;
-                Action temp = () =>
+                Action buyPet = () =>
                 {
                     Payment.Instance.UseItem(ItemIdEnum.ZuanShi, cost, DataManager.Instance.GetPetItemId(petI));
                     DataManager.Instance._savePets[petI].isHave = true;
@@ -279,17 +279,17 @@ public class PanelChapterGoal : MonoBehaviour
                     UIManager.Instance.GetUIObject(EnumUIType.PanelGetNew).GetComponent<PanelGetNew>().Init(2, null, 1, petI);
                     buyNext(false, petI);
                 };
-                // When diamonds run short, the top-up popup gets the missing amount and runs temp
+                // When diamonds run short, the top-up popup gets the missing amount and runs buyPet
                 // after the top-up.
                 if (cost > Payment.Instance.GetItem(ItemIdEnum.ZuanShi).Count)
                 {
                     UIManager.Instance.OpenUI(EnumUIType.PanelTanChu);
                     var panel = UIManager.Instance.GetUIObject(EnumUIType.PanelTanChu).GetComponent<PanelTanChu>();
-                    panel.InitBuy(3, cost - Payment.Instance.GetItem(ItemIdEnum.ZuanShi).Count, temp);
+                    panel.InitBuy((int)NumType.diamondBuy, cost - Payment.Instance.GetItem(ItemIdEnum.ZuanShi).Count, buyPet);
                 }
                 else
                 {
-                    temp();
+                    buyPet();
                 }
             }
             else
@@ -297,7 +297,7 @@ public class PanelChapterGoal : MonoBehaviour
             {
                 UIManager.Instance.OpenUI(EnumUIType.PanelIsBuy);
                 var panel = UIManager.Instance.GetUIObject(EnumUIType.PanelIsBuy).GetComponent<PanelIsBuy>();
-                panel.SetBuy(2, petI, () =>
+                panel.SetBuy((int)WeaponPet.Pet, petI, () =>
                 {
                     buyNext(false, petI);
                 }, false, PanelType.PanelChapterGoal);
@@ -460,15 +460,15 @@ public class PanelChapterGoal : MonoBehaviour
     /// </summary>
     string CountKill(LevelGoal levelGoal)
     {
-        string str = string.Empty;
+        string killList = string.Empty;
         for (int i = 0; i < levelGoal.enemyGoal.Length; i++)
         {
             if (levelGoal.enemyGoal[i].enemyMount == 1)
-                str += string.Format("{0} ", LevelManger.Instance.EnemyName(levelGoal.enemyGoal[i].enmeyType));
+                killList += string.Format("{0} ", LevelManger.Instance.EnemyName(levelGoal.enemyGoal[i].enmeyType));
             else
-                str += string.Format("{0}{1}只 ", LevelManger.Instance.EnemyName(levelGoal.enemyGoal[i].enmeyType), levelGoal.enemyGoal[i].enemyMount);
+                killList += string.Format("{0}{1}只 ", LevelManger.Instance.EnemyName(levelGoal.enemyGoal[i].enmeyType), levelGoal.enemyGoal[i].enemyMount);
         }
-        return str;
+        return killList;
     }
 
     public void OnClickSetChapter(int i)
@@ -713,16 +713,16 @@ public class PanelChapterGoal : MonoBehaviour
         // anything was claimed.
         if (CountStar() >= 15 && !DataManager.Instance.receiveBox[DataManager.Instance.selectPlanetI])
         {
-            itemGet[] items = new itemGet[boxItem[DataManager.Instance.selectPlanetI].reward.Length];
+            itemGet[] rewardItems = new itemGet[boxItem[DataManager.Instance.selectPlanetI].reward.Length];
             for (int i = 0; i < boxItem[DataManager.Instance.selectPlanetI].reward.Length; i++)
             {
                 Payment.Instance.AddItem(boxItem[DataManager.Instance.selectPlanetI].reward[i].itemType, boxItem[DataManager.Instance.selectPlanetI].reward[i].num);
-                items[i] = new itemGet();
-                items[i].itemEnum = boxItem[DataManager.Instance.selectPlanetI].reward[i].itemType;
-                items[i].cnt = boxItem[DataManager.Instance.selectPlanetI].reward[i].num;
+                rewardItems[i] = new itemGet();
+                rewardItems[i].itemEnum = boxItem[DataManager.Instance.selectPlanetI].reward[i].itemType;
+                rewardItems[i].cnt = boxItem[DataManager.Instance.selectPlanetI].reward[i].num;
             }
             UIManager.Instance.OpenUI(EnumUIType.PanelGetNew);
-            UIManager.Instance.GetUIObject(EnumUIType.PanelGetNew).GetComponent<PanelGetNew>().InitGetNewObj(items);
+            UIManager.Instance.GetUIObject(EnumUIType.PanelGetNew).GetComponent<PanelGetNew>().InitGetNewObj(rewardItems);
             // The claim flag is set only after every item is added and is saved with them.
             DataManager.Instance.receiveBox[DataManager.Instance.selectPlanetI] = true;
 

@@ -92,8 +92,7 @@ public class PanelFailure : MonoBehaviour
 		//隐藏掉已经生成的资源和已经有的UI
 		ResourcePool.Instance.SetHideAll();
 		DataManager.Instance.UIPool.SetHideAll();
-		Coroutine LoadCoroutine = StartCoroutine(Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelLoading).GetComponent<PanelLoading>().StartLoadScene("Clear"));//等待载入回调
-		yield return LoadCoroutine;
+		yield return StartCoroutine(Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelLoading).GetComponent<PanelLoading>().StartLoadScene("Clear"));//等待载入回调
 		//现在已经载入场景完毕了,则直接关闭
 		if (Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelLoading))
 		{
@@ -255,15 +254,15 @@ public class PanelFailure : MonoBehaviour
 	/// </summary>
 	string CountKill(LevelGoal levelGoal)
 	{
-		string str = string.Empty;
+		string killString = string.Empty;
 		for (int i = 0; i < levelGoal.enemyGoal.Length; i++)
 		{
 			if (levelGoal.enemyGoal[i].enemyMount == 1)
-				str += string.Format("{0} ", LevelManger.Instance.EnemyName(levelGoal.enemyGoal[i].enmeyType));
+				killString += string.Format("{0} ", LevelManger.Instance.EnemyName(levelGoal.enemyGoal[i].enmeyType));
 			else
-				str += string.Format("{0}{1}只 ", LevelManger.Instance.EnemyName(levelGoal.enemyGoal[i].enmeyType), levelGoal.enemyGoal[i].enemyMount);
+				killString += string.Format("{0}{1}只 ", LevelManger.Instance.EnemyName(levelGoal.enemyGoal[i].enmeyType), levelGoal.enemyGoal[i].enemyMount);
 		}
-		return str;
+		return killString;
 	}
 
 	public void UpdateDisplay()

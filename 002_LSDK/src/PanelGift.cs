@@ -799,8 +799,7 @@ public class PanelGift : MonoBehaviour
         DataManager.Instance.UIPool.SetHideAll();
         // The load is waited on before this panel closes: closing it earlier would stop this
         // coroutine, because it runs on this MonoBehaviour.
-        Coroutine LoadCoroutine = StartCoroutine(UIManager.mInstance.GetUIObject(EnumUIType.PanelLoading).GetComponent<PanelLoading>().StartLoadScene("Clear"));
-        yield return LoadCoroutine;
+        yield return StartCoroutine(UIManager.mInstance.GetUIObject(EnumUIType.PanelLoading).GetComponent<PanelLoading>().StartLoadScene("Clear"));
         UIManager.mInstance.CloseUI(EnumUIType.PanelGift);
         // The loading panel may already have closed itself during the load, so it is closed only
         // if still present.

@@ -144,7 +144,7 @@ public class PanelHoly : MonoBehaviour
             PanelTanChu panel = UIManager.mInstance.GetUIObject(EnumUIType.PanelTanChu).GetComponent<PanelTanChu>();
             // The prompt is given the missing amount, e.g. price 500 with 320 coins held asks for
             // 180.
-            panel.InitBuy(2, buyHoly[currentHolyIndex].num  - Payment.Instance.GetItem(ItemIdEnum.JinBi).Count, action);
+            panel.InitBuy((int)NumType.coinBuy, buyHoly[currentHolyIndex].num  - Payment.Instance.GetItem(ItemIdEnum.JinBi).Count, action);
         }
         else if (buyHoly[currentHolyIndex].itemType == ItemIdEnum.ZuanShi && buyHoly[currentHolyIndex].num > Payment.Instance.GetItem(ItemIdEnum.ZuanShi).Count)
         {
@@ -159,7 +159,7 @@ public class PanelHoly : MonoBehaviour
             };
             UIManager.mInstance.OpenUI(EnumUIType.PanelTanChu);
             PanelTanChu panel = UIManager.mInstance.GetUIObject(EnumUIType.PanelTanChu).GetComponent<PanelTanChu>();
-            panel.InitBuy(3, buyHoly[currentHolyIndex].num  - Payment.Instance.GetItem(ItemIdEnum.ZuanShi).Count, action);
+            panel.InitBuy((int)NumType.diamondBuy, buyHoly[currentHolyIndex].num  - Payment.Instance.GetItem(ItemIdEnum.ZuanShi).Count, action);
            
         }
         else
@@ -186,7 +186,7 @@ public class PanelHoly : MonoBehaviour
     void LevelUp(int i)
     {
         SoundManager.self.SetEffectAC(SoundManager.self.upgrade);
-        Action a = () =>
+        Action action = () =>
         {
             UpdateDisPlay();
         };
@@ -202,14 +202,14 @@ public class PanelHoly : MonoBehaviour
                 {
                     return;
                 }
-                a += () =>
+                action += () =>
                 {
                     i--;
                     LevelUp(i);
                 };
                 UIManager.mInstance.OpenUI(EnumUIType.PanelTanChu);
                 PanelTanChu panel = UIManager.mInstance.GetUIObject(EnumUIType.PanelTanChu).GetComponent<PanelTanChu>();
-                panel.InitBuy(3, currentHoly.costDiamond - Payment.Instance.GetItem(ItemIdEnum.ZuanShi).Count, a);
+                panel.InitBuy((int)NumType.diamondBuy, currentHoly.costDiamond - Payment.Instance.GetItem(ItemIdEnum.ZuanShi).Count, action);
             }
             else if (currentHoly.costCoin > Payment.Instance.GetItem(ItemIdEnum.JinBi).Count && DataManager.Instance._saveHallows[currentHolyIndex].hallowLevel <= 5)
             {
@@ -217,14 +217,14 @@ public class PanelHoly : MonoBehaviour
                 {
                     return;
                 }
-                a += () =>
+                action += () =>
                 {
                     i--;
                     LevelUp(i);
                 };
                 UIManager.mInstance.OpenUI(EnumUIType.PanelTanChu);
                 PanelTanChu panel = UIManager.mInstance.GetUIObject(EnumUIType.PanelTanChu).GetComponent<PanelTanChu>();
-                panel.InitBuy(2, currentHoly.costCoin - Payment.Instance.GetItem(ItemIdEnum.JinBi).Count, a);
+                panel.InitBuy((int)NumType.coinBuy, currentHoly.costCoin - Payment.Instance.GetItem(ItemIdEnum.JinBi).Count, action);
             }
             else
             {

@@ -64,7 +64,7 @@ public class PanelMain : MonoBehaviour
         });
 
         // Once the start CG has been seen, chapter selection resets to the first chapter.
-        if ((bool)DataManager.Instance.isPassStartCG)
+        if (DataManager.Instance.isPassStartCG)
         {
             DataManager.Instance.selectChapterI = 0;
         }
@@ -76,8 +76,8 @@ public class PanelMain : MonoBehaviour
         btn4399.gameObject.SetActive(false);
 
         SetJudgeAnZhiChannel();
-        SetJudge360annel();
-        SetJudge4399annel();
+        SetJudge360Channel();
+        SetJudge4399Channel();
     }
 
     void Start()
@@ -153,7 +153,7 @@ public class PanelMain : MonoBehaviour
 
         // On the first start the flag is saved before the CG level loads, so the CG is not shown
         // again.
-        if (!(bool)DataManager.Instance.isPassStartCG)
+        if (!DataManager.Instance.isPassStartCG)
         {
             DataManager.Instance.isPassStartCG = true;
             DataManager.Instance.SetSaveData();
@@ -284,11 +284,11 @@ public class PanelMain : MonoBehaviour
         }
     }
 
-    void SetJudge360annel ()
+    void SetJudge360Channel ()
     {
     }
 
-    void SetJudge4399annel ()
+    void SetJudge4399Channel ()
     {
         if (LChannelID.Is4399)
         {

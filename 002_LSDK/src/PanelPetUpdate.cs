@@ -61,7 +61,7 @@ public class PanelPetUpdate : MonoBehaviour
     {
         // A maxed pet hides both the buy and the max-upgrade blocks before the delayed refresh
         // runs.
-        if ((int)DataManager.Instance._savePets[DataManager.Instance.curPetI].petLevel == 20)
+        if (DataManager.Instance._savePets[DataManager.Instance.curPetI].petLevel == 20)
         {
             gObjNotBuy.SetActive(false);
             gObjNotMax.SetActive(false);
@@ -113,7 +113,7 @@ public class PanelPetUpdate : MonoBehaviour
             gObjNotMax.SetActive(false);
         }
 
-        if ((int)DataManager.Instance._savePets[DataManager.Instance.curPetI].petLevel == 20)
+        if (DataManager.Instance._savePets[DataManager.Instance.curPetI].petLevel == 20)
         {
             gObjNotBuy.SetActive(false);
             gObjNotMax.SetActive(false);
@@ -147,7 +147,7 @@ public class PanelPetUpdate : MonoBehaviour
     public void OnClickLevelMax()
     {
         SoundManager.self.SetEffectAC(SoundManager.self.upgrade);
-        if ((int)DataManager.Instance._savePets[DataManager.Instance.curPetI].petLevel < 20)
+        if (DataManager.Instance._savePets[DataManager.Instance.curPetI].petLevel < 20)
         {
             System.Action func = () =>
            {
@@ -207,7 +207,7 @@ public class PanelPetUpdate : MonoBehaviour
     public void OnclickVip()
     {
         Singleton<UIManager>.mInstance.OpenUI(EnumUIType.PanelGift);
-        Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelGift).GetComponent<PanelGift>().Init(6);
+        Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelGift).GetComponent<PanelGift>().Init((int)Gift.Exciting);
     }
 
     public GameObject gObjCoin;
@@ -225,14 +225,14 @@ public class PanelPetUpdate : MonoBehaviour
         forItemId = DataManager.Instance.GetPetItemId(DataManager.Instance.curPetI);
         // Levels 4, 9, 14 and 19 are advancement steps that cost fragments. Other levels cost
         // coins below 10 and diamonds from 10 up.
-        if ((int)DataManager.Instance._savePets[DataManager.Instance.curPetI].petLevel % 5 == 4)
+        if (DataManager.Instance._savePets[DataManager.Instance.curPetI].petLevel % 5 == 4)
         {
             gObjCoin.SetActive(false);
             gObjFragment.SetActive(true);
             gObjDiamond.SetActive(false);
             textLevelUp.text = "进 阶";
         }
-        else if ((int)DataManager.Instance._savePets[DataManager.Instance.curPetI].petLevel < 10)
+        else if (DataManager.Instance._savePets[DataManager.Instance.curPetI].petLevel < 10)
         {
             gObjCoin.SetActive(true);
             gObjFragment.SetActive(false);
@@ -249,12 +249,12 @@ public class PanelPetUpdate : MonoBehaviour
 
         // The config is indexed by current level. A table for every pet needs an entry for each
         // level up to 20, because this also runs at max level.
-        petData = ConfigData.Instance().petConfigData[DataManager.Instance.curPetI][(int)DataManager.Instance._savePets[DataManager.Instance.curPetI].petLevel];
+        petData = ConfigData.Instance().petConfigData[DataManager.Instance.curPetI][DataManager.Instance._savePets[DataManager.Instance.curPetI].petLevel];
         textFragment.text = "/" + petData.costFragment;
         textCoin.text = petData.costCoin.ToString();
         textDiamond.text = petData.costDiamond.ToString();
         textHaveFragment.text = Payment.Instance.GetItem(DataManager.Instance.GetFragmentId(DataManager.Instance.curPetI)).Count.ToString();
-        textName.text = string.Format("{0}", ConfigData.Instance().petConfigData[DataManager.Instance.curPetI][(int)DataManager.Instance._savePets[DataManager.Instance.curPetI].petLevel].name);
+        textName.text = string.Format("{0}", ConfigData.Instance().petConfigData[DataManager.Instance.curPetI][DataManager.Instance._savePets[DataManager.Instance.curPetI].petLevel].name);
         textLevel.text = string.Format("等级:{0}", DataManager.Instance._savePets[DataManager.Instance.curPetI].petLevel);
         prosperity.UpdataPetProsperity(DataManager.Instance.curPetI);
         imgPortrait.sprite = spPortrait[DataManager.Instance.curPetI];
@@ -279,7 +279,7 @@ public class PanelPetUpdate : MonoBehaviour
             gObjNotBuy.SetActive(true);
             gObjNotMax.SetActive(false);
         }
-        if ((int)DataManager.Instance._savePets[DataManager.Instance.curPetI].petLevel == 20)
+        if (DataManager.Instance._savePets[DataManager.Instance.curPetI].petLevel == 20)
         {
             gObjNotBuy.SetActive(false);
             gObjNotMax.SetActive(false);

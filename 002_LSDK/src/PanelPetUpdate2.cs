@@ -209,7 +209,7 @@ public class PanelPetUpdate2 : MonoBehaviour
                 Singleton<UIManager>.mInstance.OpenUI(EnumUIType.PanelTanChu);
                 PanelTanChu panelTanChuUp = Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelTanChu)
                     .GetComponent<PanelTanChu>();
-                panelTanChuUp.InitBuy(2, petData.costCoin - Payment.Instance.GetItem(ItemIdEnum.JinBi).Count,
+                panelTanChuUp.InitBuy((int)NumType.coinBuy, petData.costCoin - Payment.Instance.GetItem(ItemIdEnum.JinBi).Count,
                     actionBuy);
             } else if (petData.costDiamond > Payment.Instance.GetItem(ItemIdEnum.ZuanShi).Count) {
                 if (i == 0) {
@@ -222,7 +222,7 @@ public class PanelPetUpdate2 : MonoBehaviour
                 Singleton<UIManager>.mInstance.OpenUI(EnumUIType.PanelTanChu);
                 PanelTanChu panelTanChuUp = Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelTanChu)
                     .GetComponent<PanelTanChu>();
-                panelTanChuUp.InitBuy(3, petData.costDiamond - Payment.Instance.GetItem(ItemIdEnum.ZuanShi).Count,
+                panelTanChuUp.InitBuy((int)NumType.diamondBuy, petData.costDiamond - Payment.Instance.GetItem(ItemIdEnum.ZuanShi).Count,
                     actionBuy);
             } else if (petData.costFragment >
                        Payment.Instance.GetItem(DataManager.Instance.GetFragmentId(curSlectI)).Count) {
@@ -234,7 +234,7 @@ public class PanelPetUpdate2 : MonoBehaviour
                     .GetComponent<PanelTanChu>();
                 curTempUse.itemIdEnum = DataManager.Instance.GetFragmentId(curSlectI);
                 curTempUse.curSelect = curSlectI;
-                panelTanChuUp.InitBuy(5, petData.costFragment -
+                panelTanChuUp.InitBuy((int)NumType.fragBuy, petData.costFragment -
                                          Payment.Instance.GetItem(DataManager.Instance.GetFragmentId(curSlectI)).
                                              Count, () => {
                                                  i--;
@@ -412,7 +412,7 @@ public class PanelPetUpdate2 : MonoBehaviour
                     .GetComponent<PanelTanChu>();
                 // If diamonds are short, the whole purchase runs only through the popup's
                 // callback, after the player tops up.
-                panelTanChuUp.InitBuy(3, cost - Payment.Instance.GetItem(ItemIdEnum.ZuanShi).Count, buyAction);
+                panelTanChuUp.InitBuy((int)NumType.diamondBuy, cost - Payment.Instance.GetItem(ItemIdEnum.ZuanShi).Count, buyAction);
             } else {
                 buyAction();
             }
@@ -421,7 +421,7 @@ public class PanelPetUpdate2 : MonoBehaviour
             Singleton<UIManager>.mInstance.OpenUI(EnumUIType.PanelIsBuy);
             PanelIsBuy panelIsBuy = Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelIsBuy)
                 .GetComponent<PanelIsBuy>();
-            panelIsBuy.SetBuy(2, curSlectI, buyAction, false, PanelType.PanelPetUpdate);
+            panelIsBuy.SetBuy((int)WeaponPet.Pet, curSlectI, buyAction, false, PanelType.PanelPetUpdate);
         }
         Logment.Instance.SetPageLog(false, "宠物升级界面", "购买按钮", Singleton<UIManager>.mInstance.beforePanelName);
     }
@@ -452,7 +452,7 @@ public class PanelPetUpdate2 : MonoBehaviour
                 .GetComponent<PanelTanChu>();
             curTempUse.itemIdEnum = DataManager.Instance.GetFragmentId(curSlectI);
             curTempUse.curSelect = curSlectI;
-            panelTanChuUp.InitBuy(5, petData.creatCostFragment - Payment.Instance.GetItem(DataManager.Instance.GetFragmentId(curSlectI)).Count, () => {
+            panelTanChuUp.InitBuy((int)NumType.fragBuy, petData.creatCostFragment - Payment.Instance.GetItem(DataManager.Instance.GetFragmentId(curSlectI)).Count, () => {
                 i--;
                 PieceCompose(i);
             }, curTempUse);

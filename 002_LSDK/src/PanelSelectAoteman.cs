@@ -227,28 +227,28 @@ public class PanelSelectAoteman : MonoBehaviour
                 // Steps the displayed power toward the target by roughly the whole gap per second.
                 // Example: going from 1200 to 3700 at 0.02 s per frame gives (2500 * 0.02) = 50
                 // per frame.
-                int y = (int)((powerNum - powerBefore) * Time.deltaTime);
+                int step = (int)((powerNum - powerBefore) * Time.deltaTime);
                 // Steps larger than 10 in size are rounded down to a multiple of 10, so 57 becomes
                 // 50 and the lowest digit stays still while the large digits roll.
-                if ((y * 0.1) > 1 || (y * 0.1) < -1)
+                if ((step * 0.1) > 1 || (step * 0.1) < -1)
                 {
-                    y = (y / 10) * 10;
+                    step = (step / 10) * 10;
                 }
                 // At a high frame rate or with a small gap the product truncates to 0, so the step
                 // is forced to at least one point in the right direction, or the counter would
                 // never arrive.
-                if (y == 0)
+                if (step == 0)
                 {
-                    y = powerNum - powerBefore > 0 ? 1 : (-1);
+                    step = powerNum - powerBefore > 0 ? 1 : (-1);
                 }
                 // The product goes negative only when this step would carry the counter past the
                 // target. The step is then cut to the exact remainder, so powerNumNow lands on
                 // powerNum and the equality check above can end the animation.
-                if ((long)(powerNum - powerNumNow) * (powerNum - (y + powerNumNow)) < 0)
+                if ((long)(powerNum - powerNumNow) * (powerNum - (step + powerNumNow)) < 0)
                 {
-                    y = powerNum - powerNumNow;
+                    step = powerNum - powerNumNow;
                 }
-                powerNumNow += y;
+                powerNumNow += step;
 
             }
         }
@@ -376,7 +376,7 @@ public class PanelSelectAoteman : MonoBehaviour
             SelectManager.self.UpdateCamera(Oriv3MoveCamera, false);
             isUpdate = false;
             panelAotemanUpdate.gameObject.SetActive(false);
-            BackSelfCoutine();
+            ShowSelf();
             textTitle.text = "选择奥特曼";
             UpdateDisplay();
         }
@@ -431,8 +431,7 @@ public class PanelSelectAoteman : MonoBehaviour
         UIManager.mInstance.OpenUI(EnumUIType.PanelLoading);
 
         System.GC.Collect();
-        Coroutine LoadCoroutine = StartCoroutine(UIManager.mInstance.GetUIObject(EnumUIType.PanelLoading).GetComponent<PanelLoading>().StartLoadScene("Data"));
-        yield return LoadCoroutine;
+        yield return StartCoroutine(UIManager.mInstance.GetUIObject(EnumUIType.PanelLoading).GetComponent<PanelLoading>().StartLoadScene("Data"));
 
         UIManager.mInstance.OpenUI(EnumUIType.PanelSelectChapter);
         UIManager.mInstance.CloseUI(EnumUIType.PanelSelectAoteman);
@@ -492,7 +491,7 @@ public class PanelSelectAoteman : MonoBehaviour
         }
     }
 
-    private void BackSelfCoutine()
+    private void ShowSelf()
     {
         this.self.gameObject.SetActive(true);
         AnimatorShow.gameObject.SetActive(true);
@@ -538,7 +537,7 @@ public class PanelSelectAoteman : MonoBehaviour
         Logment.Instance.SetPageLog(false, "角色界面", "VIP按钮", UIManager.mInstance.beforePanelName);
         SoundManager.self.SetEffectAC(SoundManager.self.exit);
         UIManager.mInstance.OpenUI(EnumUIType.PanelGift);
-        UIManager.mInstance.GetUIObject(EnumUIType.PanelGift).GetComponent<PanelGift>().Init(6);
+        UIManager.mInstance.GetUIObject(EnumUIType.PanelGift).GetComponent<PanelGift>().Init((int)Gift.Exciting);
     }
 
     public void OnClickAchievement()
@@ -680,11 +679,11 @@ public class PanelSelectAoteman : MonoBehaviour
     /// <summary>
     /// 一组对象是否全开
     /// </summary>
-    private void AllTrue(GameObject[] obj, bool isAllTrue)
+    private void AllTrue(GameObject[] objects, bool isAllTrue)
     {
-        for (int i = 0; i < obj.Length; i++)
+        for (int i = 0; i < objects.Length; i++)
         {
-            obj[i].SetActive(isAllTrue);
+            objects[i].SetActive(isAllTrue);
         }
     }
 
@@ -967,7 +966,7 @@ public class PanelSelectAoteman : MonoBehaviour
                             }
                             else
                             {
-                                System.Action goldBuy = delegate
+                                System.Action buyCrystalsWithDiamonds = delegate
                                 {
                                     if ((heroData.costCrystal - Payment.Instance.GetItem(ItemIdEnum.AoTeShuiJing).Count) * 50 <= Payment.Instance.GetItem(ItemIdEnum.ZuanShi).Count)
                                     {
@@ -978,7 +977,7 @@ public class PanelSelectAoteman : MonoBehaviour
                                 };
                                 UIManager.mInstance.OpenUI(EnumUIType.PanelTanChu);
                                 PanelTanChu panel = UIManager.mInstance.GetUIObject(EnumUIType.PanelTanChu).GetComponent<PanelTanChu>();
-                                panel.InitBuy(3, (heroData.costCrystal - Payment.Instance.GetItem(ItemIdEnum.AoTeShuiJing).Count) * 50 - Payment.Instance.GetItem(ItemIdEnum.ZuanShi).Count, goldBuy);
+                                panel.InitBuy((int)NumType.diamondBuy, (heroData.costCrystal - Payment.Instance.GetItem(ItemIdEnum.AoTeShuiJing).Count) * 50 - Payment.Instance.GetItem(ItemIdEnum.ZuanShi).Count, buyCrystalsWithDiamonds);
                             }
                         };
                         panelTanChu.InitBuy(4, heroData.costCrystal - Payment.Instance.GetItem(ItemIdEnum.AoTeShuiJing).Count, checkBuy);
@@ -996,7 +995,7 @@ public class PanelSelectAoteman : MonoBehaviour
                         };
                         UIManager.mInstance.OpenUI(EnumUIType.PanelTanChu);
                         PanelTanChu panelTanChu = UIManager.mInstance.GetUIObject(EnumUIType.PanelTanChu).GetComponent<PanelTanChu>();
-                        panelTanChu.InitBuy(2, heroData.costCoin - Payment.Instance.GetItem(ItemIdEnum.JinBi).Count, checkBuy);
+                        panelTanChu.InitBuy((int)NumType.coinBuy, heroData.costCoin - Payment.Instance.GetItem(ItemIdEnum.JinBi).Count, checkBuy);
                     }
                 }
                 else
@@ -1011,7 +1010,7 @@ public class PanelSelectAoteman : MonoBehaviour
                 {
                     UIManager.mInstance.OpenUI(EnumUIType.PanelTanChu);
                     PanelTanChu panelTanChu = UIManager.mInstance.GetUIObject(EnumUIType.PanelTanChu).GetComponent<PanelTanChu>();
-                    panelTanChu.InitBuy(2, heroData.costCoin - Payment.Instance.GetItem(ItemIdEnum.JinBi).Count, checkLevelUp0);
+                    panelTanChu.InitBuy((int)NumType.coinBuy, heroData.costCoin - Payment.Instance.GetItem(ItemIdEnum.JinBi).Count, checkLevelUp0);
                 }
             }
             else if (Payment.Instance.GetItem(ItemIdEnum.ZuanShi).Count < heroData.costDaimond)
@@ -1020,7 +1019,7 @@ public class PanelSelectAoteman : MonoBehaviour
                 {
                     UIManager.mInstance.OpenUI(EnumUIType.PanelTanChu);
                     PanelTanChu panelTanChu = UIManager.mInstance.GetUIObject(EnumUIType.PanelTanChu).GetComponent<PanelTanChu>();
-                    panelTanChu.InitBuy(3, heroData.costDaimond - Payment.Instance.GetItem(ItemIdEnum.ZuanShi).Count, checkLevelUp0);
+                    panelTanChu.InitBuy((int)NumType.diamondBuy, heroData.costDaimond - Payment.Instance.GetItem(ItemIdEnum.ZuanShi).Count, checkLevelUp0);
                 }
             }
             else

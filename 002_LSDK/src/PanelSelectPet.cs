@@ -83,10 +83,10 @@ public class PanelSelectPet : MonoBehaviour
 
         // After the first chapter is passed, pet 0 is granted, with its level raised to at least
         // 1.
-        if ((int)DataManager.Instance.savePassChapterI == 1 && !DataManager.Instance._savePets[0].isHave)
+        if (DataManager.Instance.savePassChapterI == 1 && !DataManager.Instance._savePets[0].isHave)
         {
             DataManager.Instance._savePets[0].isHave = true;
-            if ((int)DataManager.Instance._savePets[0].petLevel <= 1)
+            if (DataManager.Instance._savePets[0].petLevel <= 1)
             {
                 DataManager.Instance._savePets[0].petLevel = 1;
             }
@@ -283,7 +283,7 @@ public class PanelSelectPet : MonoBehaviour
             else
             {
                 panelPetUpdate.gameObject.SetActive(false);
-                StartCoroutine(StartCoutine2());
+                StartCoroutine(ShowSelfDelayed());
                 textTitle.text = "选择宠物";
                 SelectManager.self.PetUpdateCamera(Oriv3MoveCamera, false);
                 SelectManager.self.retunPet();
@@ -317,13 +317,13 @@ public class PanelSelectPet : MonoBehaviour
             if (DataManager.Instance.isThreePetChoose)
             {
                 Singleton<UIManager>.mInstance.OpenUI(EnumUIType.PanelIsBuy);
-                PanelIsBuy isBuyEquip = Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelIsBuy).GetComponent<PanelIsBuy>();
+                PanelIsBuy panelIsBuy = Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelIsBuy).GetComponent<PanelIsBuy>();
                 System.Action actCallBack = () =>
                 {
                     UpdateDisplay();
                     SelectManager.self.UpdateWeapon();
                 };
-                isBuyEquip.SetBuy((int)WeaponPet.Pet, DataManager.Instance.curPetI, actCallBack, true, PanelType.PanelSelectPet);
+                panelIsBuy.SetBuy((int)WeaponPet.Pet, DataManager.Instance.curPetI, actCallBack, true, PanelType.PanelSelectPet);
             }
             else
             {
@@ -358,9 +358,8 @@ public class PanelSelectPet : MonoBehaviour
         Singleton<UIManager>.mInstance.OpenUI(EnumUIType.PanelLoading);
         // Forces a collection before the scene load.
         GC.Collect();
-        Coroutine LoadCoroutine = StartCoroutine(Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelLoading).GetComponent<PanelLoading>().StartLoadScene("Data"));
         // Waits for the scene load to finish before the chapter page opens.
-        yield return LoadCoroutine;
+        yield return StartCoroutine(Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelLoading).GetComponent<PanelLoading>().StartLoadScene("Data"));
         OpenChapterPage();
         if (Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelLoading))
         {
@@ -397,18 +396,18 @@ public class PanelSelectPet : MonoBehaviour
         holy[index].SetActive(true);
     }
     //只有一个为真，执行所有
-    void OnlyOne(GameObject[] obj, bool isOneTrue, int index)
+    void OnlyOne(GameObject[] objects, bool isOneTrue, int index)
     {
-        foreach (GameObject g in obj)
+        foreach (GameObject g in objects)
         {
             g.SetActive(!isOneTrue);
         }
-        obj[index].SetActive(isOneTrue);
+        objects[index].SetActive(isOneTrue);
     }
     //所有真，或所有假，执行所有
-    void AllTrue(GameObject[] obj, bool isAllTrue)
+    void AllTrue(GameObject[] objects, bool isAllTrue)
     {
-        foreach (GameObject g in obj)
+        foreach (GameObject g in objects)
         {
             g.SetActive(isAllTrue);
         }
@@ -434,7 +433,7 @@ public class PanelSelectPet : MonoBehaviour
         {
             InitWeaponHoly(2, 3);
         }
-        else if (!(bool)DataManager.Instance._saveHallows[2].isHave)
+        else if (!DataManager.Instance._saveHallows[2].isHave)
         {
             InitWeaponHoly(2, 2);
         }
@@ -448,7 +447,7 @@ public class PanelSelectPet : MonoBehaviour
         }
         else
         {
-            InitWeaponHoly(1, (int)DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].weaponI);
+            InitWeaponHoly(1, DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].weaponI);
         }
     }
 
@@ -468,16 +467,16 @@ public class PanelSelectPet : MonoBehaviour
             {
                 // The plane is the next chapter divided by 5, capped at 5. Example: 12 chapters
                 // passed gives 13 / 5 = plane 2. 40 passed gives 8, capped to 5.
-                DataManager.Instance.curSelectPlane = (((int)DataManager.Instance.savePassChapterI+1) / 5 >= 6 ? 5 : ((int)DataManager.Instance.savePassChapterI + 1) / 5);
+                DataManager.Instance.curSelectPlane = ((DataManager.Instance.savePassChapterI+1) / 5 >= 6 ? 5 : (DataManager.Instance.savePassChapterI + 1) / 5);
                 // Points at the chapter after the last one passed, but never beyond ChapterMaxNum.
-                DataManager.Instance.selectChapterI = ((int)DataManager.Instance.savePassChapterI >= DataManager.Instance.ChapterMaxNum ? DataManager.Instance.ChapterMaxNum : (int)DataManager.Instance.savePassChapterI + 1);
+                DataManager.Instance.selectChapterI = (DataManager.Instance.savePassChapterI >= DataManager.Instance.ChapterMaxNum ? DataManager.Instance.ChapterMaxNum : DataManager.Instance.savePassChapterI + 1);
                 Singleton<UIManager>.mInstance.OpenUI(EnumUIType.PanelSelectChapter);
             }
         }
         else
         {
-                DataManager.Instance.curSelectPlane = (((int)DataManager.Instance.savePassChapterI + 1) / 5 >= 6 ? 5 : ((int)DataManager.Instance.savePassChapterI + 1) / 5);
-                DataManager.Instance.selectChapterI = ((int)DataManager.Instance.savePassChapterI >= DataManager.Instance.ChapterMaxNum ? DataManager.Instance.ChapterMaxNum : (int)DataManager.Instance.savePassChapterI + 1);
+                DataManager.Instance.curSelectPlane = ((DataManager.Instance.savePassChapterI + 1) / 5 >= 6 ? 5 : (DataManager.Instance.savePassChapterI + 1) / 5);
+                DataManager.Instance.selectChapterI = (DataManager.Instance.savePassChapterI >= DataManager.Instance.ChapterMaxNum ? DataManager.Instance.ChapterMaxNum : DataManager.Instance.savePassChapterI + 1);
                 Singleton<UIManager>.mInstance.OpenUI(EnumUIType.PanelSelectChapter);
         }
         SelectManager.self.Close();
@@ -492,7 +491,7 @@ public class PanelSelectPet : MonoBehaviour
             SelectManager.self.PetUpdateCamera(Goalv3MoveCamera, true);
             self.gameObject.SetActive(false);
             textTitle.text = "宠物升级";
-            StartCoroutine(StartCoutine());
+            StartCoroutine(ShowUpdatePanel());
         }
         SelectManager.self.CloseRole();
         Logment.Instance.SetPageLog(false, "宠物界面", "升级按钮", Singleton<UIManager>.mInstance.beforePanelName);
@@ -533,7 +532,7 @@ public class PanelSelectPet : MonoBehaviour
         Logment.Instance.SetPageLog(false, "宠物界面", "一键满级", Singleton<UIManager>.mInstance.beforePanelName);
     }
     //进入升级界面，两个按钮延时出现
-    IEnumerator StartCoutine()
+    IEnumerator ShowUpdatePanel()
     {
         btnLevelUp2.gameObject.SetActive(false);
         btnLevelMax.gameObject.SetActive(false);
@@ -550,7 +549,7 @@ public class PanelSelectPet : MonoBehaviour
             btnLevelMax.gameObject.SetActive(true);
         }
     }
-    IEnumerator StartCoutine2()
+    IEnumerator ShowSelfDelayed()
     {
         // Waits 0.5 s, giving the camera time to return before the panel shows again.
         yield return new WaitForSeconds(0.5f);
@@ -568,7 +567,7 @@ public class PanelSelectPet : MonoBehaviour
 
         // Callback for the top-up popup. It retries once with i reduced by one. If fragments are
         // still short at i == 0, it returns without opening another popup.
-        Action A = () =>
+        Action retry = () =>
         {
             i -= 1;
             PieceCompose(i);
@@ -583,7 +582,7 @@ public class PanelSelectPet : MonoBehaviour
             PanelTanChu tanChuPanel = Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelTanChu).GetComponent<PanelTanChu>();
             curTempUse.itemIdEnum = DataManager.Instance.GetFragmentId(DataManager.Instance.curPetI);
             curTempUse.curSelect = DataManager.Instance.curPetI;
-            tanChuPanel.InitBuy((int)NumType.fragBuy, petData.creatCostFragment - Payment.Instance.GetItem(DataManager.Instance.GetFragmentId(DataManager.Instance.curPetI)).Count, A, curTempUse);
+            tanChuPanel.InitBuy((int)NumType.fragBuy, petData.creatCostFragment - Payment.Instance.GetItem(DataManager.Instance.GetFragmentId(DataManager.Instance.curPetI)).Count, retry, curTempUse);
         }
         else
         {
@@ -615,7 +614,7 @@ public class PanelSelectPet : MonoBehaviour
           };
         // Once the pet's unlock chapter is reached, this unlock cost in diamonds takes priority
         // over the pet's normal buy type.
-        if (DataManager.Instance.GetPetConditionUnlock(DataManager.Instance.curPetI) != null && DataManager.Instance.GetPetConditionUnlock(DataManager.Instance.curPetI).unlockLevel <= (int)DataManager.Instance.savePassChapterI + 1)
+        if (DataManager.Instance.GetPetConditionUnlock(DataManager.Instance.curPetI) != null && DataManager.Instance.GetPetConditionUnlock(DataManager.Instance.curPetI).unlockLevel <= DataManager.Instance.savePassChapterI + 1)
         {
             int cost = DataManager.Instance.GetPetConditionUnlock(DataManager.Instance.curPetI).unlockDiamondNum;
             Action actionBuy = () =>
@@ -673,8 +672,8 @@ public class PanelSelectPet : MonoBehaviour
         else if (petData.buyCostType == (int)ConsumeTypeEnum.rmb)
         {
             Singleton<UIManager>.mInstance.OpenUI(EnumUIType.PanelIsBuy);
-            PanelIsBuy isBuyEquip = Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelIsBuy).GetComponent<PanelIsBuy>();
-            isBuyEquip.SetBuy((int)WeaponPet.Pet, DataManager.Instance.curPetI, act, false, PanelType.PanelSelectPet);
+            PanelIsBuy panelIsBuy = Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelIsBuy).GetComponent<PanelIsBuy>();
+            panelIsBuy.SetBuy((int)WeaponPet.Pet, DataManager.Instance.curPetI, act, false, PanelType.PanelSelectPet);
         }
         Logment.Instance.SetPageLog(false, "宠物界面", "购买按钮", Singleton<UIManager>.mInstance.beforePanelName);
     }
@@ -927,7 +926,7 @@ public class PanelSelectPet : MonoBehaviour
             // unlock price. That price replaces the buy price set above.
             if (DataManager.Instance.GetPetConditionUnlock(DataManager.Instance.curPetI) != null)
             {
-                if (DataManager.Instance.GetPetConditionUnlock(DataManager.Instance.curPetI).unlockLevel > (int)DataManager.Instance.savePassChapterI + 1)
+                if (DataManager.Instance.GetPetConditionUnlock(DataManager.Instance.curPetI).unlockLevel > DataManager.Instance.savePassChapterI + 1)
                 {
                     unlockConditon.gameObject.SetActive(true);
                     unlockConditon.text = string.Format("通过第{0}关,即可解锁", DataManager.Instance.GetPetConditionUnlock(DataManager.Instance.curPetI).unlockLevel);
@@ -972,7 +971,7 @@ public class PanelSelectPet : MonoBehaviour
         ItemIdEnum itemIdEnum = DataManager.Instance.GetPetItemId(DataManager.Instance.curPetI);
         // The retry callback lowers i. Passing 1 allows one top-up popup per click, and 0 means
         // fail quietly.
-        Action A = () =>
+        Action retry = () =>
           {
               i -= 1;
               PetLevelUp(i);
@@ -987,7 +986,7 @@ public class PanelSelectPet : MonoBehaviour
                 {
                     Singleton<UIManager>.mInstance.OpenUI(EnumUIType.PanelTanChu);
                     PanelTanChu tanChuPanel = Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelTanChu).GetComponent<PanelTanChu>();
-                    tanChuPanel.InitBuy((int)NumType.coinBuy, petData.costCoin - Payment.Instance.GetItem(ItemIdEnum.JinBi).Count, A);
+                    tanChuPanel.InitBuy((int)NumType.coinBuy, petData.costCoin - Payment.Instance.GetItem(ItemIdEnum.JinBi).Count, retry);
                 }
             }
             else if (petData.costDiamond > Payment.Instance.GetItem(ItemIdEnum.ZuanShi).Count)
@@ -996,7 +995,7 @@ public class PanelSelectPet : MonoBehaviour
                 {
                     Singleton<UIManager>.mInstance.OpenUI(EnumUIType.PanelTanChu);
                     PanelTanChu tanChuPanel = Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelTanChu).GetComponent<PanelTanChu>();
-                    tanChuPanel.InitBuy((int)NumType.diamondBuy, petData.costDiamond - Payment.Instance.GetItem(ItemIdEnum.ZuanShi).Count, A);
+                    tanChuPanel.InitBuy((int)NumType.diamondBuy, petData.costDiamond - Payment.Instance.GetItem(ItemIdEnum.ZuanShi).Count, retry);
                 }
             }
             else if (petData.costFragment > Payment.Instance.GetItem(DataManager.Instance.GetFragmentId(DataManager.Instance.curPetI)).Count)
@@ -1007,7 +1006,7 @@ public class PanelSelectPet : MonoBehaviour
                     PanelTanChu tanChuPanel = Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelTanChu).GetComponent<PanelTanChu>();
                     curTempUse.itemIdEnum = DataManager.Instance.GetFragmentId(DataManager.Instance.curPetI);
                     curTempUse.curSelect = DataManager.Instance.curPetI;
-                    tanChuPanel.InitBuy((int)NumType.fragBuy, petData.costFragment - Payment.Instance.GetItem(DataManager.Instance.GetFragmentId(DataManager.Instance.curPetI)).Count, A, curTempUse);
+                    tanChuPanel.InitBuy((int)NumType.fragBuy, petData.costFragment - Payment.Instance.GetItem(DataManager.Instance.GetFragmentId(DataManager.Instance.curPetI)).Count, retry, curTempUse);
                 }
             }
             else if(DataManager.Instance._savePets[DataManager.Instance.curPetI].petLevel % 5 == 4)

@@ -24,8 +24,8 @@ public class PanelSuccess : MonoBehaviour
 
 	bool isFirstTime;
 
-	System.Action action;
-	System.Action action2;
+	System.Action giftAction;
+	System.Action petUnlockAction;
 
 	public GameObject[] gObjEffectLeft;
 	public GameObject[] gObjEffectRight;
@@ -52,7 +52,7 @@ public class PanelSuccess : MonoBehaviour
 		if (DataManager.Instance.selectChapterI == 0 && DataManager.Instance.savePassChapterI == -1
 			&& !DataManager.Instance.isBuyQuanJueSeLiBao && DataManager.Instance.isOneRoleGift)
         {
-			action = delegate() {
+			giftAction = delegate() {
 				Singleton<UIManager>.mInstance.OpenUI(EnumUIType.PanelGift);
 				Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelGift).GetComponent<PanelGift>().Init(5);
 			};
@@ -63,7 +63,7 @@ public class PanelSuccess : MonoBehaviour
 			&& DataManager.Instance.isTwoPetGift
 			&& !DataManager.Instance.isBuyAllPet())
         {
-			action = delegate() {
+			giftAction = delegate() {
 				Singleton<UIManager>.mInstance.OpenUI(EnumUIType.PanelGift);
 				Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelGift).GetComponent<PanelGift>().Init(3);
 			};
@@ -72,7 +72,7 @@ public class PanelSuccess : MonoBehaviour
         else if (DataManager.Instance.selectChapterI == 3 && DataManager.Instance.savePassChapterI == 2
 			&& !DataManager.Instance.isBuyQuanJueSeLiBao && DataManager.Instance.isFourRoleGift)
         {
-			action = delegate() {
+			giftAction = delegate() {
 				Singleton<UIManager>.mInstance.OpenUI(EnumUIType.PanelGift);
 				Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelGift).GetComponent<PanelGift>().Init(5);
 			};
@@ -83,7 +83,7 @@ public class PanelSuccess : MonoBehaviour
 			&& DataManager.Instance.isTwoPetGift
 			&& !DataManager.Instance.isBuyAllPet())
         {
-			action = delegate() {
+			giftAction = delegate() {
 				Singleton<UIManager>.mInstance.OpenUI(EnumUIType.PanelGift);
 				Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelGift).GetComponent<PanelGift>().Init(3);
 			};
@@ -92,7 +92,7 @@ public class PanelSuccess : MonoBehaviour
         else
         {
             isShowGift = false;
-			action = null;
+			giftAction = null;
 		}
 
 
@@ -104,7 +104,7 @@ public class PanelSuccess : MonoBehaviour
             if (DataManager.Instance.savePassChapterI == 0 && !DataManager.Instance._savePets[0].isHave)
             {
                 DataManager.Instance.curPetI = 0;
-				action2 = delegate() {
+				petUnlockAction = delegate() {
 					// This is checked again at run time, because ownership may have changed during
 					// the animation delay.
 					if (!DataManager.Instance._savePets[0].isHave) {
@@ -184,11 +184,11 @@ public class PanelSuccess : MonoBehaviour
 		// OriOuBuLevel.
 		if (!DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].isHave)
         {
-			DataManager.Instance._savePlayers[(int)DataManager.Instance.curPlayerI].level = 1;
+			DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].level = 1;
 		}
         else if (SceneManager.Instance.isShiYongX)
         {
-			DataManager.Instance._savePlayers[(int)DataManager.Instance.curPlayerI].level = SceneManager.Instance.OriOuBuLevel;
+			DataManager.Instance._savePlayers[DataManager.Instance.curPlayerI].level = SceneManager.Instance.OriOuBuLevel;
 		}
 		SoundManager.self.SetEffectAC(SoundManager.self.exit);
 		Singleton<UIManager>.mInstance.CloseUI(EnumUIType.GamePanel);
@@ -202,8 +202,7 @@ public class PanelSuccess : MonoBehaviour
         // Pools are hidden before the "Clear" scene loads.
         ResourcePool.Instance.SetHideAll();
         DataManager.Instance.UIPool.SetHideAll();
-		Coroutine LoadCoroutine = StartCoroutine(Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelLoading).GetComponent<PanelLoading>().StartLoadScene("Clear"));
-		yield return LoadCoroutine;
+		yield return StartCoroutine(Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelLoading).GetComponent<PanelLoading>().StartLoadScene("Clear"));
 		//兼容回主界面进程中处于死亡状态的情况
 		if (Singleton<UIManager>.mInstance.GetUIObject(EnumUIType.PanelLoading)) {
 			Singleton<UIManager>.mInstance.CloseUI(EnumUIType.PanelLoading);
@@ -464,14 +463,14 @@ public class PanelSuccess : MonoBehaviour
         yield return new WaitForSeconds(0.2f);
         btnContinue.gameObject.SetActive(true);
 		yield return new WaitForSeconds(0.5f);
-		// The gift pack (action) opens before the companion unlock (action2).
-		if (action != null) {
-			action();
+		// The gift pack (giftAction) opens before the companion unlock (petUnlockAction).
+		if (giftAction != null) {
+			giftAction();
 		}
 
 		yield return new WaitForSeconds(0.1f);
-		if (action2 != null) {
-			action2();
+		if (petUnlockAction != null) {
+			petUnlockAction();
 		}
         else if(!isShowGift)
         {

@@ -85,7 +85,7 @@ public class PanelTanChu : MonoBehaviour
 			Tool.SetCoroutine (this, OnClickBack, 0.2f, true);
 		} else {
 			Action _action = delegate {
-				InitBuy (3, 100 - Payment.Instance.GetItem (ItemIdEnum.ZuanShi).Count, () => {
+				InitBuy ((int)NumType.diamondBuy, 100 - Payment.Instance.GetItem (ItemIdEnum.ZuanShi).Count, () => {
 					if (Payment.Instance.GetItem (ItemIdEnum.ZuanShi).Count >= 100) {
 						Payment.Instance.UseItem (ItemIdEnum.ZuanShi, 100, ItemIdEnum.TiLi);
 						EnargyManager.self.AddEnargy (20);
@@ -104,13 +104,13 @@ public class PanelTanChu : MonoBehaviour
 	/// </summary>
 	public void OnClickBuy ()
 	{
-		if (buyKind == 2 || buyKind == 3) {
+		if (buyKind == (int)NumType.coinBuy || buyKind == (int)NumType.diamondBuy) {
 			// This channel routes coin and diamond buys to the shop tab, coins tab 0, diamonds tab
 			// 1, instead of a direct payment.
 			if (LChannelID.IsCU || (Application.platform == RuntimePlatform.WindowsEditor && InitSet.instance.isCUChannel)) {
 				OnClickBack ();
 				Singleton<UIManager>.mInstance.OpenUI (EnumUIType.PanelShop);
-				Singleton<UIManager>.mInstance.GetUIObject (EnumUIType.PanelShop).GetComponent<PanelShop> ().OnClickMenu (buyKind==2?0:1);
+				Singleton<UIManager>.mInstance.GetUIObject (EnumUIType.PanelShop).GetComponent<PanelShop> ().OnClickMenu (buyKind==(int)NumType.coinBuy?0:1);
 				Singleton<UIManager>.mInstance.GetUIObject (EnumUIType.PanelShop).GetComponent<PanelShop> ().SetTime (true);
 				return;
 			}
@@ -250,8 +250,8 @@ public class PanelTanChu : MonoBehaviour
 				else
 				{
 					this.action = () => {
-						GameObject panelPetUpdate = Singleton<UIManager>.mInstance.GetUIObject (EnumUIType.PanelSelectPet);
-						panelPetUpdate.GetComponent<PanelSelectPet>().panelPetUpdate.OnClickLevelMax();
+						GameObject panelSelectPet = Singleton<UIManager>.mInstance.GetUIObject (EnumUIType.PanelSelectPet);
+						panelSelectPet.GetComponent<PanelSelectPet>().panelPetUpdate.OnClickLevelMax();
 
 					};
 				}
@@ -290,7 +290,7 @@ public class PanelTanChu : MonoBehaviour
 		}
 		// When the second confirmation is off, coin and diamond buys skip the prompt and start
 		// payment at once.
-		if (buyKind == 2 || buyKind == 3) {
+		if (buyKind == (int)NumType.coinBuy || buyKind == (int)NumType.diamondBuy) {
 			if (!DataManager.Instance.isShowSecondPopup) {
 				CloseBuy ();
 			}
@@ -308,21 +308,21 @@ public class PanelTanChu : MonoBehaviour
 	}
 	string GetName(ItemIdEnum fragmentItemId)
 	{
-		string temp = string.Empty;
+		string fragmentName = string.Empty;
 		switch (fragmentItemId) {
 		case ItemIdEnum.DianZiGeMoLaSuiPian:
-			temp = "电子哥莫拉碎片";
+			fragmentName = "电子哥莫拉碎片";
 			break;
 		case ItemIdEnum.ShengShouXiePaDunSuiPian:
-			temp = "圣兽谢帕顿碎片";
+			fragmentName = "圣兽谢帕顿碎片";
 			break;
 		case ItemIdEnum.JiFengBaLaiLuSuiPian:
-			temp = "海帕杰顿碎片";
+			fragmentName = "海帕杰顿碎片";
 			break;
 		case ItemIdEnum.ShiZiXingJiaLuMuSuiPian:
-			temp = "十字星伽鲁姆碎片";
+			fragmentName = "十字星伽鲁姆碎片";
 			break;
 		}
-		return temp;
+		return fragmentName;
 	}
 }
